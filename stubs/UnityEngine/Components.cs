@@ -1,0 +1,250 @@
+// Stand-in for the Unity engine: rendering, audio, animation, camera and 2D physics components; they keep their state, nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureFormat { ARGB32 = 5, RGBA32 = 4, RGB24 = 3 }
+
+    public class Texture : Object
+    {
+        [SerializeField] protected int w, h;
+        public int width => w;
+        public int height => h;
+        public FilterMode filterMode = FilterMode.Bilinear;
+    }
+
+    /// <summary>Keeps real pixels; y counts from the bottom row.</summary>
+    public class Texture2D : Texture
+    {
+        [SerializeField] Color[] pixels = new Color[0];
+        Texture2D() { }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain)
+        {
+            w = width; h = height;
+            pixels = new Color[width * height];
+        }
+        public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)];
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+        public Color[] GetPixels(int x, int y, int bw, int bh)
+        {
+            if (x < 0 || y < 0 || x + bw > w || y + bh > h) throw new ArgumentException("Texture rectangle is out of bounds");
+            var r = new Color[bw * bh];
+            for (int j = 0; j < bh; j++) Array.Copy(pixels, (y + j) * w + x, r, j * bw, bw);
+            return r;
+        }
+        public void SetPixels(Color[] c) => SetPixels(0, 0, w, h, c);
+        public void SetPixels(int x, int y, int bw, int bh, Color[] c)
+        {
+            if (x < 0 || y < 0 || x + bw > w || y + bh > h || c.Length < bw * bh) throw new ArgumentException("Texture rectangle is out of bounds");
+            for (int j = 0; j < bh; j++) Array.Copy(c, j * bw, pixels, (y + j) * w + x, bw);
+        }
+        public void Apply() { }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect;
+        public Vector2 pivot;
+        public float pixelsPerUnit = 100;
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
+            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Material() { }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; objectName = source.objectName; }
+    }
+
+    public class Font : Object { }
+    public class AudioClip : Object { public float length; }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material;
+        public Material sharedMaterial { get => material; set => material = value; }
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class TrailRenderer : Renderer { public float time; }
+
+    /// <summary>Keeps the clip and whether it plays.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+        public bool loop, mute;
+        [NonSerialized] bool playing;
+        public bool isPlaying => playing;
+        public void Play() => playing = clip != null;
+        public void Pause() => playing = false;
+        public void UnPause() => playing = clip != null;
+        public void Stop() => playing = false;
+        public void PlayOneShot(AudioClip c) { }
+        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+    }
+
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
+        public AnimatorControllerParameterType type;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public bool IsName(string name) => state == name;
+    }
+
+    /// <summary>Keeps parameter values; its current state is the name the host sets.</summary>
+    public class Animator : Behaviour
+    {
+        public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
+        public float speed = 1;
+        [NonSerialized] internal string state = "";
+        [NonSerialized] readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        public void SetBool(string n, bool v) => values[n] = v;
+        public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
+        public void SetTrigger(string n) => values[n] = true;
+        public void ResetTrigger(string n) => values[n] = false;
+        public void SetInteger(string n, int v) => values[n] = v;
+        public int GetInteger(string n) => values.TryGetValue(n, out var v) && v is int i ? i : 0;
+        public void SetFloat(string n, float v) => values[n] = v;
+        public float GetFloat(string n) => values.TryGetValue(n, out var v) && v is float f ? f : 0;
+        public void Play(string s) => state = s;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
+    }
+
+    /// <summary>Orthographic: the screen maps onto 2*orthographicSize world units of height round the camera.</summary>
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5;
+        public Color backgroundColor;
+        public static Camera main => Engine.SceneGameObjects().Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        float UnitsPerPixel => 2 * orthographicSize / Screen.height;
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * UnitsPerPixel, c.y + (p.y - Screen.height / 2f) * UnitsPerPixel, p.z + c.z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
+        }
+    }
+
+    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float mass = 1;
+        public float gravityScale = 1;
+        public bool isKinematic;
+        public RigidbodyType2D bodyType;
+        public Vector2 position { get => transform.position; set => transform.position = value; }
+        /// <summary>Changes the velocity by force / mass over one fixed step (an impulse: at once).</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+            => velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+        public void MovePosition(Vector2 p) => transform.position = p;
+    }
+
+    /// <summary>Plain shapes: box, circle, and a polygon as the bounds of its points.</summary>
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+
+        internal Vector2 Center => transform.TransformPoint(offset);
+        internal virtual Rect WorldBounds()
+        {
+            Vector3 s = transform.lossyScale; Vector2 c = Center;
+            return new Rect(c.x - Math.Abs(s.x) / 2, c.y - Math.Abs(s.y) / 2, Math.Abs(s.x), Math.Abs(s.y));
+        }
+        internal static bool Overlap(Collider2D a, Collider2D b)
+        {
+            if (a is CircleCollider2D ca && b is CircleCollider2D cb) return Vector2.Distance(ca.Center, cb.Center) <= ca.WorldRadius + cb.WorldRadius;
+            if (a is CircleCollider2D c1) return CircleBox(c1, b.WorldBounds());
+            if (b is CircleCollider2D c2) return CircleBox(c2, a.WorldBounds());
+            return a.WorldBounds().Overlaps(b.WorldBounds());
+        }
+        static bool CircleBox(CircleCollider2D c, Rect r)
+        {
+            Vector2 p = c.Center;
+            Vector2 q = new Vector2(Mathf.Clamp(p.x, r.xMin, r.xMax), Mathf.Clamp(p.y, r.yMin, r.yMax));
+            return Vector2.Distance(p, q) <= c.WorldRadius;
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+        internal override Rect WorldBounds()
+        {
+            Vector3 s = transform.lossyScale; Vector2 c = Center;
+            float w = Math.Abs(size.x * s.x), h = Math.Abs(size.y * s.y);
+            return new Rect(c.x - w / 2, c.y - h / 2, w, h);
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+        internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+        internal override Rect WorldBounds() { Vector2 c = Center; float r = WorldRadius; return new Rect(c.x - r, c.y - r, 2 * r, 2 * r); }
+    }
+
+    public class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+        internal override Rect WorldBounds()
+        {
+            Vector2[] w = points.Select(p => (Vector2)transform.TransformPoint(p + offset)).ToArray();
+            float x0 = w.Min(p => p.x), y0 = w.Min(p => p.y);
+            return new Rect(x0, y0, w.Max(p => p.x) - x0, w.Max(p => p.y) - y0);
+        }
+    }
+
+    /// <summary>OnGUI is never called: there is no renderer.</summary>
+    public static class GUI
+    {
+        public static GUISkin skin = new GUISkin();
+        public static Color color = Color.white;
+        public static void Label(Rect r, string text) { }
+        public static void Label(Rect r, string text, GUIStyle style) { }
+        public static void Label(Rect r, GUIContent content, GUIStyle style) { }
+    }
+    public class GUISkin : Object { public GUIStyle label = new GUIStyle(); public Font font; }
+    public class GUIStyleState { public Color textColor; }
+    public class GUIStyle
+    {
+        public GUIStyleState normal = new GUIStyleState();
+        public int fontSize;
+        public Font font;
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; font = other.font; normal.textColor = other.normal.textColor; }
+    }
+    public class GUIContent { public string text; public GUIContent(string text) { this.text = text; } }
+}

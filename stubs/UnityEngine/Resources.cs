@@ -1,0 +1,158 @@
+// Stand-in for the Unity engine: Resources, read from the JSON files in Resources/ beside the game assembly.
+//
+// Format: one file per asset, Resources/<path>.json.
+//   A prefab:  {"type":"GameObject","name":"N","tag":"T","active":true,
+//               "components":[{"type":"ScriptName","enabled":true,"fields":{"field":value,...}}],
+//               "children":[ another prefab object without "type" ]}
+//   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
+// Field values: numbers, strings, booleans; enums by name; Vector2/3, Quaternion, Color and Rect as arrays of numbers;
+// arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string); an object for a
+// reference field is an inline asset of that field's type (or of its own "type") with its "fields";
+// {"width":W,"height":H} for a Texture2D is a blank texture of that size.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        internal static readonly List<ScriptableObject> assets = new List<ScriptableObject>();
+
+        internal static void Reset() { loaded.Clear(); assets.Clear(); }
+        internal static IEnumerable<Object> Loaded() => loaded.Values.Concat(assets).Distinct().ToArray();
+        static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public static Object Load(string path)
+        {
+            if (loaded.TryGetValue(path, out Object o)) return o;
+            string file = Path.Combine(Root, path + ".json");
+            if (!File.Exists(file)) return null;
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
+                o = Build(doc.RootElement, null, Path.GetFileName(path));
+            return loaded[path] = o;
+        }
+        public static T Load<T>(string path) where T : Object => Load(path) as T;
+        public static Object Load(string path, Type t) { Object o = Load(path); return t.IsInstanceOfType(o) ? o : null; }
+
+        public static T[] LoadAll<T>(string folder) where T : Object
+        {
+            string dir = Path.Combine(Root, folder);
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir, "*.json", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => Load(Path.GetRelativePath(Root, f).Replace('\\', '/')[..^5]) as T).Where(x => x != null).ToArray();
+        }
+
+        /// <summary>Every live object of the type, assets included.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.SceneObjects<T>(true).ToArray();
+
+        static Type TypeOf(string name)
+        {
+            if (types.TryGetValue(name, out Type t)) return t;
+            t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null); } })
+                .FirstOrDefault(x => x.Name == name && typeof(Object).IsAssignableFrom(x));
+            return types[name] = t ?? throw new InvalidDataException("Unknown type in Resources: " + name);
+        }
+
+        static Object Build(JsonElement e, Type fallback, string name)
+        {
+            Type t = e.TryGetProperty("type", out var tp) ? TypeOf(tp.GetString()) : fallback;
+            string n = e.TryGetProperty("name", out var np) ? np.GetString() : name;
+            if (t == typeof(GameObject)) return Engine.Prefab(n, g => Fill(g, e));
+            if (t == typeof(Texture2D)) return new Texture2D(Int(e, "width"), Int(e, "height")) { objectName = n };
+            Object o = (Object)Activator.CreateInstance(t, true);
+            o.objectName = n;
+            SetFields(o, e);
+            return o;
+        }
+
+        static int Int(JsonElement e, string p) => e.TryGetProperty(p, out var v) ? v.GetInt32() : 1;
+
+        static void Fill(GameObject g, JsonElement e)
+        {
+            if (e.TryGetProperty("tag", out var tag)) g.tag = tag.GetString();
+            if (e.TryGetProperty("active", out var act)) g.selfActive = act.GetBoolean();
+            var pending = new List<(Component, JsonElement)>();
+            if (e.TryGetProperty("components", out var comps))
+                foreach (JsonElement c in comps.EnumerateArray())
+                {
+                    Type t = TypeOf(c.GetProperty("type").GetString());
+                    Component comp = t == typeof(Transform) ? g.transform : g.GetComponent(t) is Component have && t == typeof(RectTransform) ? have : g.AddComponent(t);
+                    pending.Add((comp, c));
+                }
+            if (e.TryGetProperty("children", out var kids))
+                foreach (JsonElement k in kids.EnumerateArray())
+                {
+                    var child = new GameObject(k.GetProperty("name").GetString());
+                    child.transform.SetParent(g.transform, false);
+                    Fill(child, k);
+                }
+            foreach (var (comp, c) in pending)
+            {
+                if (c.TryGetProperty("enabled", out var en) && comp is Behaviour b) b.enabled = en.GetBoolean();
+                if (comp is Transform tr && c.TryGetProperty("fields", out var tf))
+                {
+                    if (tf.TryGetProperty("position", out var p)) tr.localPosition = (Vector3)Value(p, typeof(Vector3));
+                    if (tf.TryGetProperty("scale", out var s)) tr.localScale = (Vector3)Value(s, typeof(Vector3));
+                }
+                else SetFields(comp, c);
+            }
+        }
+
+        static void SetFields(object o, JsonElement e)
+        {
+            if (!e.TryGetProperty("fields", out var fields)) return;
+            FieldInfo[] known = Serializer.Fields(o.GetType());
+            foreach (JsonProperty p in fields.EnumerateObject())
+            {
+                FieldInfo f = known.FirstOrDefault(x => x.Name == p.Name) ?? throw new InvalidDataException($"{o.GetType().Name} has no field {p.Name}");
+                f.SetValue(o, Value(p.Value, f.FieldType));
+            }
+        }
+
+        static float[] Floats(JsonElement e) => e.EnumerateArray().Select(x => x.GetSingle()).ToArray();
+
+        static object Value(JsonElement e, Type t)
+        {
+            if (e.ValueKind == JsonValueKind.Null) return null;
+            if (typeof(Object).IsAssignableFrom(t))
+                return e.ValueKind == JsonValueKind.String ? Load(e.GetString(), t) : Build(e, t, "");
+            if (t == typeof(Vector2)) { var f = Floats(e); return new Vector2(f[0], f[1]); }
+            if (t == typeof(Vector3)) { var f = Floats(e); return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0); }
+            if (t == typeof(Quaternion)) { var f = Floats(e); return new Quaternion(f[0], f[1], f[2], f[3]); }
+            if (t == typeof(Color)) { var f = Floats(e); return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1); }
+            if (t == typeof(Rect)) { var f = Floats(e); return new Rect(f[0], f[1], f[2], f[3]); }
+            if (t.IsEnum) return e.ValueKind == JsonValueKind.String ? Enum.Parse(t, e.GetString()) : Enum.ToObject(t, e.GetInt32());
+            if (t == typeof(string)) return e.GetString();
+            if (t == typeof(bool)) return e.GetBoolean();
+            if (t.IsPrimitive) return Convert.ChangeType(e.GetDouble(), t);
+            if (t.IsArray)
+            {
+                Type et = t.GetElementType();
+                JsonElement[] items = e.EnumerateArray().ToArray();
+                Array a = Array.CreateInstance(et, items.Length);
+                for (int i = 0; i < items.Length; i++) a.SetValue(Value(items[i], et), i);
+                return a;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var l = (IList)Activator.CreateInstance(t);
+                foreach (JsonElement x in e.EnumerateArray()) l.Add(Value(x, t.GetGenericArguments()[0]));
+                return l;
+            }
+            object o = Activator.CreateInstance(t, true);
+            foreach (JsonProperty p in e.EnumerateObject())
+            {
+                FieldInfo f = Serializer.Fields(t).First(x => x.Name == p.Name);
+                f.SetValue(o, Value(p.Value, f.FieldType));
+            }
+            return o;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for the Unity engine: UI components (they keep their values) and the pointer event interfaces.
+using System;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public bool raycastTarget = true;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1;
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable { }
+
+    public class Slider : Selectable
+    {
+        [SerializeField] float m_Value;
+        public float minValue;
+        public float maxValue = 1;
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData
+    {
+        public Vector2 position;
+        public Vector2 delta;
+    }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+}
