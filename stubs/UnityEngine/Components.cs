@@ -64,7 +64,7 @@ namespace UnityEngine
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; objectName = source.objectName; }
     }
 
-    public class Font : Object { }
+    public class Font : Object { public static event Action<Font> textureRebuilt; }
     public class AudioClip : Object { public float length; }
 
     public class Renderer : Component
@@ -244,7 +244,13 @@ namespace UnityEngine
         public int fontSize;
         public Font font;
         public GUIStyle() { }
+        public Vector2 CalcSize(GUIContent c) => new Vector2(c.text.Length * (fontSize > 0 ? fontSize : 12) * 0.6f, fontSize > 0 ? fontSize : 12);
         public GUIStyle(GUIStyle other) { fontSize = other.fontSize; font = other.font; normal.textColor = other.normal.textColor; }
     }
     public class GUIContent { public string text; public GUIContent(string text) { this.text = text; } }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object { }
 }

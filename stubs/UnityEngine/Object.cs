@@ -50,6 +50,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneObjects<T>(false).ToArray();
+        public static Object FindObjectOfType(Type t) => FindObjectsOfType(t).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type t) => Engine.SceneObjects<Object>(false).Where(t.IsInstanceOfType).ToArray();
     }
 
@@ -62,6 +63,7 @@ namespace UnityEngine
         [NonSerialized] internal bool wasActive;
         [NonSerialized] string tagName = "Untagged";
         public int layer;
+        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)

@@ -15,6 +15,7 @@ namespace UnityEngine.UI
         public string text = "";
         public Font font;
         public int fontSize = 14;
+        public void FontTextureChanged() { }
     }
 
     public class Image : Graphic
