@@ -161,6 +161,7 @@ namespace UnityEngine
         public Vector2 velocity;
         public float mass = 1;
         public float gravityScale = 1;
+        public float drag;
         public bool isKinematic;
         public RigidbodyType2D bodyType;
         public Vector2 position { get => transform.position; set => transform.position = value; }

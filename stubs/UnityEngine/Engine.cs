@@ -18,7 +18,8 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
         static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        static readonly List<Collider2D> colliders = new List<Collider2D>();
+        static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static int suspended;
         static string pendingScene;
@@ -35,7 +36,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in all.ToArray()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             all.Clear(); roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
-            colliders.Clear(); touching.Clear(); sceneBuilders.Clear(); Errors.Clear();
+            colliders.Clear(); bodies.Clear(); touching.Clear(); sceneBuilders.Clear(); Errors.Clear();
             suspended = 0; pendingScene = null; fixedAccumulator = 0; frame = 0;
             Random.rng = new System.Random(seed);
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Screen.width = 1920; Screen.height = 1080;
@@ -136,6 +137,7 @@ namespace UnityEngine
         {
             if (c is RectTransform rt && c.owner.components[0].GetType() == typeof(Transform)) ReplaceTransform(rt);
             if (c is Collider2D col) colliders.Add(col);
+            if (c is Rigidbody2D rb) bodies.Add(rb);
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
             if (suspended == 0 && c.owner.activeInHierarchy)
@@ -350,6 +352,7 @@ namespace UnityEngine
                 behaviours.Remove(mb);
             }
             if (c is Collider2D col) colliders.Remove(col);
+            if (c is Rigidbody2D rb) bodies.Remove(rb);
             c.destroyed = true;
         }
 
@@ -419,8 +422,11 @@ namespace UnityEngine
 
         static void Physics2DStep()
         {
-            foreach (Rigidbody2D rb in SceneObjects<Rigidbody2D>(false).ToArray())
+            foreach (Rigidbody2D rb in bodies.Where(b => !b.destroyed && b.owner.activeInHierarchy))
+            {
+                rb.velocity *= 1f / (1f + Time.fixedDeltaTime * rb.drag);
                 if (rb.velocity != Vector2.zero) rb.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
+            }
 
             var live = colliders.Where(c => !c.destroyed && c.enabled && c.owner.activeInHierarchy).ToArray();
             var boxes = live.ToDictionary(c => c, c => c.WorldBounds());

@@ -3,43 +3,30 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The settings screen before a run: map size, enemy count, and the easy mode behind an ad.</summary>
-public class SetUpRunTests
+public class SetUpRunTests : SceneTest
 {
     const string Placement = "YOUR_AD_PLACEMENT_ID";
     MapSettings settings;
     UIPlayAd ad;
     ModeImage mode;
-    Sprite pig = Scene.Blank(), hell = Scene.Blank();
+    Sprite pig = GameScene.Blank(), hell = GameScene.Blank();
 
     public SetUpRunTests()
     {
-        Scene.Reset();
         Engine.LoadScene(() =>
         {
-            Scene.Player();
-            var ui = Scene.Add<UIManager>("UIManager");
-            ad = Scene.Add<UIPlayAd>("广告");
-            ad.tips = Scene.Add<Text>("提示", ad.transform);
-            ad.gameObject.SetActive(false);
-            ui.adGO = ad.gameObject;
-
-            settings = Scene.Add<MapSettings>("MapSettings");
-            settings.mapSizeText = Scene.Add<Text>("大小", settings.transform);
-            settings.enemyNumText = Scene.Add<Text>("数量", settings.transform);
-            settings.rw = Scene.Add<RandomWorld>("World");
-            var bg = Scene.Make("BG", settings.transform);
-            var label = Scene.Add<Text>("傻瓜模式", bg.transform);
-            var button = Scene.Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite));
-            button.GetComponent<ChangeSprite>().changeSprite = Scene.Blank();
-
-            mode = Scene.Make("模式", null, typeof(Image), typeof(ModeImage)).GetComponent<ModeImage>();
+            var canvas = GameScene.Make("Canvas").transform;
+            GameScene.Player(canvas);
+            ad = GameScene.AdPrompt(GameScene.Add<UIManager>("UIManager", canvas), canvas);
+            settings = GameScene.Settings(canvas, GameScene.Add<RandomWorld>("随机世界"));
+            mode = GameScene.Make("模式", canvas, typeof(Image), typeof(ModeImage)).GetComponent<ModeImage>();
             mode.pigImage = pig;
             mode.infernalImage = hell;
         });
         Engine.Frame();
     }
 
-    int BonusHP => GameManager._instance.GetPlayer().GetComponent<Attribute>().inherent[0];
+    int BonusHP => GameManager._instance.GetPlayer().GetComponent<Attribute>().inherent[0] - 100;
     int Revives => GameManager._instance.GetPlayer().GetComponent<Move>().canResurrectionTimes;
 
     [Fact]

@@ -1,0 +1,179 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The game scene, built in code as the editor's scene file would hold it: the managers, the
+/// player, the main camera, the canvas, the settings panel and the random world with its prefabs.
+/// Art is blank placeholders. Call Build inside Engine.LoadScene so every field is set before Awake.
+/// </summary>
+public static class GameScene
+{
+    public static GameObject Make(string name, Transform parent = null, params Type[] components)
+    {
+        var g = new GameObject(name);
+        if (parent != null) g.transform.SetParent(parent, false);
+        foreach (Type t in components) g.AddComponent(t);
+        return g;
+    }
+
+    public static T Add<T>(string name, Transform parent = null) where T : Component => Make(name, parent, typeof(T)).GetComponent<T>();
+
+    /// <summary>A blank sprite whose texture has the given size.</summary>
+    public static Sprite Blank(int w = 32, int h = 32) => Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 32);
+
+    /// <summary>A prefab with a blank sprite and the given components.</summary>
+    static GameObject Prefab(string name, params Type[] components) => Engine.Prefab(name, g =>
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        foreach (Type t in components) g.AddComponent(t);
+    });
+
+    /// <summary>A prefab whose tile is picked by its neighbours; the atlas is cut from a 64x96 sprite.</summary>
+    static GameObject Terrain(string name, int id, bool mountain = false)
+    {
+        GameObject g = Prefab(name, typeof(AutoTerrain), typeof(MapObjectInfo));
+        g.GetComponent<SpriteRenderer>().sprite = Blank(64, 96);
+        g.GetComponent<AutoTerrain>().id = id;
+        g.GetComponent<AutoTerrain>().mountain = mountain;
+        g.GetComponent<MapObjectInfo>().name = name;
+        return g;
+    }
+
+    /// <summary>The player with the parts its scripts look up: the GameManager that hands it out, and the
+    /// joystick and experience bar on the canvas.</summary>
+    public static GameObject Player(Transform canvas)
+    {
+        var rocker = Make("虚拟摇杆BG", canvas, typeof(RectTransform), typeof(Image));
+        ((RectTransform)rocker.transform).sizeDelta = new Vector2(200, 200);
+        Make("摇杆", rocker.transform, typeof(RectTransform), typeof(Image), typeof(UIVirtualRocker));
+        var exp = Make("ExpStrip", canvas, typeof(RectTransform), typeof(Slider), typeof(ExpStrip)).GetComponent<ExpStrip>();
+        exp.bg = Add<Image>("bg", exp.transform);
+        exp.fill = Add<Image>("fill", exp.transform);
+        exp.bfbt = Add<Text>("bfbt", exp.transform);
+        Make("GameManager", null, typeof(GameManager));
+        var p = Make("Player", null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Attribute), typeof(Move), typeof(Player));
+        p.tag = "Player";
+        p.GetComponent<Rigidbody2D>().drag = 2;
+        var whole = Make("整体", p.transform, typeof(SpriteRenderer));
+        foreach (string part in new[] { "脑袋", "身体" })
+        {
+            var g = Make(part, whole.transform, typeof(SpriteRenderer), typeof(Animator));
+            for (int i = 0; i < 3; i++) Make("槽" + i, g.transform);
+        }
+        Make("Weapon", p.transform);
+        var attr = p.GetComponent<Attribute>();
+        attr.Tape = Attribute.ObjectTape.玩家;
+        attr.MHP = attr.HP = attr.inherent[0] = 100;
+        attr.MAP = attr.inherent[1] = 50;
+        attr.APR = 2;
+        var move = p.GetComponent<Move>();
+        move.weightBearing = move.weightBearingInherent = 50;
+        var pl = p.GetComponent<Player>();
+        pl.bag = ScriptableObject.CreateInstance<Knapsack>();
+        pl.equips = ScriptableObject.CreateInstance<Knapsack>();
+        pl.weapons = ScriptableObject.CreateInstance<Knapsack>();
+        pl.skills = ScriptableObject.CreateInstance<Knapsack>();
+        pl.features = ScriptableObject.CreateInstance<Knapsack>();
+        pl.levelExp = new[] { 0, 10, 20, 30 };
+        return p;
+    }
+
+    /// <summary>The ad prompt, inactive until UIManager opens it.</summary>
+    public static UIPlayAd AdPrompt(UIManager ui, Transform canvas)
+    {
+        var ad = Add<UIPlayAd>("广告", canvas);
+        ad.tips = Add<Text>("提示", ad.transform);
+        ad.gameObject.SetActive(false);
+        ui.adGO = ad.gameObject;
+        return ad;
+    }
+
+    /// <summary>The settings screen: size and enemy count, and the easy-mode button.</summary>
+    public static MapSettings Settings(Transform canvas, RandomWorld world)
+    {
+        var settings = Add<MapSettings>("MapSettings", canvas);
+        settings.mapSizeText = Add<Text>("大小", settings.transform);
+        settings.enemyNumText = Add<Text>("数量", settings.transform);
+        settings.rw = world;
+        var bg = Make("BG", settings.transform);
+        var label = Add<Text>("傻瓜模式", bg.transform);
+        label.text = "傻瓜模式";
+        Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>().changeSprite = Blank();
+        return settings;
+    }
+
+    /// <summary>The whole game scene.</summary>
+    public static void Build()
+    {
+        var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
+        Player(canvas);
+        Make("MapAutoTerrainManager", null, typeof(MapAutoTerrainManager));
+        var audio = Add<AudioManager>("AudioManager");
+        audio.bgmAS = audio.gameObject.AddComponent<AudioSource>();
+        audio.bgsAS = audio.gameObject.AddComponent<AudioSource>();
+        audio.seAS = audio.gameObject.AddComponent<AudioSource>();
+
+        var camera = Make("Main Camera", null, typeof(Camera), typeof(CameraController), typeof(CameraShake));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -20);
+        camera.GetComponent<CameraController>().Speed = 0.1f;
+
+        var ui = Add<UIManager>("UIManager", canvas);
+        ui.Canvas = canvas.gameObject;
+        AdPrompt(ui, canvas);
+        var weight = Make("负重条", canvas, typeof(RectTransform), typeof(Slider), typeof(UIWeightiao));
+        weight.SetActive(false);
+        ui.weightTiao = weight;
+
+        var save = Make("存档物体");
+        var world = Add<RandomWorld>("随机世界", save.transform);
+        Add<MapManagerr>("MapManager").nowMap = world.gameObject;
+        foreach (string child in new[] { "水", "墙", "树林", "杂项", "竹林", "怪物", "隐藏要素", "外壁", "土地", "五级城镇" })
+            Make(child, world.transform);
+        world.objects = Objects();
+        Settings(canvas, world);
+    }
+
+    /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
+    static GameObject[] Objects()
+    {
+        var o = new GameObject[25];
+        o[0] = Prefab("草地");
+        o[1] = Terrain("山", 1, true);
+        o[2] = Terrain("水", 2);
+        o[3] = Terrain("树林", 3);
+        o[4] = Prefab("大树");
+        o[5] = Prefab("花");
+        o[6] = Prefab("草");
+        o[7] = Prefab("竹子");
+        o[8] = Prefab("壁画");
+        o[9] = Prefab("雕像");
+        o[10] = Prefab("材料坑");
+        o[11] = Prefab("毒池");
+        o[12] = Prefab("蛇洞");
+        o[13] = Prefab("隐藏商店");
+        o[14] = Prefab("竹林入口", typeof(BoxCollider2D), typeof(ChangeMap));
+        o[14].GetComponent<BoxCollider2D>().isTrigger = true;
+        o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
+        o[16] = Prefab("石头");
+        o[17] = Terrain("土地", 17);
+        o[18] = Prefab("地面", typeof(SpriteMerge));
+        o[18].GetComponent<SpriteMerge>().width = 10;
+        o[18].GetComponent<SpriteMerge>().height = 10;
+        o[18].GetComponent<SpriteMerge>().id = 18;
+        o[19] = Prefab("外壁");
+        o[20] = Prefab("屏障");
+        o[21] = Prefab("烤肉点");
+        o[22] = Prefab("骨头");
+        o[23] = Prefab("蜂巢");
+        var cloud = Engine.Prefab("云朵", g => g.AddComponent<Cloud>());
+        GameScene.Make("影子", cloud.transform, typeof(SpriteRenderer));
+        o[24] = Prefab("云", typeof(CloudCreater));
+        var creater = o[24].GetComponent<CloudCreater>();
+        creater.width = creater.height = 100;
+        creater.ratio = 10;
+        creater.Cloud = new[] { cloud };
+        return o;
+    }
+}
