@@ -122,6 +122,7 @@ public static class GameScene
         var ui = Add<UIManager>("UIManager", canvas);
         ui.Canvas = canvas.gameObject;
         AdPrompt(ui, canvas);
+        Make("KnapsackOpen", canvas, typeof(RectTransform), typeof(Image)).transform.position = new Vector3(1800, 1000);
         var weight = Make("负重条", canvas, typeof(RectTransform), typeof(Slider), typeof(UIWeightiao));
         weight.SetActive(false);
         ui.weightTiao = weight;
