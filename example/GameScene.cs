@@ -103,6 +103,27 @@ public static class GameScene
         return settings;
     }
 
+    /// <summary>The skill bar: three buttons, each a handle with a cooldown overlay, and the fixed skill bag behind it.</summary>
+    public static UIUseSkill SkillBar(Transform canvas)
+    {
+        var bar = Add<UIUseSkill>("技能栏", canvas);
+        for (int i = 0; i < 3; i++)
+        {
+            var slot = Make("技能" + i, bar.transform, typeof(RectTransform), typeof(ItemReceive));
+            ((RectTransform)slot.transform).sizeDelta = new Vector2(200, 200);
+            var handle = Make("按钮", slot.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+            var cd = Make("冷却", handle.transform, typeof(RectTransform), typeof(Image));
+            Make("时间", cd.transform, typeof(RectTransform), typeof(Text));
+            cd.SetActive(false);
+        }
+        var manager = Add<UISkillManeger>("UISkillManager", canvas);
+        manager.skillUI = bar.gameObject;
+        manager.uiSkillKnapsack = ScriptableObject.CreateInstance<Knapsack>();
+        manager.uiSkillKnapsack.fixedKnapsack = true;
+        manager.uiSkillKnapsack.items.AddRange(new Item[3]);
+        return bar;
+    }
+
     /// <summary>The whole game scene.</summary>
     public static void Build()
     {
@@ -122,6 +143,7 @@ public static class GameScene
         var ui = Add<UIManager>("UIManager", canvas);
         ui.Canvas = canvas.gameObject;
         AdPrompt(ui, canvas);
+        SkillBar(canvas);
         Make("KnapsackOpen", canvas, typeof(RectTransform), typeof(Image)).transform.position = new Vector3(1800, 1000);
         var weight = Make("负重条", canvas, typeof(RectTransform), typeof(Slider), typeof(UIWeightiao));
         weight.SetActive(false);
