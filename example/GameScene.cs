@@ -54,6 +54,8 @@ public static class GameScene
         Make("GameManager", null, typeof(GameManager));
         var p = Make("Player", null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Attribute), typeof(Move), typeof(Player));
         p.tag = "Player";
+        // Off the map until the loading screen places it, so it touches no entrance while the world is built.
+        p.transform.position = new Vector3(0, 10000);
         p.GetComponent<Rigidbody2D>().drag = 2;
         var whole = Make("整体", p.transform, typeof(SpriteRenderer));
         foreach (string part in new[] { "脑袋", "身体" })

@@ -14,6 +14,7 @@ public static class Program
         int size = args.Length > 0 ? int.Parse(args[0]) : 150;
         int seed = args.Length > 1 ? int.Parse(args[1]) : 1;
         Engine.Reset(seed);
+        if (Environment.GetEnvironmentVariable("GAME_LOG") != null) Engine.Logger = Console.WriteLine;
         Engine.RegisterScene("Game", GameScene.Build);
         Engine.LoadScene(GameScene.Build);
         Engine.Frame();
@@ -28,13 +29,13 @@ public static class Program
         world.CreatMap();
 
         string tips = null;
-        while (true)
+        for (int frame = 0; !world.IsOver(); frame++)
         {
             if (world.tips != tips) Console.WriteLine(tips = world.tips);
-            if (world.IsOver()) break;
-            if (Engine.Errors.Count > 0) { Console.WriteLine("生成失败：" + Engine.Errors[0].Message); Environment.Exit(1); }
+            if (Engine.Errors.Count > 0 || frame > 100) { Console.WriteLine("生成失败"); Environment.Exit(1); }
             Engine.Frame();
         }
+        Console.WriteLine(world.tips);
         // The loading screen's button.
         world.SetPlayer();
         Engine.Frame();
