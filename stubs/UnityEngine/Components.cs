@@ -27,8 +27,6 @@ namespace UnityEngine
             w = width; h = height;
             pixels = new Color[width * height];
         }
-        public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, h - 1) * w + Math.Clamp(x, 0, w - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public Color[] GetPixels(int x, int y, int bw, int bh)
         {
@@ -59,19 +57,15 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
-        public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; objectName = source.objectName; }
     }
 
     public class Font : Object { public static event Action<Font> textureRebuilt; }
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material;
-        public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder;
         public string sortingLayerName = "Default";
     }
@@ -80,24 +74,16 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
-
-    public class TrailRenderer : Renderer { public float time; }
 
     /// <summary>Keeps the clip and whether it plays.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
-        public bool loop, mute;
         [NonSerialized] bool playing;
         public bool isPlaying => playing;
         public void Play() => playing = clip != null;
         public void Pause() => playing = false;
-        public void UnPause() => playing = clip != null;
-        public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip c) { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
     }
 
@@ -119,18 +105,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
-        public float speed = 1;
         [NonSerialized] internal string state = "";
         [NonSerialized] readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public void SetBool(string n, bool v) => values[n] = v;
         public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
-        public void SetTrigger(string n) => values[n] = true;
-        public void ResetTrigger(string n) => values[n] = false;
-        public void SetInteger(string n, int v) => values[n] = v;
-        public int GetInteger(string n) => values.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public void SetFloat(string n, float v) => values[n] = v;
-        public float GetFloat(string n) => values.TryGetValue(n, out var v) && v is float f ? f : 0;
-        public void Play(string s) => state = s;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
     }
 
@@ -138,7 +116,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public Color backgroundColor;
         public static Camera main => Engine.SceneGameObjects().Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
         float UnitsPerPixel => 2 * orthographicSize / Screen.height;
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -153,22 +130,14 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float mass = 1;
-        public float gravityScale = 1;
+        /// <summary>Linear drag: each fixed step the velocity shrinks by 1 / (1 + step * drag).</summary>
         public float drag;
-        public bool isKinematic;
-        public RigidbodyType2D bodyType;
-        public Vector2 position { get => transform.position; set => transform.position = value; }
-        /// <summary>Changes the velocity by force / mass over one fixed step (an impulse: at once).</summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-            => velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
-        public void MovePosition(Vector2 p) => transform.position = p;
+        /// <summary>Changes the velocity by force / mass over one fixed step.</summary>
+        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
     }
 
     /// <summary>Plain shapes: box, circle, and a polygon as the bounds of its points.</summary>
@@ -201,7 +170,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Rect WorldBounds()
         {
             Vector3 s = transform.lossyScale; Vector2 c = Center;
@@ -232,10 +201,7 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin = new GUISkin();
-        public static Color color = Color.white;
-        public static void Label(Rect r, string text) { }
         public static void Label(Rect r, string text, GUIStyle style) { }
-        public static void Label(Rect r, GUIContent content, GUIStyle style) { }
     }
     public class GUISkin : Object { public GUIStyle label = new GUIStyle(); public Font font; }
     public class GUIStyleState { public Color textColor; }
@@ -244,9 +210,7 @@ namespace UnityEngine
         public GUIStyleState normal = new GUIStyleState();
         public int fontSize;
         public Font font;
-        public GUIStyle() { }
         public Vector2 CalcSize(GUIContent c) => new Vector2(c.text.Length * (fontSize > 0 ? fontSize : 12) * 0.6f, fontSize > 0 ? fontSize : 12);
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; font = other.font; normal.textColor = other.normal.textColor; }
     }
     public class GUIContent { public string text; public GUIContent(string text) { this.text = text; } }
 }

@@ -77,7 +77,6 @@ namespace UnityEngine
                 Time.inFixed = true;
                 try
                 {
-                    Time.fixedTime += Time.fixedDeltaTime;
                     Each("FixedUpdate");
                     Physics2DStep();
                 }
@@ -288,7 +287,6 @@ namespace UnityEngine
         }
 
         internal static void Invoke(MonoBehaviour mb, string method, float delay) => invokes.Add((mb, method, Time.time + delay));
-        internal static void CancelInvoke(MonoBehaviour mb) => invokes.RemoveAll(i => i.mb == (object)mb);
 
         static void RunInvokes()
         {
@@ -387,10 +385,10 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.objectName) { selfActive = src.selfActive, layer = src.layer, tag = src.tag };
+            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag };
             map[src] = g;
             Transform st = src.transform;
-            if (st is RectTransform srt) { var rt = g.AddComponent<RectTransform>(); rt.sizeDelta = srt.sizeDelta; rt.pivot = srt.pivot; }
+            if (st is RectTransform srt) { var rt = g.AddComponent<RectTransform>(); rt.sizeDelta = srt.sizeDelta; }
             Transform t = g.transform;
             t.localPos = st.localPos; t.localRot = st.localRot; t.localScl = st.localScl;
             map[st] = t;
@@ -412,7 +410,7 @@ namespace UnityEngine
         {
             string name = pendingScene;
             pendingScene = null;
-            foreach (GameObject r in Roots()) if (!r.keepOnLoad) DestroyNow(r);
+            foreach (GameObject r in Roots()) DestroyNow(r);
             if (sceneBuilders.TryGetValue(name, out Action build)) LoadScene(build);
         }
 

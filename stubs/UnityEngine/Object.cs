@@ -18,7 +18,6 @@ namespace UnityEngine
             get => this is Component c ? c.gameObject.objectName : objectName;
             set { if (this is Component c) c.gameObject.objectName = value; else objectName = value; }
         }
-        public int GetInstanceID() => instanceId;
 
         /// <summary>Unity's rule: a destroyed object equals null.</summary>
         public static bool operator ==(Object a, Object b)
@@ -36,11 +35,6 @@ namespace UnityEngine
         public static void Destroy(Object o) => Engine.Destroy(o, 0);
         public static void Destroy(Object o, float t) => Engine.Destroy(o, t);
         public static void DestroyImmediate(Object o) => Engine.DestroyNow(o);
-        public static void DontDestroyOnLoad(Object o)
-        {
-            GameObject g = o as GameObject ?? (o as Component)?.gameObject;
-            if (g != null) g.transform.root.gameObject.keepOnLoad = true;
-        }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
@@ -59,10 +53,8 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool selfActive = true;
         [NonSerialized] internal bool isAsset;
-        [NonSerialized] internal bool keepOnLoad;
         [NonSerialized] internal bool wasActive;
         [NonSerialized] string tagName = "Untagged";
-        public int layer;
         public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
@@ -111,7 +103,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default; }
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -132,8 +123,6 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string method, object value = null) => Engine.Send(this, method, value == null ? new object[0] : new[] { value });
-
         /// <summary>Active scene objects only; a path with '/' is walked from a root.</summary>
         public static GameObject Find(string name)
         {
@@ -152,8 +141,7 @@ namespace UnityEngine
             }
             return Engine.SceneGameObjects().FirstOrDefault(g => g.objectName == name);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneGameObjects().FirstOrDefault(g => g.tagName == tag);
+        public static GameObject FindWithTag(string tag) => Engine.SceneGameObjects().FirstOrDefault(g => g.tagName == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneGameObjects().Where(g => g.tagName == tag).ToArray();
     }
 
@@ -165,13 +153,10 @@ namespace UnityEngine
         public string tag { get => owner.tag; set => owner.tag = value; }
         public bool CompareTag(string t) => owner.CompareTag(t);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type t) => owner.GetComponent(t);
-        public Component GetComponent(string type) => owner.GetComponent(type);
         public T[] GetComponents<T>() => owner.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-        public void SendMessage(string method, object value = null) => owner.SendMessage(method, value);
     }
 
     public class Behaviour : Component
@@ -202,10 +187,8 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 0 ? new object[0] : new[] { value };
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args));
         }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this);
         public static void print(object message) => Engine.Log(message);
     }
 

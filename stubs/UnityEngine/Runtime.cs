@@ -9,21 +9,18 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float delta, unscaledDelta;
+        static float delta;
         internal static bool inFixed;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime => inFixed ? fixedDeltaTime : delta;
-        public static float unscaledDeltaTime => unscaledDelta;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float fixedTime { get; internal set; }
-        public static int frameCount => Engine.frame;
 
-        internal static void Reset() { delta = unscaledDelta = 0; time = unscaledTime = fixedTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
+        internal static void Reset() { delta = 0; time = unscaledTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
         internal static void Advance(float dt)
         {
-            unscaledDelta = dt; delta = dt * timeScale;
+            delta = dt * timeScale;
             time += delta; unscaledTime += dt;
         }
     }
@@ -32,20 +29,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304, Mouse0 = 323, Mouse1, Mouse2
-    }
+    public enum KeyCode { None = 0, Z = 122 }
 
     /// <summary>Fed by the host through Engine.</summary>
     public static class Input
@@ -59,11 +47,8 @@ namespace UnityEngine
         internal static void EndFrame() => pressed.Clear();
 
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => Math.Sign(GetAxis(name));
         public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => pressed.Contains(k);
-        public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonDown(int b) => pressed.Contains(KeyCode.Mouse0 + b);
         public static Vector3 mousePosition => mouse;
         public static int touchCount => touches.Count;
         public static Touch GetTouch(int i) => touches[i];
@@ -92,14 +77,8 @@ namespace UnityEngine
         static void Set(string key, object v) { Data[key] = JsonSerializer.SerializeToElement(v); Save(); }
 
         public static int GetInt(string key, int def = 0) => Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : def;
-        public static float GetFloat(string key, float def = 0) => Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : def;
-        public static string GetString(string key, string def = "") => Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : def;
         public static void SetInt(string key, int v) => Set(key, v);
-        public static void SetFloat(string key, float v) => Set(key, v);
         public static void SetString(string key, string v) => Set(key, v);
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -107,18 +86,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, Android, IPhonePlayer, WindowsEditor, LinuxEditor }
-
     public static class Application
     {
         /// <summary>GAME_DATA_DIR, else a GameData folder in the user's local application data.</summary>
         public static string persistentDataPath =>
             Environment.GetEnvironmentVariable("GAME_DATA_DIR") is string d && d.Length > 0 ? d
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameData");
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
-        public static void Quit() { }
     }
 
     public static class Screen
@@ -130,14 +103,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; }
-
     public static class SceneManager
     {
-        static string active = "";
         /// <summary>At the end of the frame, the scene's objects go and the host's builder for name runs.</summary>
-        public static void LoadScene(string name) { active = name; Engine.RequestScene(name); }
-        public static void LoadScene(int index) => LoadScene(index.ToString());
-        public static Scene GetActiveScene() => new Scene { name = active };
+        public static void LoadScene(string name) => Engine.RequestScene(name);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         [SerializeField] internal Vector3 localScl = Vector3.one;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -36,17 +35,8 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
-        public Vector3 forward => rotation * Vector3.forward;
-
-        static Quaternion FromTo(Vector3 from, Vector3 to)
-        {
-            float angle = Vector3.Angle(from, to);
-            Vector3 axis = Vector3.Cross(from, to);
-            if (axis.sqrMagnitude < 1e-12f) axis = Vector3.forward;
-            return Quaternion.AngleAxis(angle, axis);
-        }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -73,16 +63,12 @@ namespace UnityEngine
             if (wasActive != owner.activeInHierarchy) Engine.RefreshActive(owner);
         }
 
-        List<Transform> Siblings => parentT != null ? parentT.children : Engine.RootTransforms();
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
-            var s = Siblings;
+            var s = parentT != null ? parentT.children : Engine.RootTransforms();
             s.Remove(this);
             s.Insert(Math.Max(0, Math.Min(i, s.Count)), this);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>Finds a child by name or path; inactive children are found too.</summary>
         public Transform Find(string path)
@@ -97,30 +83,21 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
-        public void Translate(Vector3 v) => Translate(v, Space.Self);
-        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? rotation * v : v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public void Rotate(Vector3 euler) => localRot = localRot * Quaternion.Euler(euler);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        /// <summary>Moves along the object's own axes.</summary>
+        public void Translate(Vector3 v) => position += rotation * v;
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
         }
-        public void LookAt(Vector3 target) => right = target - position;
     }
-
-    public enum Space { World, Self }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 sizeDelta;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }

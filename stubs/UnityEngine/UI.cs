@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
@@ -50,7 +49,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
     }
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
