@@ -10,12 +10,9 @@ namespace Together
 
         public static Action<string, string, string> AdShowFailedCallback;
         public static Action<string, string, bool> AdCloseCallback;
-        public static bool Initialized { get; private set; }
-        public static bool DebugModel { get; private set; }
-
-        public static void Initialize(string appId) { Initialized = true; }
+        public static void Initialize(string appId) { }
         public static void PreloadAd() { }
-        public static void SetDebugModel(bool debug) { DebugModel = debug; }
+        public static void SetDebugModel(bool debug) { }
 
         /// <summary>Only a test calls this: an ad becomes available for the scene.</summary>
         public static void GiveAd(string scene) { ready.Add(scene); }
