@@ -68,7 +68,7 @@ namespace UnityEngine
             if (t == typeof(Texture2D)) return new Texture2D(Int(e, "width"), Int(e, "height")) { objectName = n };
             Object o = (Object)Activator.CreateInstance(t, true);
             o.objectName = n;
-            SetFields(o, e);
+            if (e.TryGetProperty("fields", out var fields)) SetFields(o, fields);
             return o;
         }
 
@@ -83,7 +83,7 @@ namespace UnityEngine
                 foreach (JsonElement c in comps.EnumerateArray())
                 {
                     Type t = TypeOf(c.GetProperty("type").GetString());
-                    Component comp = t == typeof(Transform) ? g.transform : g.GetComponent(t) is Component have && t == typeof(RectTransform) ? have : g.AddComponent(t);
+                    Component comp = t == typeof(Transform) ? g.transform : g.AddComponent(t);
                     pending.Add((comp, c));
                 }
             if (e.TryGetProperty("children", out var kids))
@@ -96,18 +96,12 @@ namespace UnityEngine
             foreach (var (comp, c) in pending)
             {
                 if (c.TryGetProperty("enabled", out var en) && comp is Behaviour b) b.enabled = en.GetBoolean();
-                if (comp is Transform tr && c.TryGetProperty("fields", out var tf))
-                {
-                    if (tf.TryGetProperty("position", out var p)) tr.localPosition = (Vector3)Value(p, typeof(Vector3));
-                    if (tf.TryGetProperty("scale", out var s)) tr.localScale = (Vector3)Value(s, typeof(Vector3));
-                }
-                else SetFields(comp, c);
+                if (c.TryGetProperty("fields", out var fields)) SetFields(comp, fields);
             }
         }
 
-        static void SetFields(object o, JsonElement e)
+        static void SetFields(object o, JsonElement fields)
         {
-            if (!e.TryGetProperty("fields", out var fields)) return;
             FieldInfo[] known = Serializer.Fields(o.GetType());
             foreach (JsonProperty p in fields.EnumerateObject())
             {
@@ -147,11 +141,7 @@ namespace UnityEngine
                 return l;
             }
             object o = Activator.CreateInstance(t, true);
-            foreach (JsonProperty p in e.EnumerateObject())
-            {
-                FieldInfo f = Serializer.Fields(t).First(x => x.Name == p.Name);
-                f.SetValue(o, Value(p.Value, f.FieldType));
-            }
+            SetFields(o, e);
             return o;
         }
     }
