@@ -139,12 +139,14 @@ namespace UnityEngine
             if (c is Rigidbody2D rb) bodies.Add(rb);
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
-            if (suspended == 0 && c.owner.activeInHierarchy)
-            {
-                mb.awoken = true;
-                Call(mb, "Awake");
-                if (mb.enabled && !mb.destroyed) Call(mb, "OnEnable");
-            }
+            if (suspended == 0 && c.owner.activeInHierarchy) Wake(mb);
+        }
+
+        /// <summary>Awake the first time, then OnEnable if the script is enabled and its object active.</summary>
+        static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+            if (mb.enabled && !mb.destroyed && mb.owner.activeInHierarchy) Call(mb, "OnEnable");
         }
 
         static void ReplaceTransform(RectTransform rt)
@@ -171,11 +173,7 @@ namespace UnityEngine
                 foreach (Component c in g.components.ToArray())
                 {
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-                    if (now)
-                    {
-                        if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-                        if (mb.enabled && g.activeInHierarchy) Call(mb, "OnEnable");
-                    }
+                    if (now) Wake(mb);
                     else if (mb.awoken)
                     {
                         if (mb.enabled) Call(mb, "OnDisable");
@@ -222,7 +220,7 @@ namespace UnityEngine
         static void Each(string name)
         {
             foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && FindMethod(mb.GetType(), name) != null) Call(mb, name);
+                if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, name);
         }
 
         static void RunStarts()
