@@ -11,9 +11,8 @@ public static class GameScene
 {
     public static GameObject Make(string name, Transform parent = null, params Type[] components)
     {
-        var g = new GameObject(name);
+        var g = new GameObject(name, components);
         if (parent != null) g.transform.SetParent(parent, false);
-        foreach (Type t in components) g.AddComponent(t);
         return g;
     }
 
