@@ -21,6 +21,14 @@ public static class GameScene
     /// <summary>A blank sprite whose texture has the given size.</summary>
     public static Sprite Blank(int w = 32, int h = 32) => Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 32);
 
+    /// <summary>A blank clip as the editor's animation asset holds it: played while `condition` is true (null: while
+    /// enabled), its events sent to the object's scripts at their times.</summary>
+    public static AnimationClip Clip(string name, string condition, float length, bool loop, params AnimationEvent[] events) =>
+        new AnimationClip { name = name, condition = condition, length = length, isLooping = loop, events = events };
+
+    public static AnimationEvent Event(float time, string method, float floatParameter = 0, int intParameter = 0) =>
+        new AnimationEvent { time = time, functionName = method, floatParameter = floatParameter, intParameter = intParameter };
+
     /// <summary>A prefab with a blank sprite and the given components.</summary>
     static GameObject Prefab(string name, params Type[] components) => Engine.Prefab(name, g =>
     {
@@ -62,6 +70,10 @@ public static class GameScene
             var g = Make(part, whole.transform, typeof(SpriteRenderer), typeof(Animator));
             for (int i = 0; i < 3; i++) Make("槽" + i, g.transform);
         }
+        // The body's run clip bobs the player up and back down each step.
+        var body = whole.transform.Find("身体").gameObject;
+        body.AddComponent<RunUpDown>();
+        body.GetComponent<Animator>().clips = new[] { Clip("跑", "IsRun", 0.4f, true, Event(0.1f, "RunUp", 0.1f), Event(0.3f, "RunDown", 0.1f)) };
         Make("Weapon", p.transform);
         var attr = p.GetComponent<Attribute>();
         attr.Tape = Attribute.ObjectTape.玩家;

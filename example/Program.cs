@@ -5,6 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The start: builds the game scene, sets up a run on the settings screen, generates the overworld,
 /// places the player and walks a few seconds, printing what the game did.
+/// With standard input redirected, it builds the scene, runs one frame and then plays the typed commands (Commands).
 /// Arguments: [map size, 100 to 500] [random seed].
 /// </summary>
 public static class Program
@@ -18,6 +19,11 @@ public static class Program
         Engine.RegisterScene("Game", GameScene.Build);
         Engine.LoadScene(GameScene.Build);
         Engine.Frame();
+        if (Console.IsInputRedirected)
+        {
+            Commands.Run(Console.In);
+            return;
+        }
 
         var settings = UnityEngine.Object.FindObjectOfType<MapSettings>();
         var world = settings.rw;

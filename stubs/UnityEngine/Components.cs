@@ -101,15 +101,76 @@ namespace UnityEngine
         public bool IsName(string name) => state == name;
     }
 
-    /// <summary>Keeps parameter values; its current state is the name the host sets.</summary>
+    /// <summary>A blank clip: what the editor's animation asset holds, less the art. It plays while the bool named by
+    /// <see cref="condition"/> is true (none: whenever its Animator is enabled); its name is then the current state.</summary>
+    public class AnimationClip : Object
+    {
+        public string condition;
+        public float length;
+        public bool isLooping;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    /// <summary>At its time in the clip, functionName is sent to the scripts of the Animator's object, with the
+    /// parameter that fits the method's one argument, if it takes one.</summary>
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public float floatParameter;
+        public int intParameter;
+        public string stringParameter;
+    }
+
+    /// <summary>Keeps parameter values and plays its clips: the first whose bool is true, else the one with none.
+    /// The host may set a state by hand where no bool leads to it.</summary>
     public class Animator : Behaviour
     {
         public AnimatorControllerParameter[] parameters = new AnimatorControllerParameter[0];
+        public AnimationClip[] clips = new AnimationClip[0];
         [NonSerialized] internal string state = "";
+        [NonSerialized] AnimationClip playing;
+        [NonSerialized] float clipTime;
         [NonSerialized] readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public void SetBool(string n, bool v) => values[n] = v;
         public bool GetBool(string n) => values.TryGetValue(n, out var v) && v is bool b && b;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
+
+        /// <summary>One frame of play: switches clip when the bools say so, advances it and fires the events it passes.</summary>
+        internal void Tick(float dt)
+        {
+            if (!isActiveAndEnabled) { playing = null; return; }
+            AnimationClip next = playing != null && playing.condition != null && GetBool(playing.condition) ? playing
+                : clips.FirstOrDefault(c => c.condition != null && GetBool(c.condition)) ?? clips.FirstOrDefault(c => c.condition == null);
+            if (next != playing)
+            {
+                playing = next;
+                clipTime = 0;
+                if (next == null) { state = ""; return; }
+                state = next.name;
+                Fire(-1, 0);
+            }
+            if (playing == null) return;
+            float from = clipTime;
+            clipTime += dt;
+            if (!playing.isLooping) { Fire(from, Math.Min(clipTime, playing.length)); clipTime = Math.Min(clipTime, playing.length); return; }
+            while (playing.length > 0 && clipTime >= playing.length && isActiveAndEnabled)
+            {
+                Fire(from, playing.length);
+                from = -1;
+                clipTime -= playing.length;
+            }
+            Fire(from, clipTime);
+        }
+
+        /// <summary>Sends the events whose time lies in (from, to].</summary>
+        void Fire(float from, float to)
+        {
+            AnimationClip clip = playing;
+            if (from >= to) return;
+            foreach (AnimationEvent e in clip.events)
+                if (e.time > from && e.time <= to && playing == clip && !destroyed) Engine.SendEvent(gameObject, e);
+        }
     }
 
     /// <summary>Orthographic: the screen maps onto 2*orthographicSize world units of height round the camera.</summary>

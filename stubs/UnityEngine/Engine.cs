@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly List<Collider2D> colliders = new List<Collider2D>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static readonly List<Animator> animators = new List<Animator>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static int suspended;
         static string pendingScene;
@@ -36,7 +37,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in all.ToArray()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             all.Clear(); roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
-            colliders.Clear(); bodies.Clear(); touching.Clear(); sceneBuilders.Clear(); Errors.Clear();
+            colliders.Clear(); bodies.Clear(); animators.Clear(); touching.Clear(); sceneBuilders.Clear(); Errors.Clear();
             suspended = 0; pendingScene = null; fixedAccumulator = 0; frame = 0;
             Random.rng = new System.Random(seed);
             Time.Reset(); Input.Reset(); PlayerPrefs.Reset(); Resources.Reset(); Screen.width = 1920; Screen.height = 1080;
@@ -51,6 +52,23 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) => sceneBuilders[name] = build;
+        public static bool HasScene(string name) => sceneBuilders.ContainsKey(name);
+
+        /// <summary>The scene object at a '/'-separated path from a root, inactive ones included; null if there is none.</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split('/', 2);
+            foreach (GameObject r in Roots())
+            {
+                if (r.objectName != parts[0]) continue;
+                Transform t = parts.Length == 1 ? r.transform : r.transform.Find(parts[1]);
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        /// <summary>The scene's root objects.</summary>
+        public static GameObject[] SceneRoots() => Roots().ToArray();
 
         /// <summary>A prefab: a template outside the scene, never woken, found by no Find.</summary>
         public static GameObject Prefab(string name, Action<GameObject> build = null)
@@ -85,6 +103,7 @@ namespace UnityEngine
             Each("Update");
             RunInvokes();
             RunCoroutines();
+            foreach (Animator a in animators.ToArray()) if (!a.destroyed) a.Tick(Time.deltaTime);
             Each("LateUpdate");
             Input.EndFrame();
             RunDestroys();
@@ -137,6 +156,7 @@ namespace UnityEngine
             if (c is RectTransform rt && c.owner.components[0].GetType() == typeof(Transform)) ReplaceTransform(rt);
             if (c is Collider2D col) colliders.Add(col);
             if (c is Rigidbody2D rb) bodies.Add(rb);
+            if (c is Animator an) animators.Add(an);
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
             if (suspended == 0 && c.owner.activeInHierarchy) Wake(mb);
@@ -196,12 +216,17 @@ namespace UnityEngine
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null || m.GetParameters().Length != args.Length) return;
+            ParameterInfo[] ps = m.GetParameters();
             try
             {
+                for (int i = 0; i < args.Length; i++)
+                    if (args[i] is IConvertible && !ps[i].ParameterType.IsInstanceOfType(args[i]) && !ps[i].ParameterType.IsEnum)
+                        args[i] = Convert.ChangeType(args[i], ps[i].ParameterType);
                 object r = m.Invoke(mb, args);
                 if (r is IEnumerator e) StartCoroutine(mb, e);
             }
             catch (TargetInvocationException ex) { Fail(ex.InnerException); }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException) { Fail(ex); }
         }
 
         internal static void Fail(Exception ex)
@@ -212,9 +237,23 @@ namespace UnityEngine
 
         internal static void Log(object message) => Logger?.Invoke(message?.ToString() ?? "Null");
 
-        internal static void Send(GameObject g, string method, object[] args)
+        /// <summary>Sends a method by name to every script of g, as a Button's On Click entry or a mouse event does.</summary>
+        public static void Send(GameObject g, string method, params object[] args)
         {
             foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Call(mb, method, args);
+        }
+
+        /// <summary>An animation event: the method with no argument, or with the event's parameter of the type it takes.</summary>
+        internal static void SendEvent(GameObject g, AnimationEvent e)
+        {
+            foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>())
+            {
+                ParameterInfo[] p = FindMethod(mb.GetType(), e.functionName)?.GetParameters();
+                if (p == null) continue;
+                Type t = p.Length == 1 ? p[0].ParameterType : null;
+                object arg = t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter : t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : null;
+                Call(mb, e.functionName, p.Length == 0 ? new object[0] : new[] { arg });
+            }
         }
 
         static void Each(string name)
@@ -349,6 +388,7 @@ namespace UnityEngine
             }
             if (c is Collider2D col) colliders.Remove(col);
             if (c is Rigidbody2D rb) bodies.Remove(rb);
+            if (c is Animator an) animators.Remove(an);
             c.destroyed = true;
         }
 
