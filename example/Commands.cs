@@ -48,6 +48,8 @@ public static class Commands
                 {
                     GameObject g = At(w[1]);
                     if (g == null) break;
+                    // A Button's On Click entry may also show or hide an object.
+                    if (w[2] == "SetActive" && w.Length > 3) { g.SetActive(bool.Parse(w[3])); break; }
                     if (!g.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(w[2], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null))
                     { Console.WriteLine($"{w[1]} 没有 {w[2]}"); break; }
                     Engine.Send(g, w[2], w.Length > 3 ? new[] { Argument(w[3]) } : new object[0]);
@@ -75,9 +77,20 @@ public static class Commands
         return s;
     }
 
+    /// <summary>The object at PATH; a part "#N" is the Nth child (from 0), for rows of copies with one name.</summary>
     static GameObject At(string path)
     {
-        GameObject g = Engine.Find(path);
+        int cut = path.IndexOf("/#");
+        GameObject g = Engine.Find(cut < 0 ? path : path.Substring(0, cut));
+        if (cut >= 0)
+            foreach (string part in path.Substring(cut + 1).Split('/'))
+            {
+                if (g == null) break;
+                int n;
+                Transform t = part.StartsWith("#") && int.TryParse(part.Substring(1), out n)
+                    ? (n < g.transform.childCount ? g.transform.GetChild(n) : null) : g.transform.Find(part);
+                g = t?.gameObject;
+            }
         if (g == null) Console.WriteLine($"没有这个物体：{path}");
         return g;
     }

@@ -68,7 +68,7 @@ public static class GameScene
         foreach (string part in new[] { "脑袋", "身体" })
         {
             var g = Make(part, whole.transform, typeof(SpriteRenderer), typeof(Animator));
-            for (int i = 0; i < 3; i++) Make("槽" + i, g.transform);
+            foreach (string slot in part == "脑袋" ? new[] { "头盔", "发饰", "表情" } : new[] { "护甲", "背饰", "特效" }) Make(slot, g.transform);
         }
         // The body's run clip bobs the player up and back down each step.
         var body = whole.transform.Find("身体").gameObject;
@@ -169,6 +169,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Items(canvas, ui, world);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -211,5 +212,274 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+    // ---- Items: find and pick up, the knapsack, equipment and weapons, the item picker, the capsule box ----
+
+    /// <summary>The Item assets of the scene, by id.</summary>
+    public static Item Food, ExpCrystal, Guide, Wood, Helmet, Hair, Face, Armour, Back, Effect, StoneSword;
+
+    /// <summary>An Item asset with plain values and a blank image; `body` is what using or wearing it makes.</summary>
+    public static Item NewItem(int id, string name, ItemTape tape, float weight, int maxHold = 1, GameObject body = null)
+    {
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.name = item.itemName = item.information = name;
+        item.id = id;
+        item.itemTape = tape;
+        item.weight = weight;
+        item.maxHold = maxHold;
+        item.quality = ItemQuality.普通;
+        item.image = Blank();
+        item.gameObject = body;
+        return item;
+    }
+
+    /// <summary>A consumable: its prefab runs the uses on the player.</summary>
+    static Item Consumable(int id, string name, float weight, int maxHold, Type use)
+    {
+        Item item = NewItem(id, name, ItemTape.道具, weight, maxHold, Engine.Prefab(name, g => g.AddComponent(use)));
+        item.use = true;
+        return item;
+    }
+
+    /// <summary>A piece worn in one of the player's slots: its model adds the item's stats while worn.</summary>
+    static Item Wearable(int id, string name, ItemTape tape, EquipTape slot, float weight)
+    {
+        GameObject model = Prefab(name, typeof(Equip), typeof(EquipBuff));
+        Item item = NewItem(id, name, tape, weight, 1, model);
+        model.GetComponent<Equip>().equipTape = slot;
+        model.GetComponent<Equip>().equipItem = item;
+        return item;
+    }
+
+    /// <summary>Makes g an item lying in the world: A in its trigger puts `num` of the item in the bag.</summary>
+    static GameObject Lying(GameObject g, Item item, int num = 1)
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<CircleCollider2D>().isTrigger = true;
+        g.AddComponent<ItemOnWorld>().thisitem = item;
+        g.GetComponent<ItemOnWorld>().ItemNum = num;
+        return g;
+    }
+
+    /// <summary>A hidden spot: A in its trigger uncovers what lies under its inactive `item` child.</summary>
+    static GameObject HiddenSpot(string name, params (Item item, int num)[] items) => Engine.Prefab(name, g =>
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        var box = g.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(3, 3);
+        g.AddComponent<HideItem>();
+        var hidden = Make("item", g.transform);
+        for (int i = 0; i < items.Length; i++)
+            Lying(Make(items[i].item.itemName, hidden.transform), items[i].item, items[i].num).transform.localPosition = new Vector3(0.1f * i, 0);
+        hidden.SetActive(false);
+    });
+
+    /// <summary>The items, the hidden spots among the world's prefabs, the player's slots, the bag and its panels,
+    /// the weapon bar, the item picker and the capsule boxes.</summary>
+    static void Items(Transform canvas, UIManager ui, RandomWorld world)
+    {
+        Food = Consumable(1, "烤肉", 0.5f, 20, typeof(UseItem));
+        Food.hp = 20;
+        ExpCrystal = Consumable(2, "进化结晶", 0.1f, 20, typeof(UseZXJJ));
+        ExpCrystal.gameObject.GetComponent<UseZXJJ>().exp = 5;
+        Guide = Consumable(3, "新手秘典", 0, 1, typeof(OpenXXMD));
+        Guide.noConsume = Guide.justOne = true;
+        Wood = NewItem(4, "木材", ItemTape.材料, 1, 99);
+        Helmet = Wearable(5, "头盔", ItemTape.头盔, EquipTape.头盔, 2);
+        Helmet.dp = 5;
+        Hair = Wearable(6, "发带", ItemTape.发饰, EquipTape.发饰, 0.5f);
+        Hair.lucky = 5;
+        Face = Wearable(7, "眼镜", ItemTape.表情, EquipTape.表情, 0.5f);
+        Face.iq = 3;
+        Armour = Wearable(8, "皮甲", ItemTape.护甲, EquipTape.护甲, 5);
+        Armour.Msp = 30;
+        Back = Wearable(9, "披风", ItemTape.背饰, EquipTape.背饰, 1);
+        Back.speed = 1;
+        Effect = Wearable(10, "光环", ItemTape.特效, EquipTape.特效, 0);
+        Effect.gameObject.AddComponent<LuckyBuff>().lucky = 10;
+        StoneSword = NewItem(23, "石中剑", ItemTape.武器, 3);
+        Engine.Prefab("(世界)石中剑", g => Lying(g, StoneSword));
+
+        GameObject[] o = world.objects;
+        o[8] = HiddenSpot("壁画", (Guide, 1));
+        o[9] = HiddenSpot("雕像", (ExpCrystal, 2));
+        o[10] = HiddenSpot("材料坑", (Wood, 3));
+        o[11] = HiddenSpot("毒池", (Wood, 1));
+        o[12] = HiddenSpot("蛇洞", (Wood, 2));
+        o[13] = HiddenSpot("隐藏商店", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (ExpCrystal, 1));
+        o[21] = HiddenSpot("烤肉点", (Food, 3));
+        o[22] = HiddenSpot("骨头", (ExpCrystal, 1));
+
+        // The fixed bags behind the player's slots: six worn pieces and three weapons.
+        var player = GameObject.Find("Player").GetComponent<Player>();
+        player.equips.fixedKnapsack = player.weapons.fixedKnapsack = true;
+        player.equips.items.AddRange(new Item[6]);
+        player.weapons.items.AddRange(new Item[3]);
+
+        var weapons = WeaponBar(canvas);
+        ui.itemSelect = ItemPicker(canvas).gameObject;
+        if (ui.handle == null) ui.handle = Make("Handle", canvas);
+        Knapsack(canvas, weapons);
+        Capsules();
+    }
+    /// <summary>The weapon bar on the HUD: the icon of the weapon in hand, its bullets; pressing it switches weapons.</summary>
+    static WeaponManager WeaponBar(Transform canvas)
+    {
+        var bar = Make("武器", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
+        bar.bullet = Make("子弹", bar.transform, typeof(RectTransform));
+        Make("数量", Make("图标", bar.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
+        bar.bullet.SetActive(false);
+        return bar;
+    }
+
+    /// <summary>The item picker, inactive until opened: the prompt and the list of item buttons.</summary>
+    static UISelectItem ItemPicker(Transform canvas)
+    {
+        var picker = Make("物品选择", canvas, typeof(RectTransform), typeof(UISelectItem)).GetComponent<UISelectItem>();
+        var bg = Make("BG", picker.transform, typeof(RectTransform)).transform;
+        Make("提示", bg, typeof(RectTransform), typeof(Text));
+        Make("物品列表", Make("物品Panel", bg, typeof(RectTransform)).transform, typeof(RectTransform));
+        // A button's On Click entry is its ItemReceive.Select.
+        picker.itemButton = Engine.Prefab("物品按钮", g =>
+        {
+            foreach (Type t in new[] { typeof(RectTransform), typeof(Image), typeof(Button), typeof(ItemReceive) }) g.AddComponent(t);
+            Make("名称", g.transform, typeof(RectTransform), typeof(Text));
+            Make("图标", g.transform, typeof(RectTransform), typeof(Image));
+            Make("说明", g.transform, typeof(RectTransform), typeof(Text));
+            Make("数量", g.transform, typeof(RectTransform), typeof(Text));
+        });
+        picker.gameObject.SetActive(false);
+        return picker;
+    }
+
+    /// <summary>Six blank frames, one for each quality, behind the cells.</summary>
+    static void Frames(GameObject g)
+    {
+        var frames = g.AddComponent<ItemLevelSprite>();
+        frames.level = new Sprite[6];
+        for (int i = 0; i < 6; i++) frames.level[i] = Blank();
+        frames.defaultsprite = Blank();
+    }
+
+    /// <summary>A panel that shows the selected item: its image, name, quality, stat rows and backing.</summary>
+    static T InfoPanel<T>(string name, Transform parent) where T : KnapsackEquipPanel
+    {
+        var panel = Make(name, parent, typeof(RectTransform), typeof(T)).GetComponent<T>();
+        var rows = Make("属性", panel.transform, typeof(RectTransform));
+        foreach (string row in new[] { "护甲", "恢复生命值", "增加进化度", "伤害", "真实伤害", "硬度", "速度", "幸运", "异能升阶值", "智力要求", "恢复生命比率", "总重量", "智力加成" })
+            Make(row, rows.transform, typeof(RectTransform), typeof(Text));
+        panel.equipInfo = new[] { Make("图片", panel.transform, typeof(RectTransform), typeof(Image)), Make("名称", panel.transform, typeof(RectTransform), typeof(Text)),
+            Make("品质", panel.transform, typeof(RectTransform), typeof(Text)), rows, Make("底板", panel.transform, typeof(RectTransform)) };
+        panel.gameObject.SetActive(false);
+        return panel;
+    }
+
+    /// <summary>The bag, inactive until KnapsackOpen shows it: tabs, cells, the panels of the selected item, the count
+    /// panel, the worn pieces and the weapon slots. Beside it, the attribute panel.</summary>
+    static void Knapsack(Transform canvas, WeaponManager weaponBar)
+    {
+        var knapsack = Make("Knapsack", canvas, typeof(RectTransform));
+        var bg = Make("BG", knapsack.transform, typeof(RectTransform)).transform;
+        Make("使用物品黑幕", bg, typeof(RectTransform), typeof(Image)).SetActive(false);
+        var bag = Make("背包", bg, typeof(RectTransform), typeof(KnapsackItem)).GetComponent<KnapsackItem>();
+        Frames(bag.gameObject);
+        bag.level = Add<Text>("等级", bg);
+        bag.levelName = Add<Text>("称号", bg);
+        bag.weightBearing = Add<Text>("负重", bg);
+        bag.cell = Engine.Prefab("格子", g =>
+        {
+            g.AddComponent<RectTransform>();
+            g.AddComponent<Image>();
+            var item = Make("物品", g.transform, typeof(RectTransform), typeof(Image), typeof(OnKnapsackItem));
+            Make("数量", item.transform, typeof(RectTransform), typeof(Text));
+            Make("耐久", item.transform, typeof(RectTransform), typeof(Slider));
+            item.SetActive(false);
+        });
+        var tabs = Make("分页", bg, typeof(RectTransform), typeof(KnapsackTag)).GetComponent<KnapsackTag>();
+        tabs.knapsack = bag;
+        bag.knapsackTag = tabs;
+        foreach (string tab in Enum.GetNames(typeof(KnapsackItemTag)))
+            Make("文字", Make(tab, tabs.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text)).GetComponent<Text>().text = tab;
+
+        var worn = Make("装备栏", bg, typeof(RectTransform), typeof(KnapsackEquipment)).GetComponent<KnapsackEquipment>();
+        Frames(worn.gameObject);
+        worn.knapsackPanel = bag.gameObject;
+        worn.equipUI = new GameObject[6];
+        string[] slots = { "头盔", "发饰", "表情", "护甲", "背饰", "特效" };
+        for (int i = 0; i < 6; i++)
+        {
+            worn.equipUI[i] = Make(slots[i], worn.transform, typeof(RectTransform), typeof(Image));
+            var equip = Make("equip", worn.equipUI[i].transform, typeof(RectTransform), typeof(Image));
+            Make("耐久", equip.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
+            equip.SetActive(false);
+            Add<Text>("Name", worn.equipUI[i].transform).text = slots[i];
+        }
+        var weaponSlots = Make("武器栏", bg, typeof(RectTransform), typeof(KnapsackWeaponPanel)).GetComponent<KnapsackWeaponPanel>();
+        Frames(weaponSlots.gameObject);
+        weaponSlots.knapsackPanel = bag.gameObject;
+        weaponSlots.weaponManager = weaponBar;
+        // The slot buttons that EquipWeapon(i) answers when a weapon is equipped.
+        var select = Make("选择武器", bg, typeof(RectTransform));
+        for (int i = 0; i < 3; i++)
+        {
+            var slot = Make("武器" + i, weaponSlots.transform, typeof(RectTransform), typeof(Image));
+            Make("weapon", slot.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
+            Make("武器" + i, select.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+        }
+        select.SetActive(false);
+
+        var equipPanel = InfoPanel<KnapsackEquipPanel>("装备面板", bg);
+        var itemPanel = InfoPanel<KnapsackUseItemPanel>("物品面板", bg);
+        foreach (KnapsackEquipPanel panel in new[] { equipPanel, itemPanel })
+        {
+            panel.knapsackPanel = bag.gameObject;
+            panel.knapsackWeaponPanel = weaponSlots.gameObject;
+            panel.knapsackEquipPanel = worn.gameObject;
+            panel.selectWeapon = select;
+            panel.weaponManager = weaponBar;
+        }
+        bag.equipPanel = equipPanel.gameObject;
+        bag.itemPanel = itemPanel.gameObject;
+        var count = Make("数量面板", bg, typeof(RectTransform), typeof(KnapsackNumPanel)).GetComponent<KnapsackNumPanel>();
+        Make("Slider", count.transform, typeof(RectTransform), typeof(Slider));
+        Make("数量", count.transform, typeof(RectTransform), typeof(Text));
+        Make("提示", count.transform, typeof(RectTransform), typeof(Text));
+        count.itemPanel = itemPanel.gameObject;
+        count.gameObject.SetActive(false);
+        itemPanel.numPanel = count.gameObject;
+        knapsack.SetActive(false);
+
+        var attributes = Make("属性面板", canvas, typeof(RectTransform), typeof(UIAttributePanel));
+        foreach (string text in new[] { "进化称号", "等级", "综合强度" }) Add<Text>(text, attributes.transform);
+        var rows = Make("属性", Make("Panel", attributes.transform).transform);
+        foreach (string row in new[] { "生命值", "异能值", "精神力", "腕力", "硬度", "智力", "暴击率", "闪避率", "移动速度", "复活次数", "生命偷取", "负重上限", "进化加成", "幸运" })
+            Add<Text>(row, rows.transform);
+        attributes.SetActive(false);
+        // The guide page that the guide item opens.
+        Make("新手秘典", canvas, typeof(RectTransform)).SetActive(false);
+    }
+
+    /// <summary>The capsule box that takes an item to a later start, and the one that hands it out there.</summary>
+    static void Capsules()
+    {
+        var bin = Make("胶囊仓", null, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Animator), typeof(ItemReceive), typeof(EnemyAi), typeof(CapsuleBin));
+        bin.GetComponent<SpriteRenderer>().sprite = Blank();
+        bin.GetComponent<Rigidbody2D>().drag = 5;
+        bin.GetComponent<BoxCollider2D>().isTrigger = true;
+        bin.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        bin.GetComponent<EnemyAi>().randomMove = true;
+        bin.GetComponent<EnemyAi>().view = 0;
+        Make("点", bin.transform);
+        // Opening stays in the open idle state; closing; sending ends with DeliveryOK; else idle.
+        bin.GetComponent<Animator>().clips = new[] { Clip("传送", "传送", 1, false, Event(0.9f, "DeliveryOK")), Clip("胶囊开仓待机", "开仓动画", 0.5f, false),
+            Clip("关仓", "关仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
+
+        var get = Make("胶囊接收仓", null, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), typeof(CapsuleBinGet));
+        get.GetComponent<SpriteRenderer>().sprite = Blank();
+        get.GetComponent<BoxCollider2D>().isTrigger = true;
+        get.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+        get.transform.position = new Vector3(4, 0);
+        get.GetComponent<Animator>().clips = new[] { Clip("胶囊开仓待机", "开仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
     }
 }

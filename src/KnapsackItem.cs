@@ -162,4 +162,12 @@ public class KnapsackItem : MonoBehaviour
         // paused.
         Time.timeScale = 0;
     }
+
+    /// <summary>
+    /// Closing the bag lets the game run again.
+    /// </summary>
+    private void OnDisable()
+    {
+        Time.timeScale = 1;
+    }
 }

@@ -27,10 +27,11 @@ public class KnapsackUseItemPanel : KnapsackEquipPanel {
 		}
 
 		// The item's prefab is instantiated to apply the effect; it receives the count and the
-		// item so it can act on them.
+		// item and runs the uses.
 		GameObject g = Instantiate(item.gameObject) as GameObject;
 		g.GetComponent<UseItem>().num=num;
 		g.GetComponent<UseItem>().item = item;
+		g.GetComponent<UseItem>().StartCoroutine(g.GetComponent<UseItem>().UseAllNum());
 		if(g.GetComponent<SpriteRenderer>()!=null && g.GetComponent<SpriteRenderer>().sprite==null){
 			g.GetComponent<SpriteRenderer>().sprite = item.image;
 		}
