@@ -141,7 +141,7 @@ public static class GameScene
     public static void Build()
     {
         var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
-        Player(canvas);
+        PlayerWeapon(Player(canvas), canvas);
         Make("MapAutoTerrainManager", null, typeof(MapAutoTerrainManager));
         var audio = Add<AudioManager>("AudioManager");
         audio.bgmAS = audio.gameObject.AddComponent<AudioSource>();
@@ -169,6 +169,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Fight(world, canvas);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -211,5 +212,267 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+
+    // ---- Fight: enemies spawn and hunt the player, the player attacks with its weapon, enemies die and the kill count rises ----
+
+    /// <summary>The stone sword as a prefab: the player's melee weapon, with the children Weapon looks up.</summary>
+    public static GameObject StoneSword() => Engine.Prefab("石剑", StoneSwordParts);
+
+    /// <summary>The stone sword's parts: a 90 degree swing whose blade points along the art's facing (local -x),
+    /// a charged swing that turns enemies to stone, and a sword wave.</summary>
+    static void StoneSwordParts(GameObject g)
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Animator>().clips = new[]
+        {
+            Clip("攻击", "IsAttack", 0.3f, false), Clip("蓄力完成", "蓄力完成", 0.3f, true), Clip("蓄力中", "蓄力中", 0.3f, true),
+        };
+        var sword = g.AddComponent<WeaponStoneSword>();
+        sword.item = ScriptableObject.CreateInstance<Item>();
+        sword.item.id = 100;
+        sword.item.itemName = "石剑";
+        sword.item.itemTape = ItemTape.武器;
+        sword.item.image = Blank();
+        sword.item.hold = 0;
+        sword.item.maxHold = 1;
+        sword.Aggressivity = 10;
+        sword.CP = 5;
+        sword.attackCD = 0.3f;
+        sword.attackTape = Weapon.AttackTape.九十度砍击;
+        sword.storingForceTime = 1;
+        sword.swordSpirit = SwordWave();
+        Make("Center", g.transform);
+        Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
+        var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
+        var blade = collision.GetComponent<PolygonCollider2D>();
+        blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
+        blade.enabled = false;
+        var view = Make("View", g.transform, typeof(CircleCollider2D), typeof(WeaponGetEnemy)).GetComponent<CircleCollider2D>();
+        view.isTrigger = true;
+        view.radius = 3;
+        Make("剑气位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("异能位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("中心点", g.transform);
+    }
+
+    /// <summary>The sword wave: a bullet that flies along its facing and hurts the first enemy it meets.</summary>
+    static GameObject SwordWave()
+    {
+        GameObject g = Prefab("剑气", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 6;
+        bullet.reverse = true;
+        bullet.Aggressivity = 5;
+        bullet.destroyTime = 0.5f;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>The player's one weapon under Player/Weapon, its charge bar, and the weapon HUD that each weapon
+    /// refreshes when it starts.</summary>
+    static void PlayerWeapon(GameObject player, Transform canvas)
+    {
+        var sword = Make("石剑", player.transform.Find("Weapon"));
+        StoneSwordParts(sword);
+        var charge = Make("蓄力条", player.transform);
+        charge.transform.localPosition = new Vector3(0, 1);
+        Make("Slider", charge.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
+        var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
+        hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
+        Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
+        hud.bullet.SetActive(false);
+    }
+
+    /// <summary>An item lying in the world, as an enemy drops it.</summary>
+    static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
+    {
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.id = id;
+        item.itemName = name;
+        item.itemTape = tape;
+        item.image = Blank();
+        item.hold = 0;
+        item.weight = 1;
+        GameObject g = Prefab(name, typeof(CircleCollider2D), typeof(ItemOnWorld));
+        g.GetComponent<CircleCollider2D>().isTrigger = true;
+        g.GetComponent<ItemOnWorld>().thisitem = item;
+        item.gameObject = g;
+        return g;
+    }
+
+    /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
+    /// the range is hurt.</summary>
+    static GameObject Strike(int hurt)
+    {
+        GameObject range = Prefab("攻击范围", typeof(BoxCollider2D), typeof(SkillRange));
+        range.GetComponent<BoxCollider2D>().isTrigger = true;
+        GameObject effect = Prefab("攻击特效", typeof(Animator), typeof(AnimaEvent));
+        effect.GetComponent<Animator>().clips = new[] { Clip("攻击", null, 0.2f, false, Event(0.2f, "AnimaDestroy")) };
+        GameObject g = Prefab("攻击", typeof(Skill));
+        var skill = g.GetComponent<Skill>();
+        skill.Range = range;
+        skill.RangeTime = 0.3f;
+        skill.Anima = effect;
+        skill.Hurt = hurt;
+        return g;
+    }
+
+    /// <summary>An enemy's shot: flies against its facing toward the player and hurts the player only.</summary>
+    static GameObject Shot(string name, int hurt)
+    {
+        GameObject g = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 4;
+        bullet.reverse = true;
+        bullet.usePlayer = true;
+        bullet.useEnemy = false;
+        bullet.Aggressivity = hurt;
+        bullet.destroyTime = 3;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>An enemy: art facing left, a trigger body, its attack spot as child 0, the mark and map blood bar its
+    /// scripts look up, a call for help to its own kind, and the clips whose events run its attack and death.</summary>
+    static GameObject Enemy<T>(string name, int hp, int ws, float speed, GameObject attack, GameObject[] drops, int[] dropProb,
+        params string[] bools) where T : EnemyAi => Engine.Prefab(name, g =>
+    {
+        g.tag = "AttackAble";
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Rigidbody2D>().drag = 10;
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        var attribute = g.AddComponent<Attribute>();
+        attribute.Tape = Attribute.ObjectTape.敌人;
+        attribute.MHP = attribute.HP = hp;
+        attribute.WS = ws;
+        var animator = g.AddComponent<Animator>();
+        var parameters = new System.Collections.Generic.List<string> { "IsRun", "IsAttack", "IsDie" };
+        parameters.AddRange(bools);
+        animator.parameters = parameters.ConvertAll(b => new AnimatorControllerParameter { name = b, type = AnimatorControllerParameterType.Bool }).ToArray();
+        animator.clips = new[]
+        {
+            Clip("死亡", "IsDie", 0.5f, false, Event(0.5f, "DieEvent")),
+            Clip("攻击", "IsAttack", 0.4f, false, Event(0.2f, "OpenTargetAnima"), Event(0.4f, "CloseAttackAnima")),
+            Clip("跑", "IsRun", 0.4f, true), Clip("待机", null, 1, true),
+        };
+        var ai = g.AddComponent<T>();
+        ai.Speed = speed;
+        ai.randomMove = ai.nearPlayer = true;
+        ai.attack = attack;
+        ai.attackDis = 0.5f;
+        ai.DropItem = drops;
+        ai.DropProb = dropProb;
+        ai.deadClip = new AudioClip();
+        Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
+        Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
+        Make("中心点", g.transform);
+        var blood = Make("地图血条", g.transform, typeof(MapBloodTiao)).GetComponent<MapBloodTiao>();
+        blood.name = name;
+        blood.transform.localPosition = new Vector3(0, 0.6f);
+        var bar = Make("BG", blood.transform, typeof(RectTransform));
+        foreach (string part in new[] { "等级", "名称" }) Make(part, bar.transform, typeof(RectTransform), typeof(Text));
+        foreach (string part in new[] { "高亮血条", "血条" }) Make(part, bar.transform, typeof(RectTransform), typeof(Image));
+        bar.SetActive(false);
+        var call = Make("呼救", g.transform, typeof(BoxCollider2D), typeof(CallHelp)).GetComponent<BoxCollider2D>();
+        call.isTrigger = true;
+        call.size = new Vector2(6, 6);
+        call.enabled = false;
+    });
+
+    /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
+    static GameObject QueenBee(GameObject bee, GameObject[] drops)
+    {
+        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 6, 20, Strike(5), drops, new[] { 100 }, "RemoteAttack", "IsCall");
+        var animator = g.GetComponent<Animator>();
+        animator.clips = new[]
+        {
+            animator.clips[0], animator.clips[1],
+            Clip("远程攻击", "RemoteAttack", 0.6f, false, Event(0.3f, "SetRemoteBullet"), Event(0.6f, "CloseSkillAnima")),
+            Clip("召唤", "IsCall", 1, false, Event(0.2f, "CreateBee"), Event(1, "CloseCallAnima")),
+            animator.clips[2], animator.clips[3],
+        };
+        var queen = g.GetComponent<BOSSQueenBee>();
+        queen.xDis = 0.5f;
+        queen.remoteCD = 8;
+        queen.callCD = 12;
+        queen.Skills = new[] { Shot("毒针", 8), bee };
+        g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
+        Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
+        var nest = Make("蜜蜂位置", g.transform);
+        for (int i = 0; i < 3; i++) Make("位置" + i, nest.transform).transform.localPosition = new Vector3(-0.5f, i - 1);
+        Make("召唤的蜜蜂", g.transform);
+        return g;
+    }
+
+    /// <summary>A spawner that keeps the world's enemy count up, at random free cells (randomPosition) or where it stands.</summary>
+    static CreatEnemyOnWorld Spawner(GameObject g, RandomWorld world, bool randomPosition, GameObject[] enemies, int[] chances)
+    {
+        var spawner = g.AddComponent<CreatEnemyOnWorld>();
+        spawner.world = world;
+        spawner.randomPosition = randomPosition;
+        spawner.enemy = enemies;
+        spawner.range = chances;
+        spawner.creatTime = 1;
+        return spawner;
+    }
+
+    /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
+    /// stages under 隐藏要素 with their message and rewards, and the kill count and attack key on the canvas.</summary>
+    static void Fight(RandomWorld world, Transform canvas)
+    {
+        GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
+        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 2, 30, Strike(3), new[] { honey }, new[] { 50 });
+        bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
+        GameObject snake = Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat, gall }, new[] { 100, 30 });
+        GameObject queen = QueenBee(bee, new[] { honey });
+
+        GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
+        hive.GetComponent<BoxCollider2D>().isTrigger = true;
+        var hiveLife = hive.GetComponent<Attribute>();
+        hiveLife.Tape = Attribute.ObjectTape.敌人;
+        hiveLife.MHP = hiveLife.HP = 100;
+        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 5 });
+        hiveSpawner.creatTime = 3;
+        hiveSpawner.attackedCreatEnemy = new[] { bee };
+        hiveSpawner.attackedRange = new[] { 100 };
+        hiveSpawner.attackedNum = 3;
+        hiveSpawner.attackedCD = 10;
+        hive.GetComponent<AutoDestroy>().dropItem = new[] { queen };
+        hive.GetComponent<AutoDestroy>().dropRange = new[] { 100 };
+        hive.GetComponent<AutoDestroy>().activeEnemyNearPlayer = true;
+
+        var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
+        hole.d1 = new[] { snake };
+        hole.creatTime = 3;
+        hole.min = 1;
+        hole.max = 3;
+
+        world.enemyR = true;
+        world.worldAnger = new AudioClip();
+        world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
+        world.equipReward = new[]
+        {
+            Drop("奖励发型", 301, ItemTape.发饰), Drop("奖励表情", 302, ItemTape.表情), Drop("奖励护甲", 303, ItemTape.护甲),
+            Engine.Prefab("刷新加快", g => Spawner(g, null, true, new[] { snake }, new[] { 100 })),
+            Enemy<EnemyAi>("弯月刃守卫", 300, 10, 20, Strike(8), new[] { Drop("弯月刃", 304, ItemTape.武器) }, new[] { 100 }),
+            Engine.Prefab("蜂群", g => Spawner(g, null, true, new[] { bee }, new[] { 100 })),
+        };
+        Transform hidden = world.transform.Find("隐藏要素");
+        foreach (string stage in new[] { "怪物增多", "世界愤怒生成器" })
+        {
+            var g = Make(stage, hidden);
+            Spawner(g, world, true, new[] { snake, bee, queen }, new[] { 100, 100, 5 });
+            g.SetActive(false);
+        }
+
+        Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
+        var handle = Make("Handle", canvas, typeof(RectTransform));
+        Make("攻击键", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey));
+        Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
     }
 }
