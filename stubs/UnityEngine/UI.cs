@@ -33,8 +33,11 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         [SerializeField] float m_Value;
-        public float minValue;
-        public float maxValue = 1;
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1;
+        // Changing a bound clamps the value again, as Unity does.
+        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
         public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
     }
 
