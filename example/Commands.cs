@@ -82,14 +82,17 @@ public static class Commands
         return g;
     }
 
-    /// <summary>What a person sees of an object: whether it shows, where, its colour, its texts and bars, its HP/AP.</summary>
+    /// <summary>What a person sees of an object: whether it shows, where, its colour, its texts and bars, its HP/AP, a dungeon's rooms.</summary>
     static void Show(GameObject g)
     {
         var sprite = g.GetComponent<SpriteRenderer>();
-        Console.WriteLine($"{g.name}：{(g.activeInHierarchy ? "显示" : "隐藏")}，位置 {g.transform.position}" + (sprite != null ? $"，颜色 {sprite.color}" : ""));
+        Console.WriteLine($"{g.name}：{(g.activeInHierarchy && (sprite == null || sprite.enabled) ? "显示" : "隐藏")}，位置 {g.transform.position}" + (sprite != null ? $"，颜色 {sprite.color}" : ""));
         foreach (Text t in g.GetComponentsInChildren<Text>()) if (t.enabled) Console.WriteLine($"  {t.name}：{t.text}");
         foreach (Slider s in g.GetComponentsInChildren<Slider>()) Console.WriteLine($"  {s.name}：{s.value}");
         var a = g.GetComponent<Attribute>();
         if (a != null) Console.WriteLine($"  HP {a.HP}/{a.MHP}，AP {a.AP}/{a.MAP}");
+        var dungeon = g.GetComponent<RandomDungeon>();
+        if (dungeon != null && dungeon.rooms != null)
+            foreach (Room r in dungeon.rooms.Where(r => !r.hide)) Console.WriteLine($"  房间 {r.id} {r.type}：格子 {r.position}，{r.width}x{r.height}");
     }
 }

@@ -169,6 +169,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        MovingThroughTheWorld(world.objects);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -211,5 +212,66 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+
+    // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
+
+    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
+    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
+    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
+    static void MovingThroughTheWorld(GameObject[] objects)
+    {
+        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
+        Transform whole = Engine.Find("Player/整体").transform;
+        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
+        whole.Find("脑袋").gameObject.AddComponent<Breth>();
+        MapBlood(whole.parent, "血条").IsPlayer = true;
+
+        GameObject camera = Engine.Find("Main Camera");
+        camera.AddComponent<Rigidbody2D>();
+        Trigger(camera, 18, 10);
+        camera.AddComponent<CameraCulling>();
+
+        Trigger(objects[2], 1, 1);
+        objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
+        Trigger(objects[3], 1, 1);
+        objects[3].AddComponent<TransparentForest>();
+        objects[4].AddComponent<AutoLayer>();
+        // Ground tiles are static: the camera's trigger shows the ones it covers.
+        objects[18].isStatic = true;
+        objects[18].GetComponent<SpriteRenderer>().enabled = false;
+        Trigger(objects[18], 10, 10);
+    }
+
+    static void Trigger(GameObject g, float width, float height)
+    {
+        var box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+    }
+
+    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
+    public static MapBloodTiao MapBlood(Transform owner, string name)
+    {
+        var bar = Add<MapBloodTiao>(name, owner);
+        bar.transform.localPosition = new Vector3(0, 1);
+        var panel = Make("面板", bar.transform);
+        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
+        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
+        panel.SetActive(false);
+        return bar;
+    }
+
+    /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
+    /// with blank floor and wall tiles.</summary>
+    public static void Dungeon()
+    {
+        var dungeon = Add<RandomDungeon>("地牢");
+        dungeon.mapItems = new[] { Prefab("地板"), Prefab("墙壁") };
+        dungeon.width = dungeon.height = 60;
+        dungeon.minRoomNum = 4;
+        dungeon.maxRoomNum = 8;
+        dungeon.minRoomSize = 7;
+        dungeon.maxRoomSize = 13;
     }
 }

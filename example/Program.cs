@@ -17,6 +17,7 @@ public static class Program
         Engine.Reset(seed);
         if (Environment.GetEnvironmentVariable("GAME_LOG") != null) Engine.Logger = Console.WriteLine;
         Engine.RegisterScene("Game", GameScene.Build);
+        Engine.RegisterScene("Dungeon", GameScene.Dungeon);
         Engine.LoadScene(GameScene.Build);
         Engine.Frame();
         if (Console.IsInputRedirected)

@@ -65,9 +65,8 @@ public class UIVirtualRocker : MonoBehaviour
 
     void Update()
     {
-        // With no touches, touch following stops, which also cuts off mouse dragging on devices
-        // where touchCount is 0.
-        if (Input.touchCount == 0)
+        // With no touches and no mouse drag, the stick rests at the centre.
+        if (Input.touchCount == 0 && !followMouse)
         {
             fingerID = -1;
               ZeroAxis();

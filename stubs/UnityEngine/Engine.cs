@@ -360,7 +360,8 @@ namespace UnityEngine
             {
                 bool active = g.activeInHierarchy;
                 foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.owner);
-                foreach (Component c in g.components.ToArray()) DestroyComponent(c, active);
+                // The scripts go before the Transform, so OnDisable and OnDestroy still reach their object's parts.
+                foreach (Component c in g.components.Skip(1).Append(g.transform).ToArray()) DestroyComponent(c, active);
                 g.destroyed = true;
                 Transform p = g.transform.parentT;
                 if (p != null) p.children.Remove(g.transform); else roots.Remove(g.transform);
@@ -423,7 +424,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag };
+            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag, isStatic = src.isStatic };
             map[src] = g;
             Transform st = src.transform;
             if (st is RectTransform srt) { var rt = g.AddComponent<RectTransform>(); rt.sizeDelta = srt.sizeDelta; }
