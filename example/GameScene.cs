@@ -229,21 +229,21 @@ public static class GameScene
 
         GameObject camera = Engine.Find("Main Camera");
         camera.AddComponent<Rigidbody2D>();
-        Trigger(camera, 18, 10);
+        TriggerBox(camera, 18, 10);
         camera.AddComponent<CameraCulling>();
 
-        Trigger(objects[2], 1, 1);
+        TriggerBox(objects[2], 1, 1);
         objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
-        Trigger(objects[3], 1, 1);
+        TriggerBox(objects[3], 1, 1);
         objects[3].AddComponent<TransparentForest>();
         objects[4].AddComponent<AutoLayer>();
         // Ground tiles are static: the camera's trigger shows the ones it covers.
         objects[18].isStatic = true;
         objects[18].GetComponent<SpriteRenderer>().enabled = false;
-        Trigger(objects[18], 10, 10);
+        TriggerBox(objects[18], 10, 10);
     }
 
-    static void Trigger(GameObject g, float width, float height)
+    static void TriggerBox(GameObject g, float width, float height)
     {
         var box = g.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);

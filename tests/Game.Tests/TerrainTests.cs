@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The terrain round the player: water slows the walk, a forest makes the body see-through, the camera shows the
-/// ground it covers, and the map blood bar shows a hit.</summary>
+/// ground it covers, the head breathes, the body parts sort by height, and the map blood bar shows a hit.</summary>
 public class TerrainTests : SceneTest
 {
     /// <summary>How far one second of walking right carries the player from `start`, once it has come to rest.</summary>
@@ -41,6 +41,10 @@ public class TerrainTests : SceneTest
         Walk(player, new Vector3(4.5f, 9.5f));
         Assert.Equal(1f, body.color.a, 3);
         Assert.Equal(player.transform.position.x, Camera.main.transform.position.x, 1);
+        // The head breathes, and the body sorts by the head's height.
+        Transform head = player.transform.Find("整体/脑袋");
+        Assert.NotEqual(1f, head.localScale.x);
+        Assert.Equal((int)(-head.position.y * 100), body.sortingOrder);
     }
 
     [Fact]
