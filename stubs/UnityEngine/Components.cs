@@ -60,7 +60,7 @@ namespace UnityEngine
     }
 
     public class Font : Object { public static event Action<Font> textureRebuilt; }
-    public class AudioClip : Object { }
+    public class AudioClip : Object { public float length; }
 
     public class Renderer : Component
     {
@@ -76,15 +76,26 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>Keeps the clip and whether it plays.</summary>
+    /// <summary>Keeps the clip and whether it plays; with playOnAwake it starts when its object becomes active.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public bool playOnAwake = true;
         [NonSerialized] bool playing;
         public bool isPlaying => playing;
         public void Play() => playing = clip != null;
         public void Pause() => playing = false;
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+
+        /// <summary>Plays the clip on a new "One shot audio" object at p, destroyed when the clip has played.</summary>
+        public static void PlayClipAtPoint(AudioClip c, Vector3 p)
+        {
+            var g = new GameObject("One shot audio");
+            g.transform.position = p;
+            var source = g.AddComponent<AudioSource>();
+            source.clip = c;
+            source.Play();
+            Destroy(g, c.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
+        }
     }
 
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }

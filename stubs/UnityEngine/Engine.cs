@@ -192,6 +192,7 @@ namespace UnityEngine
                 g.wasActive = now;
                 foreach (Component c in g.components.ToArray())
                 {
+                    if (now && c is AudioSource source && source.playOnAwake && source.enabled) source.Play();
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                     if (now) Wake(mb);
                     else if (mb.awoken)
