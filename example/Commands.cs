@@ -82,13 +82,14 @@ public static class Commands
         return g;
     }
 
-    /// <summary>What a person sees of an object: whether it shows, where, its colour, its texts and bars, its HP/AP.</summary>
+    /// <summary>What a person sees and hears of an object: whether it shows, where, its colour, its texts and bars, its sounds, its HP/AP.</summary>
     static void Show(GameObject g)
     {
         var sprite = g.GetComponent<SpriteRenderer>();
         Console.WriteLine($"{g.name}：{(g.activeInHierarchy ? "显示" : "隐藏")}，位置 {g.transform.position}" + (sprite != null ? $"，颜色 {sprite.color}" : ""));
         foreach (Text t in g.GetComponentsInChildren<Text>()) if (t.enabled) Console.WriteLine($"  {t.name}：{t.text}");
         foreach (Slider s in g.GetComponentsInChildren<Slider>()) Console.WriteLine($"  {s.name}：{s.value}");
+        foreach (AudioSource s in g.GetComponents<AudioSource>()) Console.WriteLine($"  声音 {s.clip?.name}：{(s.isPlaying ? "播放" : "停")}");
         var a = g.GetComponent<Attribute>();
         if (a != null) Console.WriteLine($"  HP {a.HP}/{a.MHP}，AP {a.AP}/{a.MAP}");
     }

@@ -169,6 +169,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Hud(ui, canvas, world, audio);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -211,5 +212,123 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+
+    // ---- HUD, menus, settings, sound and the guide ----
+
+    /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
+    /// the hidden shop's panel, the sounds and the game font.</summary>
+    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
+    {
+        Sound(audio);
+        UITips(ui, canvas);
+        Handle(ui, canvas);
+        UIMenu menu = Menu(canvas);
+        GameSettingsPanel(menu.hm.transform, canvas);
+        Guide(menu.hm.transform);
+        Shop(menu.transform, world);
+        canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
+        canvas.gameObject.AddComponent<UIFontDirty>();
+    }
+
+    /// <summary>A button's sound, a blank clip that lasts 0.2 s.</summary>
+    static AudioClip ButtonSound() => new AudioClip { name = "按键音", length = 0.2f };
+
+    /// <summary>Music and ambient sound play on awake; sound effects and music are switched on.</summary>
+    public static void Sound(AudioManager audio)
+    {
+        audio.bgm_ok = audio.se_ok = true;
+        audio.bgmAS.clip = new AudioClip { name = "背景音乐", length = 60 };
+        audio.bgsAS.clip = new AudioClip { name = "环境音", length = 60 };
+        audio.seAS.playOnAwake = false;
+    }
+
+    /// <summary>The prompt that UIManager.Tips and GameManager.Tips fill and show: Canvas/UI提示, its text at BG/提示.</summary>
+    public static GameObject UITips(UIManager ui, Transform canvas)
+    {
+        var tips = Make("UI提示", canvas, typeof(RectTransform), typeof(Image));
+        var bg = Make("BG", tips.transform, typeof(RectTransform), typeof(Image));
+        Add<Text>("提示", bg.transform);
+        tips.SetActive(false);
+        ui.tipsGO = tips;
+        return tips;
+    }
+
+    /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
+    public static GameObject Handle(UIManager ui, Transform canvas)
+    {
+        var handle = Make("Handle", canvas, typeof(RectTransform));
+        Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        ui.handle = handle;
+        return handle;
+    }
+
+    /// <summary>The menu: its button's On Click is ControlFly, which plays the IsFly clip and swaps the HP panel (hd)
+    /// for the function panel (hm).</summary>
+    public static UIMenu Menu(Transform canvas)
+    {
+        var menu = Make("Menu", canvas, typeof(RectTransform), typeof(Animator), typeof(UIMenu)).GetComponent<UIMenu>();
+        menu.anima = menu.GetComponent<Animator>();
+        menu.anima.clips = new[] { Clip("飞出", "IsFly", 0.3f, false), Clip("飞回", null, 0.3f, false) };
+        Make("菜单按钮", menu.transform, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        menu.hd = Make("血条", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm = Make("功能", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm.SetActive(false);
+        return menu;
+    }
+
+    /// <summary>The settings: one labelled switch a row, in GameSettings' order (music, sound effects, FPS, map,
+    /// joystick follow); each switch's On Click is ChangeSprite.Press, then RefreshAllSwitch with its row.</summary>
+    public static GameSettings GameSettingsPanel(Transform parent, Transform canvas)
+    {
+        var settings = Add<GameSettings>("设置", parent);
+        string[] rows = { "音乐", "音效", "帧数", "地图", "摇杆跟随" };
+        bool[] on = { true, true, false, true, false };
+        for (int i = 0; i < rows.Length; i++)
+        {
+            var label = Add<Text>(rows[i], settings.transform);
+            label.text = rows[i];
+            var sw = Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>();
+            sw.changeSprite = Blank();
+            sw.defaultSprite = Blank();
+            sw.ok = on[i];
+        }
+        settings.bgm = settings.se = settings.map = true;
+        var fps = Add<Text>("FPS", canvas);
+        fps.text = "FPS";
+        fps.gameObject.SetActive(false);
+        settings.fpsT = fps.transform;
+        settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT.gameObject.SetActive(false);
+        settings.rockerT = canvas.Find("虚拟摇杆BG");
+        settings.rockerP = settings.rockerT.position;
+        return settings;
+    }
+
+    /// <summary>The guide: seven pages under tj, the first one showing; its arrows' On Click is RefreshIndex(-1 or 1).</summary>
+    public static ZZTJ Guide(Transform parent)
+    {
+        var guide = Add<ZZTJ>("图鉴", parent);
+        guide.tj = Make("tj", guide.transform).transform;
+        for (int i = 0; i < 7; i++)
+        {
+            var page = Add<Text>("第" + (i + 1) + "页", guide.tj);
+            page.text = "图鉴 第" + (i + 1) + "页";
+            page.gameObject.SetActive(i == 0);
+        }
+        return guide;
+    }
+
+    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
+    public static void Shop(Transform menu, RandomWorld world)
+    {
+        GameObject shop = world.objects[13];
+        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
+        shop.GetComponent<BoxCollider2D>().isTrigger = true;
+        shop.AddComponent<EnterUI>().uiName = "商店";
+        var panel = Add<Text>("商店", menu);
+        panel.text = "隐藏商店";
+        panel.gameObject.SetActive(false);
     }
 }
