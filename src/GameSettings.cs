@@ -56,6 +56,7 @@ public class GameSettings : MonoBehaviour
     public void SetBGM(bool s)
     {
         bgm = s;
+        AudioManager._instance.bgm_ok = bgm;
         if (bgm)
         {
             AudioManager._instance.bgmAS.Play();
