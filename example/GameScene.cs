@@ -384,6 +384,10 @@ public static class GameScene
         call.enabled = false;
     });
 
+    /// <summary>The snake, the snake hole's enemy: bites, and drops meat and sometimes its gall.</summary>
+    public static GameObject Snake(GameObject meat = null, GameObject gall = null) =>
+        Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat ?? Drop("肉", 201), gall ?? Drop("蛇胆", 202) }, new[] { 100, 30 });
+
     /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
     static GameObject QueenBee(GameObject bee, GameObject[] drops)
     {
@@ -428,7 +432,8 @@ public static class GameScene
         GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
         GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 2, 30, Strike(3), new[] { honey }, new[] { 50 });
         bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
-        GameObject snake = Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat, gall }, new[] { 100, 30 });
+        bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
+        GameObject snake = Snake(meat, gall);
         GameObject queen = QueenBee(bee, new[] { honey });
 
         GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
