@@ -169,10 +169,10 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
-        Fight(world, canvas);
-        Items(canvas, ui, world);
         Hud(ui, canvas, world, audio);
         MovingThroughTheWorld(world.objects);
+        Fight(world, canvas);
+        Items(canvas, ui, world);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -657,6 +657,7 @@ public static class GameScene
         bin.GetComponent<EnemyAi>().randomMove = true;
         bin.GetComponent<EnemyAi>().view = 0;
         Make("点", bin.transform);
+        bin.transform.position = new Vector3(-10, 16);
         // Opening stays in the open idle state; closing; sending ends with DeliveryOK; else idle.
         bin.GetComponent<Animator>().clips = new[] { Clip("传送", "传送", 1, false, Event(0.9f, "DeliveryOK")), Clip("胶囊开仓待机", "开仓动画", 0.5f, false),
             Clip("关仓", "关仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
@@ -665,7 +666,7 @@ public static class GameScene
         get.GetComponent<SpriteRenderer>().sprite = Blank();
         get.GetComponent<BoxCollider2D>().isTrigger = true;
         get.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
-        get.transform.position = new Vector3(4, 0);
+        get.transform.position = new Vector3(-6, 16);
         get.GetComponent<Animator>().clips = new[] { Clip("胶囊开仓待机", "开仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
     }
 
@@ -696,10 +697,12 @@ public static class GameScene
         sword.attackCD = 0.3f;
         sword.attackTape = Weapon.AttackTape.九十度砍击;
         sword.storingForceTime = 1;
+        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.2f };
         sword.swordSpirit = SwordWave();
         Make("Center", g.transform);
         Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
         var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
+        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "砍中", length = 0.2f };
         var blade = collision.GetComponent<PolygonCollider2D>();
         blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
         blade.enabled = false;
@@ -931,8 +934,8 @@ public static class GameScene
         }
 
         Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
-        var handle = Make("Handle", canvas, typeof(RectTransform));
-        Make("攻击键", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey));
+        // The HUD's Handle already holds the on-screen attack key A.
+        var handle = canvas.Find("Handle").gameObject;
         Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
     }
 }
