@@ -503,9 +503,9 @@ public static class GameScene
         o[8] = HiddenSpot("壁画", (GuideBook, 1));
         o[9] = HiddenSpot("雕像", (ExpCrystal, 2));
         o[10] = HiddenSpot("材料坑", (Wood, 3));
-        o[11] = HiddenSpot("毒池", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (IronSword, 1), (ExpCrystal, 1));
+        o[11] = HiddenSpot("毒池", (ExpCrystal, 1));
         o[21] = HiddenSpot("烤肉点", (Food, 3));
-        o[22] = HiddenSpot("骨头", (ExpCrystal, 1));
+        o[22] = HiddenSpot("骨头", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (IronSword, 1), (ExpCrystal, 1));
 
         // The fixed bags behind the player's slots: six worn pieces, and three weapons with the one in hand first.
         var player = GameObject.Find("Player").GetComponent<Player>();
