@@ -48,6 +48,8 @@ public static class Commands
                 {
                     GameObject g = At(w[1]);
                     if (g == null) break;
+                    // An On Click entry may also target the object itself, as a button that opens or closes a panel.
+                    if (w[2] == "SetActive" && w.Length > 3) { g.SetActive(bool.Parse(w[3])); break; }
                     if (!g.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod(w[2], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null))
                     { Console.WriteLine($"{w[1]} 没有 {w[2]}"); break; }
                     Engine.Send(g, w[2], w.Length > 3 ? new[] { Argument(w[3]) } : new object[0]);

@@ -169,6 +169,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Growth(ui, canvas);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -211,5 +212,194 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+
+    // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
+
+    /// <summary>The parts of growth: the level tables, the feature screens, the evolution and attribute panels, the
+    /// ability screen, the game clock and the blueprint screen, and the tips panels they show.</summary>
+    static void Growth(UIManager ui, Transform canvas)
+    {
+        var player = GameObject.Find("Player").GetComponent<Player>();
+        Levels(player);
+        ui.handle = Make("Handle", canvas);
+        UITips(ui, canvas);
+        FeatureSelect(ui, canvas);
+        FeaturesCard(canvas);
+        FeaturePanel(canvas, player);
+        EvolutionPoint(canvas);
+        AttributePanel(canvas);
+        Clock(canvas);
+        Blueprint(canvas);
+    }
+
+    /// <summary>The player's level tables as the Inspector holds them: the total at each level 0 to 3, the evolution
+    /// points each level gives, and the eight feature slots.</summary>
+    static void Levels(Player player)
+    {
+        player.levelHP = new[] { 100, 130, 170, 230 };
+        player.levelAP = new[] { 50, 60, 75, 100 };
+        player.levelWS = new[] { 0, 2, 5, 10 };
+        player.levelDP = new[] { 0, 2, 5, 10 };
+        player.levelIQ = new[] { 0, 2, 5, 10 };
+        player.levelMPV = new[] { 0, 2, 5, 10 };
+        player.evolutions = new[] { 0, 1, 2, 3 };
+        player.features.fixedKnapsack = true;
+        player.features.items.AddRange(new Item[8]);
+    }
+
+    /// <summary>The tips panel that UIManager.Tips fills.</summary>
+    static void UITips(UIManager ui, Transform canvas)
+    {
+        var tips = Make("UI提示", canvas);
+        Add<Text>("提示", Make("BG", tips.transform).transform);
+        tips.SetActive(false);
+        ui.tipsGO = tips;
+    }
+
+    static Item Feature(int id, string name, string information)
+    {
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.name = item.itemName = name;
+        item.id = id;
+        item.information = information;
+        item.image = Blank();
+        item.justOne = true;
+        return item;
+    }
+
+    /// <summary>The feature cards a level draws from, and the screen that shows three of them.</summary>
+    static UIFeatureSelect FeatureSelect(UIManager ui, Transform canvas)
+    {
+        var select = Add<UIFeatureSelect>("特性选择", canvas);
+        var bg = Make("BG", select.transform);
+        Add<Button>("确定", bg.transform);
+        Add<Text>("Text", bg.transform);
+        var cards = Make("选择", select.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            var card = Make("特性牌" + i, cards.transform, typeof(Image), typeof(ItemReceive), typeof(Button));
+            Add<Image>("选中", card.transform);
+            Add<Text>("名称", card.transform);
+        }
+        select.features = new[]
+        {
+            Feature(130, "复活术", "可复活次数+1"),
+            Feature(131, "幸运草", "幸运+100"),
+            Feature(132, "移民手册", "负重+250"),
+            Feature(133, "自动门卡", "暴击率+25%"),
+            Feature(134, "治愈水", "闪避率+20%，最多70%"),
+            Feature(135, "吸血", "击杀生命恢复+5"),
+            Feature(136, "胶囊眼部", "进化加成+25%"),
+        };
+        select.handle = ui.handle;
+        select.gameObject.SetActive(false);
+        ui.featureSelect = select.gameObject;
+        return select;
+    }
+
+    /// <summary>The owned feature cards: eight cards and the explanation of the chosen one.</summary>
+    static UIFeaturesCard FeaturesCard(Transform canvas)
+    {
+        var card = Add<UIFeaturesCard>("特性牌", canvas);
+        card.dSprite = Blank();
+        card.aSprite = Blank();
+        Add<Text>("说明", card.transform);
+        var cards = Make("特性牌", card.transform);
+        for (int i = 0; i < 8; i++)
+        {
+            var c = Make("牌" + i, cards.transform, typeof(Image), typeof(Button));
+            Add<Image>("图标", c.transform);
+            Add<Text>("名称", c.transform);
+        }
+        card.gameObject.SetActive(false);
+        return card;
+    }
+
+    /// <summary>The feature panel: one FeatureItem per slot of the player's features, and the text they explain into.</summary>
+    static FeaturePanel FeaturePanel(Transform canvas, Player player)
+    {
+        var panel = Make("特性面板", canvas);
+        var info = Add<Text>("说明", panel.transform);
+        var items = Add<FeaturePanel>("特性", panel.transform);
+        items.featureKnapsack = player.features;
+        for (int i = 0; i < 8; i++)
+        {
+            var item = Make("特性" + i, items.transform, typeof(Image), typeof(Button), typeof(FeatureItem)).GetComponent<FeatureItem>();
+            Add<Text>("名称", item.transform);
+            item.defaultSprite = Blank();
+            item.info = info.gameObject;
+        }
+        panel.SetActive(false);
+        return items;
+    }
+
+    /// <summary>The evolution points panel: the points left and, per attribute, its text with add, reduce and level.</summary>
+    static UIEvolutionPoint EvolutionPoint(Transform canvas)
+    {
+        var evolution = Add<UIEvolutionPoint>("进化", canvas);
+        Add<Text>("进化点数", evolution.transform);
+        var rows = Make("属性", Make("Panel", evolution.transform).transform);
+        foreach (string name in new[] { "生命值", "异能值", "腕力", "硬度", "智力", "精神力", "负重" })
+        {
+            var buttons = Make("按钮", Add<Text>(name, rows.transform).transform);
+            Add<Button>("加", buttons.transform);
+            Add<Button>("减", buttons.transform);
+            Add<Text>("等级", buttons.transform);
+        }
+        evolution.gameObject.SetActive(false);
+        return evolution;
+    }
+
+    /// <summary>The attribute panel: title, level, strength and the player's numbers.</summary>
+    static UIAttributePanel AttributePanel(Transform canvas)
+    {
+        var panel = Add<UIAttributePanel>("属性面板", canvas);
+        foreach (string name in new[] { "进化称号", "等级", "综合强度" }) Add<Text>(name, panel.transform);
+        var rows = Make("属性", Make("Panel", panel.transform).transform);
+        foreach (string name in new[] { "生命值", "异能值", "精神力", "腕力", "硬度", "智力", "暴击率", "闪避率", "移动速度", "复活次数", "生命偷取", "负重上限", "进化加成", "幸运" })
+            Add<Text>(name, rows.transform);
+        panel.gameObject.SetActive(false);
+        return panel;
+    }
+
+    /// <summary>The game clock and the HUD text that shows it.</summary>
+    static GameTime Clock(Transform canvas)
+    {
+        Add<Text>("时间", canvas);
+        return Add<GameTime>("GameTime");
+    }
+
+    /// <summary>The blueprint screen: three technology slots, five material slots, the hours, the progress bar and the
+    /// start button, and the panel that hands over what it made.</summary>
+    static UIBuleprintMake Blueprint(Transform canvas)
+    {
+        var make = Add<UIBuleprintMake>("蓝图研发", canvas);
+        make.technologyG = Slots<UIBuleprintTechnology>("技术", 3, make.transform).transform;
+        make.materialG = Slots<UIBuleprintMaterial>("材料", 5, make.transform).transform;
+        Add<Text>("研发需时", make.transform);
+        Add<Text>("智力", make.transform).text = "智力";
+        var bar = Make("进度条", make.transform, typeof(RectTransform), typeof(Slider));
+        Add<Text>("Text", bar.transform);
+        bar.SetActive(false);
+        Add<Text>("Text", Make("开始设计按钮", make.transform, typeof(Image), typeof(Button)).transform).text = "开始设计";
+        make.gameObject.SetActive(false);
+
+        var got = Make("UI提示获得物品", canvas);
+        var bg = Make("BG", got.transform, typeof(ItemReceive), typeof(UIGetItem));
+        Add<Text>("提示", bg.transform);
+        Add<Image>("图标", bg.transform);
+        got.SetActive(false);
+        return make;
+    }
+
+    /// <summary>A panel of item slots two levels under the blueprint screen, each a button with its icon.</summary>
+    static T Slots<T>(string name, int count, Transform make) where T : UIBuleprintTechnology
+    {
+        var slots = Add<T>(name, Make(name + "栏", make).transform);
+        slots.technologies = new Item[count];
+        for (int i = 0; i < count; i++)
+            Add<Image>("图标", Make(name + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive)).transform);
+        return slots;
     }
 }

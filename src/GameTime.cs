@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Game clock: one game minute passes every 1 / timeRatio / timeSpeed seconds of physics time; the
@@ -21,6 +22,16 @@ public class GameTime : MonoBehaviour
 
 
     private float timer;
+    /// <summary>
+    /// 显示时间的文本
+    /// </summary>
+    private Text timeText;
+
+    private void Start()
+    {
+        timeText = GameObject.Find("Canvas").transform.Find("时间").GetComponent<Text>();
+    }
+
     private void FixedUpdate()
     {
         timer += Time.fixedDeltaTime;
@@ -32,6 +43,10 @@ public class GameTime : MonoBehaviour
             // Resetting to zero drops any overshoot past the threshold.
             timer = 0;
             IncreaseMinute();
+            if (dispalyTime)
+            {
+                timeText.text = day + "天 " + hour.ToString("00") + ":" + minute.ToString("00");
+            }
         }
     }
 
