@@ -229,6 +229,7 @@ public static class GameScene
         FeaturePanel(canvas, player);
         EvolutionPoint(canvas);
         AttributePanel(canvas);
+        SkillScreen(canvas);
         Clock(canvas);
         Blueprint(canvas);
     }
@@ -361,6 +362,66 @@ public static class GameScene
             Add<Text>(name, rows.transform);
         panel.gameObject.SetActive(false);
         return panel;
+    }
+
+    /// <summary>The golden boy, the one ability with a body: aimed with its cursor, it turns the player gold and
+    /// invincible for three seconds. Its level icons, cooldowns, AP and the skill experience each level needs.</summary>
+    public static Item GoldenBoy()
+    {
+        var prefab = Engine.Prefab("小金人", g =>
+        {
+            var boy = g.AddComponent<SkillGoldenBoy>();
+            boy.audio = new[] { new AudioClip() };
+            boy.goldRen = new Material();
+        });
+        var cursor = Make("方向光标", prefab.transform, typeof(SpriteRenderer));
+        Make("轴点", cursor.transform);
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.name = item.itemName = "小金人";
+        item.id = 30;
+        item.itemTape = ItemTape.异能;
+        item.justOne = true;
+        item.image = Blank();
+        item.levelImages = new[] { Blank(), Blank() };
+        item.information = "全身变成金色，3秒内无敌";
+        item.CD = new[] { 5f, 4f, 3f };
+        item.apConsume = new[] { 10, 10, 10 };
+        item.levelUpM = new[] { 10, 20 };
+        item.directUse = false;
+        item.gameObject = prefab;
+        return item;
+    }
+
+    /// <summary>The ability screen: the three equipped abilities with their information, the five crystal slots and
+    /// the chosen frame.</summary>
+    static UISkill SkillScreen(Transform canvas)
+    {
+        var screen = Add<UISkill>("异能", canvas);
+        screen.useSkill = canvas.Find("技能栏").gameObject;
+        var bg = Make("BG", screen.transform);
+        foreach (var (row, count) in new[] { ("异能选择", 3), ("材料选择", 5) })
+        {
+            var slots = Make(row, bg.transform);
+            for (int i = 0; i < count; i++)
+            {
+                var slot = Make(row + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive));
+                Add<Text>("name", slot.transform).text = "空";
+                Add<Image>("icon", slot.transform);
+            }
+        }
+        var info = Make("异能信息", bg.transform);
+        var frames = Make("异能框选择", bg.transform, typeof(UIIndex));
+        for (int i = 0; i < 3; i++)
+        {
+            var block = Make("信息" + i, info.transform);
+            foreach (string name in new[] { "itemName", "伤害", "消耗", "冷却" }) Add<Text>(name, block.transform);
+            var level = Make("阶级", block.transform, typeof(RectTransform), typeof(Slider));
+            Add<Text>("阶数", level.transform);
+            Add<Text>("升阶值", level.transform);
+            Add<Image>("框" + i, frames.transform);
+        }
+        screen.gameObject.SetActive(false);
+        return screen;
     }
 
     /// <summary>The game clock and the HUD text that shows it.</summary>
