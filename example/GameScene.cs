@@ -170,7 +170,7 @@ public static class GameScene
         world.objects = Objects();
         Settings(canvas, world);
         Items(canvas, ui, world);
-        Growth(ui, canvas);
+        Growth(ui, canvas, world.objects);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -487,8 +487,10 @@ public static class GameScene
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
 
     /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability
-    /// screen, the game clock and the blueprint screen, and the tips panels they show.</summary>
-    static void Growth(UIManager ui, Transform canvas)
+    /// screen, the game clock and the blueprint screen, and the tips panels they show. Under the world's hidden spots:
+    /// the technologies under the mural, the golden boy under the statue, the materials in the material pit and ability
+    /// crystals under the bones.</summary>
+    static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
         Levels(player);
@@ -501,6 +503,21 @@ public static class GameScene
         SkillScreen(canvas, ui.itemSelect);
         Clock(canvas);
         Blueprint(canvas, ui.itemSelect);
+        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/打磨技术"), 1);
+        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/编织技术"), 1);
+        Hide(objects[9], GoldenBoy(), 1);
+        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/燧石"), 1);
+        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/藤条"), 2);
+        Item crystal = NewItem(31, "异能晶石", ItemTape.异能晶石, 0.1f, 20);
+        crystal.sexp = 10;
+        Hide(objects[22], crystal, 2);
+    }
+
+    /// <summary>One more item lying under a hidden spot, beside those already there.</summary>
+    static void Hide(GameObject spot, Item item, int num)
+    {
+        Transform hidden = spot.transform.Find("item");
+        Lying(Make(item.itemName, hidden), item, num).transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
     }
 
     /// <summary>The player's level tables as the Inspector holds them: the total at each level 0 to 3, the evolution

@@ -36,8 +36,8 @@ public class BlueprintTests : SceneTest
         Engine.Frame();
         Engine.Find("Canvas/蓝图研发").SetActive(true);
 
-        Assert.Equal("研发出了石刀蓝图", Research("技术/打磨技术", "材料/木材", "材料/石块"));
-        Assert.Equal("研发出了木盾蓝图", Research("技术/编织技术", "材料/木材", "材料/木材"));
-        Assert.Equal("蓝图设计失败", Research("技术/打磨技术", "材料/木材", "材料/木材"));
+        Assert.Equal("研发出了石刀蓝图", Research("技术/打磨技术", "材料/藤条", "材料/燧石"));
+        Assert.Equal("研发出了藤盾蓝图", Research("技术/编织技术", "材料/藤条", "材料/藤条"));
+        Assert.Equal("蓝图设计失败", Research("技术/打磨技术", "材料/藤条", "材料/藤条"));
     }
 }
