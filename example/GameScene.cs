@@ -506,6 +506,7 @@ public static class GameScene
         Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/打磨技术"), 1);
         Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/编织技术"), 1);
         Hide(objects[9], GoldenBoy(), 1);
+        if (canvas.Find("菜单栏") == null) Make("open", Make("BG", Make("菜单栏", canvas).transform).transform, typeof(RectTransform)).transform.position = new Vector3(1800, 1000);
         Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/燧石"), 1);
         Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/藤条"), 2);
         Item crystal = NewItem(31, "异能晶石", ItemTape.异能晶石, 0.1f, 20);
@@ -517,7 +518,10 @@ public static class GameScene
     static void Hide(GameObject spot, Item item, int num)
     {
         Transform hidden = spot.transform.Find("item");
-        Lying(Make(item.itemName, hidden), item, num).transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
+        var lying = Lying(Make(item.itemName, hidden), item, num).GetComponent<ItemOnWorld>();
+        lying.transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
+        // An ability goes to the skill bag and flies to the menu bar's open button.
+        lying.skillBag = item.itemTape == ItemTape.异能;
     }
 
     /// <summary>The player's level tables as the Inspector holds them: the total at each level 0 to 3, the evolution
