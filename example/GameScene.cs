@@ -170,6 +170,8 @@ public static class GameScene
         world.objects = Objects();
         Settings(canvas, world);
         Items(canvas, ui, world);
+        Hud(ui, canvas, world, audio);
+        MovingThroughTheWorld(world.objects);
         Growth(ui, canvas, world.objects);
     }
 
@@ -217,7 +219,7 @@ public static class GameScene
     // ---- Items: find and pick up, the knapsack, equipment and weapons, the item picker, the capsule box ----
 
     /// <summary>The Item assets of the scene, by id.</summary>
-    public static Item Food, ExpCrystal, Guide, Wood, Helmet, Hair, Face, Armour, Back, Effect, StoneSword;
+    public static Item Food, ExpCrystal, GuideBook, Wood, Helmet, Hair, Face, Armour, Back, Effect, StoneSword;
 
     /// <summary>An Item asset with plain values and a blank image; `body` is what using or wearing it makes.</summary>
     public static Item NewItem(int id, string name, ItemTape tape, float weight, int maxHold = 1, GameObject body = null)
@@ -284,8 +286,8 @@ public static class GameScene
         Food.hp = 20;
         ExpCrystal = Consumable(2, "进化结晶", 0.1f, 20, typeof(UseZXJJ));
         ExpCrystal.gameObject.GetComponent<UseZXJJ>().exp = 5;
-        Guide = Consumable(3, "新手秘典", 0, 1, typeof(OpenXXMD));
-        Guide.noConsume = Guide.justOne = true;
+        GuideBook = Consumable(3, "新手秘典", 0, 1, typeof(OpenXXMD));
+        GuideBook.noConsume = GuideBook.justOne = true;
         Wood = NewItem(4, "木材", ItemTape.材料, 1, 99);
         Helmet = Wearable(5, "头盔", ItemTape.头盔, EquipTape.头盔, 2);
         Helmet.dp = 5;
@@ -303,7 +305,7 @@ public static class GameScene
         Engine.Prefab("(世界)石中剑", g => Lying(g, StoneSword));
 
         GameObject[] o = world.objects;
-        o[8] = HiddenSpot("壁画", (Guide, 1));
+        o[8] = HiddenSpot("壁画", (GuideBook, 1));
         o[9] = HiddenSpot("雕像", (ExpCrystal, 2));
         o[10] = HiddenSpot("材料坑", (Wood, 3));
         o[11] = HiddenSpot("毒池", (Wood, 1));
@@ -320,7 +322,6 @@ public static class GameScene
 
         var weapons = WeaponBar(canvas);
         ui.itemSelect = ItemPicker(canvas).gameObject;
-        if (ui.handle == null) ui.handle = Make("Handle", canvas);
         Knapsack(canvas, weapons);
         Capsules();
     }
@@ -487,15 +488,13 @@ public static class GameScene
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
 
     /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability
-    /// screen, the game clock and the blueprint screen, and the tips panels they show. Under the world's hidden spots:
+    /// screen, the game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden spots:
     /// the technologies under the mural, the golden boy under the statue, the materials in the material pit and ability
     /// crystals under the bones.</summary>
     static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
         Levels(player);
-        if (ui.handle == null) ui.handle = Make("Handle", canvas);
-        if (ui.tipsGO == null) UITips(ui, canvas);
         FeatureSelect(ui, canvas);
         FeaturesCard(canvas);
         FeaturePanel(canvas, player);
@@ -537,15 +536,6 @@ public static class GameScene
         player.evolutions = new[] { 0, 1, 2, 3 };
         player.features.fixedKnapsack = true;
         player.features.items.AddRange(new Item[8]);
-    }
-
-    /// <summary>The tips panel that UIManager.Tips fills.</summary>
-    static void UITips(UIManager ui, Transform canvas)
-    {
-        var tips = Make("UI提示", canvas);
-        Add<Text>("提示", Make("BG", tips.transform).transform);
-        tips.SetActive(false);
-        ui.tipsGO = tips;
     }
 
     static Item Feature(int id, string name, string information)
@@ -742,5 +732,184 @@ public static class GameScene
         for (int i = 0; i < count; i++)
             Add<Image>("图标", Make(name + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive)).transform);
         return slots;
+    }
+
+    // ---- HUD, menus, settings, sound and the guide ----
+
+    /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
+    /// the hidden shop's panel, the sounds and the game font.</summary>
+    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
+    {
+        Sound(audio);
+        UITips(ui, canvas);
+        Handle(ui, canvas);
+        UIMenu menu = Menu(canvas);
+        GameSettingsPanel(menu.hm.transform, canvas);
+        Guide(menu.hm.transform);
+        Shop(menu.transform, world);
+        canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
+        canvas.gameObject.AddComponent<UIFontDirty>();
+    }
+
+    /// <summary>A button's sound, a blank clip that lasts 0.2 s.</summary>
+    static AudioClip ButtonSound() => new AudioClip { name = "按键音", length = 0.2f };
+
+    /// <summary>Music and ambient sound play on awake; sound effects and music are switched on.</summary>
+    public static void Sound(AudioManager audio)
+    {
+        audio.bgm_ok = audio.se_ok = true;
+        audio.bgmAS.clip = new AudioClip { name = "背景音乐", length = 60 };
+        audio.bgsAS.clip = new AudioClip { name = "环境音", length = 60 };
+        audio.seAS.playOnAwake = false;
+    }
+
+    /// <summary>The prompt that UIManager.Tips and GameManager.Tips fill and show: Canvas/UI提示, its text at BG/提示.</summary>
+    public static GameObject UITips(UIManager ui, Transform canvas)
+    {
+        var tips = Make("UI提示", canvas, typeof(RectTransform), typeof(Image));
+        var bg = Make("BG", tips.transform, typeof(RectTransform), typeof(Image));
+        Add<Text>("提示", bg.transform);
+        tips.SetActive(false);
+        ui.tipsGO = tips;
+        return tips;
+    }
+
+    /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
+    public static GameObject Handle(UIManager ui, Transform canvas)
+    {
+        var handle = Make("Handle", canvas, typeof(RectTransform));
+        Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        ui.handle = handle;
+        return handle;
+    }
+
+    /// <summary>The menu: its button's On Click is ControlFly, which plays the IsFly clip and swaps the HP panel (hd)
+    /// for the function panel (hm).</summary>
+    public static UIMenu Menu(Transform canvas)
+    {
+        var menu = Make("Menu", canvas, typeof(RectTransform), typeof(Animator), typeof(UIMenu)).GetComponent<UIMenu>();
+        menu.anima = menu.GetComponent<Animator>();
+        menu.anima.clips = new[] { Clip("飞出", "IsFly", 0.3f, false), Clip("飞回", null, 0.3f, false) };
+        Make("菜单按钮", menu.transform, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        menu.hd = Make("血条", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm = Make("功能", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm.SetActive(false);
+        return menu;
+    }
+
+    /// <summary>The settings: one labelled switch a row, in GameSettings' order (music, sound effects, FPS, map,
+    /// joystick follow); each switch's On Click is ChangeSprite.Press, then RefreshAllSwitch with its row.</summary>
+    public static GameSettings GameSettingsPanel(Transform parent, Transform canvas)
+    {
+        var settings = Add<GameSettings>("设置", parent);
+        string[] rows = { "音乐", "音效", "帧数", "地图", "摇杆跟随" };
+        bool[] on = { true, true, false, true, false };
+        for (int i = 0; i < rows.Length; i++)
+        {
+            var label = Add<Text>(rows[i], settings.transform);
+            label.text = rows[i];
+            var sw = Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>();
+            sw.changeSprite = Blank();
+            sw.defaultSprite = Blank();
+            sw.ok = on[i];
+        }
+        settings.bgm = settings.se = settings.map = true;
+        var fps = Add<Text>("FPS", canvas);
+        fps.text = "FPS";
+        fps.gameObject.SetActive(false);
+        settings.fpsT = fps.transform;
+        settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT.gameObject.SetActive(false);
+        settings.rockerT = canvas.Find("虚拟摇杆BG");
+        settings.rockerP = settings.rockerT.position;
+        return settings;
+    }
+
+    /// <summary>The guide: seven pages under tj, the first one showing; its arrows' On Click is RefreshIndex(-1 or 1).</summary>
+    public static ZZTJ Guide(Transform parent)
+    {
+        var guide = Add<ZZTJ>("图鉴", parent);
+        guide.tj = Make("tj", guide.transform).transform;
+        for (int i = 0; i < 7; i++)
+        {
+            var page = Add<Text>("第" + (i + 1) + "页", guide.tj);
+            page.text = "图鉴 第" + (i + 1) + "页";
+            page.gameObject.SetActive(i == 0);
+        }
+        return guide;
+    }
+
+    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
+    public static void Shop(Transform menu, RandomWorld world)
+    {
+        GameObject shop = world.objects[13];
+        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
+        shop.GetComponent<BoxCollider2D>().isTrigger = true;
+        shop.AddComponent<EnterUI>().uiName = "商店";
+        var panel = Add<Text>("商店", menu);
+        panel.text = "隐藏商店";
+        panel.gameObject.SetActive(false);
+    }
+
+    // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
+
+    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
+    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
+    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
+    static void MovingThroughTheWorld(GameObject[] objects)
+    {
+        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
+        Transform whole = Engine.Find("Player/整体").transform;
+        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
+        whole.Find("脑袋").gameObject.AddComponent<Breth>();
+        MapBlood(whole.parent, "血条").IsPlayer = true;
+
+        GameObject camera = Engine.Find("Main Camera");
+        camera.AddComponent<Rigidbody2D>();
+        TriggerBox(camera, 18, 10);
+        camera.AddComponent<CameraCulling>();
+
+        TriggerBox(objects[2], 1, 1);
+        objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
+        TriggerBox(objects[3], 1, 1);
+        objects[3].AddComponent<TransparentForest>();
+        objects[4].AddComponent<AutoLayer>();
+        // Ground tiles are static: the camera's trigger shows the ones it covers.
+        objects[18].isStatic = true;
+        objects[18].GetComponent<SpriteRenderer>().enabled = false;
+        TriggerBox(objects[18], 10, 10);
+    }
+
+    static void TriggerBox(GameObject g, float width, float height)
+    {
+        var box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+    }
+
+    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
+    public static MapBloodTiao MapBlood(Transform owner, string name)
+    {
+        var bar = Add<MapBloodTiao>(name, owner);
+        bar.transform.localPosition = new Vector3(0, 1);
+        var panel = Make("面板", bar.transform);
+        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
+        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
+        panel.SetActive(false);
+        return bar;
+    }
+
+    /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
+    /// with blank floor and wall tiles.</summary>
+    public static void Dungeon()
+    {
+        var dungeon = Add<RandomDungeon>("地牢");
+        dungeon.mapItems = new[] { Prefab("地板"), Prefab("墙壁") };
+        dungeon.width = dungeon.height = 60;
+        dungeon.minRoomNum = 4;
+        dungeon.maxRoomNum = 8;
+        dungeon.minRoomSize = 7;
+        dungeon.maxRoomSize = 13;
     }
 }
