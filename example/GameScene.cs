@@ -487,10 +487,10 @@ public static class GameScene
 
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
 
-    /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability
-    /// screen, the game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden spots:
-    /// the technologies under the mural, the golden boy under the statue, the materials in the material pit and ability
-    /// crystals under the bones.</summary>
+    /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability screen, the
+    /// game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden
+    /// spots: the technologies under the mural, the golden boy under the statue, the materials in the material pit and
+    /// ability crystals under the bones.</summary>
     static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
@@ -502,10 +502,11 @@ public static class GameScene
         SkillScreen(canvas, ui.itemSelect);
         Clock(canvas);
         Blueprint(canvas, ui.itemSelect);
+        // The menu bar's open button, where a picked-up ability flies.
+        if (canvas.Find("菜单栏") == null) Make("open", Make("BG", Make("菜单栏", canvas).transform).transform, typeof(RectTransform)).transform.position = new Vector3(1800, 1000);
         Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/打磨技术"), 1);
         Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/编织技术"), 1);
         Hide(objects[9], GoldenBoy(), 1);
-        if (canvas.Find("菜单栏") == null) Make("open", Make("BG", Make("菜单栏", canvas).transform).transform, typeof(RectTransform)).transform.position = new Vector3(1800, 1000);
         Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/燧石"), 1);
         Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/藤条"), 2);
         Item crystal = NewItem(31, "异能晶石", ItemTape.异能晶石, 0.1f, 20);
@@ -519,7 +520,7 @@ public static class GameScene
         Transform hidden = spot.transform.Find("item");
         var lying = Lying(Make(item.itemName, hidden), item, num).GetComponent<ItemOnWorld>();
         lying.transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
-        // An ability goes to the skill bag and flies to the menu bar's open button.
+        // An ability goes to the skill bag.
         lying.skillBag = item.itemTape == ItemTape.异能;
     }
 
@@ -540,12 +541,8 @@ public static class GameScene
 
     static Item Feature(int id, string name, string information)
     {
-        var item = ScriptableObject.CreateInstance<Item>();
-        item.name = item.itemName = name;
-        item.id = id;
+        Item item = NewItem(id, name, ItemTape.道具, 0);
         item.information = information;
-        item.image = Blank();
-        item.justOne = true;
         return item;
     }
 
@@ -641,22 +638,16 @@ public static class GameScene
             var boy = g.AddComponent<SkillGoldenBoy>();
             boy.audio = new[] { new AudioClip() };
             boy.goldRen = new Material();
+            Make("轴点", Make("方向光标", g.transform, typeof(SpriteRenderer)).transform);
         });
-        var cursor = Make("方向光标", prefab.transform, typeof(SpriteRenderer));
-        Make("轴点", cursor.transform);
-        var item = ScriptableObject.CreateInstance<Item>();
-        item.name = item.itemName = "小金人";
-        item.id = 30;
-        item.itemTape = ItemTape.异能;
+        Item item = NewItem(30, "小金人", ItemTape.异能, 0, 1, prefab);
         item.justOne = true;
-        item.image = Blank();
         item.levelImages = new[] { Blank(), Blank() };
         item.information = "全身变成金色，3秒内无敌";
         item.CD = new[] { 5f, 4f, 3f };
         item.apConsume = new[] { 10, 10, 10 };
         item.levelUpM = new[] { 10, 20 };
         item.directUse = false;
-        item.gameObject = prefab;
         return item;
     }
 
