@@ -141,7 +141,7 @@ public static class GameScene
     public static void Build()
     {
         var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
-        Player(canvas);
+        PlayerWeapon(Player(canvas), canvas);
         Make("MapAutoTerrainManager", null, typeof(MapAutoTerrainManager));
         var audio = Add<AudioManager>("AudioManager");
         audio.bgmAS = audio.gameObject.AddComponent<AudioSource>();
@@ -169,9 +169,10 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
-        Items(canvas, ui, world);
         Hud(ui, canvas, world, audio);
         MovingThroughTheWorld(world.objects);
+        Fight(world, canvas);
+        Items(canvas, ui, world);
         Growth(ui, canvas, world.objects);
     }
 
@@ -216,10 +217,190 @@ public static class GameScene
         creater.Cloud = new[] { cloud };
         return o;
     }
+
+    // ---- HUD, menus, settings, sound and the guide ----
+
+    /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
+    /// the hidden shop's panel, the sounds and the game font.</summary>
+    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
+    {
+        Sound(audio);
+        UITips(ui, canvas);
+        Handle(ui, canvas);
+        UIMenu menu = Menu(canvas);
+        GameSettingsPanel(menu.hm.transform, canvas);
+        Guide(menu.hm.transform);
+        Shop(menu.transform, world);
+        canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
+        canvas.gameObject.AddComponent<UIFontDirty>();
+    }
+
+    /// <summary>A button's sound, a blank clip that lasts 0.2 s.</summary>
+    static AudioClip ButtonSound() => new AudioClip { name = "按键音", length = 0.2f };
+
+    /// <summary>Music and ambient sound play on awake; sound effects and music are switched on.</summary>
+    public static void Sound(AudioManager audio)
+    {
+        audio.bgm_ok = audio.se_ok = true;
+        audio.bgmAS.clip = new AudioClip { name = "背景音乐", length = 60 };
+        audio.bgsAS.clip = new AudioClip { name = "环境音", length = 60 };
+        audio.seAS.playOnAwake = false;
+    }
+
+    /// <summary>The prompt that UIManager.Tips and GameManager.Tips fill and show: Canvas/UI提示, its text at BG/提示.</summary>
+    public static GameObject UITips(UIManager ui, Transform canvas)
+    {
+        var tips = Make("UI提示", canvas, typeof(RectTransform), typeof(Image));
+        var bg = Make("BG", tips.transform, typeof(RectTransform), typeof(Image));
+        Add<Text>("提示", bg.transform);
+        tips.SetActive(false);
+        ui.tipsGO = tips;
+        return tips;
+    }
+
+    /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
+    public static GameObject Handle(UIManager ui, Transform canvas)
+    {
+        var handle = Make("Handle", canvas, typeof(RectTransform));
+        Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        ui.handle = handle;
+        return handle;
+    }
+
+    /// <summary>The menu: its button's On Click is ControlFly, which plays the IsFly clip and swaps the HP panel (hd)
+    /// for the function panel (hm).</summary>
+    public static UIMenu Menu(Transform canvas)
+    {
+        var menu = Make("Menu", canvas, typeof(RectTransform), typeof(Animator), typeof(UIMenu)).GetComponent<UIMenu>();
+        menu.anima = menu.GetComponent<Animator>();
+        menu.anima.clips = new[] { Clip("飞出", "IsFly", 0.3f, false), Clip("飞回", null, 0.3f, false) };
+        Make("菜单按钮", menu.transform, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        menu.hd = Make("血条", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm = Make("功能", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm.SetActive(false);
+        return menu;
+    }
+
+    /// <summary>The settings: one labelled switch a row, in GameSettings' order (music, sound effects, FPS, map,
+    /// joystick follow); each switch's On Click is ChangeSprite.Press, then RefreshAllSwitch with its row.</summary>
+    public static GameSettings GameSettingsPanel(Transform parent, Transform canvas)
+    {
+        var settings = Add<GameSettings>("设置", parent);
+        string[] rows = { "音乐", "音效", "帧数", "地图", "摇杆跟随" };
+        bool[] on = { true, true, false, true, false };
+        for (int i = 0; i < rows.Length; i++)
+        {
+            var label = Add<Text>(rows[i], settings.transform);
+            label.text = rows[i];
+            var sw = Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>();
+            sw.changeSprite = Blank();
+            sw.defaultSprite = Blank();
+            sw.ok = on[i];
+        }
+        settings.bgm = settings.se = settings.map = true;
+        var fps = Add<Text>("FPS", canvas);
+        fps.text = "FPS";
+        fps.gameObject.SetActive(false);
+        settings.fpsT = fps.transform;
+        settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT.gameObject.SetActive(false);
+        settings.rockerT = canvas.Find("虚拟摇杆BG");
+        settings.rockerP = settings.rockerT.position;
+        return settings;
+    }
+
+    /// <summary>The guide: seven pages under tj, the first one showing; its arrows' On Click is RefreshIndex(-1 or 1).</summary>
+    public static ZZTJ Guide(Transform parent)
+    {
+        var guide = Add<ZZTJ>("图鉴", parent);
+        guide.tj = Make("tj", guide.transform).transform;
+        for (int i = 0; i < 7; i++)
+        {
+            var page = Add<Text>("第" + (i + 1) + "页", guide.tj);
+            page.text = "图鉴 第" + (i + 1) + "页";
+            page.gameObject.SetActive(i == 0);
+        }
+        return guide;
+    }
+
+    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
+    public static void Shop(Transform menu, RandomWorld world)
+    {
+        GameObject shop = world.objects[13];
+        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
+        shop.GetComponent<BoxCollider2D>().isTrigger = true;
+        shop.AddComponent<EnterUI>().uiName = "商店";
+        var panel = Add<Text>("商店", menu);
+        panel.text = "隐藏商店";
+        panel.gameObject.SetActive(false);
+    }
+
+    // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
+
+    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
+    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
+    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
+    static void MovingThroughTheWorld(GameObject[] objects)
+    {
+        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
+        Transform whole = Engine.Find("Player/整体").transform;
+        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
+        whole.Find("脑袋").gameObject.AddComponent<Breth>();
+        MapBlood(whole.parent, "血条").IsPlayer = true;
+
+        GameObject camera = Engine.Find("Main Camera");
+        camera.AddComponent<Rigidbody2D>();
+        TriggerBox(camera, 18, 10);
+        camera.AddComponent<CameraCulling>();
+
+        TriggerBox(objects[2], 1, 1);
+        objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
+        TriggerBox(objects[3], 1, 1);
+        objects[3].AddComponent<TransparentForest>();
+        objects[4].AddComponent<AutoLayer>();
+        // Ground tiles are static: the camera's trigger shows the ones it covers.
+        objects[18].isStatic = true;
+        objects[18].GetComponent<SpriteRenderer>().enabled = false;
+        TriggerBox(objects[18], 10, 10);
+    }
+
+    static void TriggerBox(GameObject g, float width, float height)
+    {
+        var box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+    }
+
+    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
+    public static MapBloodTiao MapBlood(Transform owner, string name)
+    {
+        var bar = Add<MapBloodTiao>(name, owner);
+        bar.transform.localPosition = new Vector3(0, 1);
+        var panel = Make("面板", bar.transform);
+        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
+        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
+        panel.SetActive(false);
+        return bar;
+    }
+
+    /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
+    /// with blank floor and wall tiles.</summary>
+    public static void Dungeon()
+    {
+        var dungeon = Add<RandomDungeon>("地牢");
+        dungeon.mapItems = new[] { Prefab("地板"), Prefab("墙壁") };
+        dungeon.width = dungeon.height = 60;
+        dungeon.minRoomNum = 4;
+        dungeon.maxRoomNum = 8;
+        dungeon.minRoomSize = 7;
+        dungeon.maxRoomSize = 13;
+    }
+
     // ---- Items: find and pick up, the knapsack, equipment and weapons, the item picker, the capsule box ----
 
     /// <summary>The Item assets of the scene, by id.</summary>
-    public static Item Food, ExpCrystal, GuideBook, Wood, Helmet, Hair, Face, Armour, Back, Effect, StoneSword;
+    public static Item Food, ExpCrystal, GuideBook, Wood, Helmet, Hair, Face, Armour, Back, Effect, IronSword, SwordInStone;
 
     /// <summary>An Item asset with plain values and a blank image; `body` is what using or wearing it makes.</summary>
     public static Item NewItem(int id, string name, ItemTape tape, float weight, int maxHold = 1, GameObject body = null)
@@ -251,6 +432,20 @@ public static class GameScene
         Item item = NewItem(id, name, tape, weight, 1, model);
         model.GetComponent<Equip>().equipTape = slot;
         model.GetComponent<Equip>().equipItem = item;
+        return item;
+    }
+
+    /// <summary>A weapon: a copy of the stone sword with this item, adding its attack while in hand.</summary>
+    static Item WeaponItem(int id, string name, int ws)
+    {
+        Item item = NewItem(id, name, ItemTape.武器, 3);
+        item.ws = ws;
+        item.gameObject = Engine.Prefab(name, g =>
+        {
+            StoneSwordParts(g);
+            g.GetComponent<Weapon>().item = item;
+            g.AddComponent<EquipBuff>();
+        });
         return item;
     }
 
@@ -301,40 +496,30 @@ public static class GameScene
         Back.speed = 1;
         Effect = Wearable(10, "光环", ItemTape.特效, EquipTape.特效, 0);
         Effect.gameObject.AddComponent<LuckyBuff>().lucky = 10;
-        StoneSword = NewItem(23, "石中剑", ItemTape.武器, 3);
-        Engine.Prefab("(世界)石中剑", g => Lying(g, StoneSword));
+        IronSword = WeaponItem(11, "铁剑", 8);
+        SwordInStone = WeaponItem(23, "石中剑", 15);
+        Engine.Prefab("(世界)石中剑", g => Lying(g, SwordInStone));
 
         GameObject[] o = world.objects;
         o[8] = HiddenSpot("壁画", (GuideBook, 1));
         o[9] = HiddenSpot("雕像", (ExpCrystal, 2));
         o[10] = HiddenSpot("材料坑", (Wood, 3));
-        o[11] = HiddenSpot("毒池", (Wood, 1));
-        o[12] = HiddenSpot("蛇洞", (Wood, 2));
-        o[13] = HiddenSpot("隐藏商店", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (ExpCrystal, 1));
+        o[11] = HiddenSpot("毒池", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (IronSword, 1), (ExpCrystal, 1));
         o[21] = HiddenSpot("烤肉点", (Food, 3));
         o[22] = HiddenSpot("骨头", (ExpCrystal, 1));
 
-        // The fixed bags behind the player's slots: six worn pieces and three weapons.
+        // The fixed bags behind the player's slots: six worn pieces, and three weapons with the one in hand first.
         var player = GameObject.Find("Player").GetComponent<Player>();
         player.equips.fixedKnapsack = player.weapons.fixedKnapsack = true;
         player.equips.items.AddRange(new Item[6]);
         player.weapons.items.AddRange(new Item[3]);
+        player.weapons.AddItem(player.transform.Find("Weapon").GetComponentInChildren<Weapon>().item, 1, 0);
 
-        var weapons = WeaponBar(canvas);
+        var weapons = canvas.Find("WeaponManager").GetComponent<WeaponManager>();
         ui.itemSelect = ItemPicker(canvas).gameObject;
         Knapsack(canvas, weapons);
         Capsules();
     }
-    /// <summary>The weapon bar on the HUD: the icon of the weapon in hand, its bullets; pressing it switches weapons.</summary>
-    static WeaponManager WeaponBar(Transform canvas)
-    {
-        var bar = Make("武器", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
-        bar.bullet = Make("子弹", bar.transform, typeof(RectTransform));
-        Make("数量", Make("图标", bar.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
-        bar.bullet.SetActive(false);
-        return bar;
-    }
-
     /// <summary>The item picker, inactive until opened: the prompt and the list of item buttons.</summary>
     static UISelectItem ItemPicker(Transform canvas)
     {
@@ -473,6 +658,7 @@ public static class GameScene
         bin.GetComponent<EnemyAi>().randomMove = true;
         bin.GetComponent<EnemyAi>().view = 0;
         Make("点", bin.transform);
+        bin.transform.position = new Vector3(-10, 16);
         // Opening stays in the open idle state; closing; sending ends with DeliveryOK; else idle.
         bin.GetComponent<Animator>().clips = new[] { Clip("传送", "传送", 1, false, Event(0.9f, "DeliveryOK")), Clip("胶囊开仓待机", "开仓动画", 0.5f, false),
             Clip("关仓", "关仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
@@ -481,8 +667,277 @@ public static class GameScene
         get.GetComponent<SpriteRenderer>().sprite = Blank();
         get.GetComponent<BoxCollider2D>().isTrigger = true;
         get.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
-        get.transform.position = new Vector3(4, 0);
+        get.transform.position = new Vector3(-6, 16);
         get.GetComponent<Animator>().clips = new[] { Clip("胶囊开仓待机", "开仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
+    }
+
+    // ---- Fight: enemies spawn and hunt the player, the player attacks with its weapon, enemies die and the kill count rises ----
+
+    /// <summary>The stone sword as a prefab: the player's melee weapon, with the children Weapon looks up.</summary>
+    public static GameObject StoneSword() => Engine.Prefab("石剑", StoneSwordParts);
+
+    /// <summary>The stone sword's parts: a 90 degree swing whose blade points along the art's facing (local -x),
+    /// a charged swing that turns enemies to stone, and a sword wave.</summary>
+    static void StoneSwordParts(GameObject g)
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Animator>().clips = new[]
+        {
+            Clip("攻击", "IsAttack", 0.3f, false), Clip("蓄力完成", "蓄力完成", 0.3f, true), Clip("蓄力中", "蓄力中", 0.3f, true),
+        };
+        var sword = g.AddComponent<WeaponStoneSword>();
+        sword.item = ScriptableObject.CreateInstance<Item>();
+        sword.item.id = 100;
+        sword.item.itemName = "石剑";
+        sword.item.itemTape = ItemTape.武器;
+        sword.item.image = Blank();
+        sword.item.hold = 0;
+        sword.item.maxHold = 1;
+        sword.Aggressivity = 10;
+        sword.CP = 5;
+        sword.attackCD = 0.3f;
+        sword.attackTape = Weapon.AttackTape.九十度砍击;
+        sword.storingForceTime = 1;
+        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.2f };
+        sword.swordSpirit = SwordWave();
+        Make("Center", g.transform);
+        Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
+        var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
+        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "砍中", length = 0.2f };
+        var blade = collision.GetComponent<PolygonCollider2D>();
+        blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
+        blade.enabled = false;
+        var view = Make("View", g.transform, typeof(CircleCollider2D), typeof(WeaponGetEnemy)).GetComponent<CircleCollider2D>();
+        view.isTrigger = true;
+        view.radius = 3;
+        Make("剑气位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("异能位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("中心点", g.transform);
+    }
+
+    /// <summary>The sword wave: a bullet that flies along its facing and hurts the first enemy it meets.</summary>
+    static GameObject SwordWave()
+    {
+        GameObject g = Prefab("剑气", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 6;
+        bullet.reverse = true;
+        bullet.Aggressivity = 5;
+        bullet.destroyTime = 0.5f;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>The player's one weapon under Player/Weapon, its charge bar, and the weapon HUD that each weapon
+    /// refreshes when it starts.</summary>
+    static void PlayerWeapon(GameObject player, Transform canvas)
+    {
+        var sword = Make("石剑", player.transform.Find("Weapon"));
+        StoneSwordParts(sword);
+        var charge = Make("蓄力条", player.transform);
+        charge.transform.localPosition = new Vector3(0, 1);
+        Make("Slider", charge.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
+        var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
+        hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
+        Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
+        hud.bullet.SetActive(false);
+    }
+
+    /// <summary>An item lying in the world, as an enemy drops it.</summary>
+    static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
+    {
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.id = id;
+        item.itemName = name;
+        item.itemTape = tape;
+        item.image = Blank();
+        item.hold = 0;
+        item.weight = 1;
+        GameObject g = Prefab(name, typeof(CircleCollider2D), typeof(ItemOnWorld));
+        g.GetComponent<CircleCollider2D>().isTrigger = true;
+        g.GetComponent<ItemOnWorld>().thisitem = item;
+        item.gameObject = g;
+        return g;
+    }
+
+    /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
+    /// the range is hurt.</summary>
+    static GameObject Strike(int hurt)
+    {
+        GameObject range = Prefab("攻击范围", typeof(BoxCollider2D), typeof(SkillRange));
+        range.GetComponent<BoxCollider2D>().isTrigger = true;
+        GameObject effect = Prefab("攻击特效", typeof(Animator), typeof(AnimaEvent));
+        effect.GetComponent<Animator>().clips = new[] { Clip("攻击", null, 0.2f, false, Event(0.2f, "AnimaDestroy")) };
+        GameObject g = Prefab("攻击", typeof(Skill));
+        var skill = g.GetComponent<Skill>();
+        skill.Range = range;
+        skill.RangeTime = 0.3f;
+        skill.Anima = effect;
+        skill.Hurt = hurt;
+        return g;
+    }
+
+    /// <summary>An enemy's shot: flies against its facing toward the player and hurts the player only.</summary>
+    static GameObject Shot(string name, int hurt)
+    {
+        GameObject g = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 4;
+        bullet.reverse = true;
+        bullet.usePlayer = true;
+        bullet.useEnemy = false;
+        bullet.Aggressivity = hurt;
+        bullet.destroyTime = 3;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>An enemy: art facing left, a trigger body, its attack spot as child 0, the mark and map blood bar its
+    /// scripts look up, a call for help to its own kind, and the clips whose events run its attack and death.</summary>
+    static GameObject Enemy<T>(string name, int hp, int ws, float speed, GameObject attack, GameObject[] drops, int[] dropProb,
+        params string[] bools) where T : EnemyAi => Engine.Prefab(name, g =>
+    {
+        g.tag = "AttackAble";
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Rigidbody2D>().drag = 10;
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        var attribute = g.AddComponent<Attribute>();
+        attribute.Tape = Attribute.ObjectTape.敌人;
+        attribute.MHP = attribute.HP = hp;
+        attribute.WS = ws;
+        var animator = g.AddComponent<Animator>();
+        var parameters = new System.Collections.Generic.List<string> { "IsRun", "IsAttack", "IsDie" };
+        parameters.AddRange(bools);
+        animator.parameters = parameters.ConvertAll(b => new AnimatorControllerParameter { name = b, type = AnimatorControllerParameterType.Bool }).ToArray();
+        animator.clips = new[]
+        {
+            Clip("死亡", "IsDie", 0.5f, false, Event(0.5f, "DieEvent")),
+            Clip("攻击", "IsAttack", 0.4f, false, Event(0.2f, "OpenTargetAnima"), Event(0.4f, "CloseAttackAnima")),
+            Clip("跑", "IsRun", 0.4f, true), Clip("待机", null, 1, true),
+        };
+        var ai = g.AddComponent<T>();
+        ai.Speed = speed;
+        ai.randomMove = ai.nearPlayer = true;
+        ai.attack = attack;
+        ai.attackDis = 0.5f;
+        ai.DropItem = drops;
+        ai.DropProb = dropProb;
+        ai.deadClip = new AudioClip();
+        Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
+        Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
+        Make("中心点", g.transform);
+        var blood = Make("地图血条", g.transform, typeof(MapBloodTiao)).GetComponent<MapBloodTiao>();
+        blood.name = name;
+        blood.transform.localPosition = new Vector3(0, 0.6f);
+        var bar = Make("BG", blood.transform, typeof(RectTransform));
+        foreach (string part in new[] { "等级", "名称" }) Make(part, bar.transform, typeof(RectTransform), typeof(Text));
+        foreach (string part in new[] { "高亮血条", "血条" }) Make(part, bar.transform, typeof(RectTransform), typeof(Image));
+        bar.SetActive(false);
+        var call = Make("呼救", g.transform, typeof(BoxCollider2D), typeof(CallHelp)).GetComponent<BoxCollider2D>();
+        call.isTrigger = true;
+        call.size = new Vector2(6, 6);
+        call.enabled = false;
+    });
+
+    /// <summary>The snake, the snake hole's enemy: bites, and drops meat and sometimes its gall.</summary>
+    public static GameObject Snake(GameObject meat = null, GameObject gall = null) =>
+        Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat ?? Drop("肉", 201), gall ?? Drop("蛇胆", 202) }, new[] { 100, 30 });
+
+    /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
+    static GameObject QueenBee(GameObject bee, GameObject[] drops)
+    {
+        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 6, 20, Strike(5), drops, new[] { 100 }, "RemoteAttack", "IsCall");
+        var animator = g.GetComponent<Animator>();
+        animator.clips = new[]
+        {
+            animator.clips[0], animator.clips[1],
+            Clip("远程攻击", "RemoteAttack", 0.6f, false, Event(0.3f, "SetRemoteBullet"), Event(0.6f, "CloseSkillAnima")),
+            Clip("召唤", "IsCall", 1, false, Event(0.2f, "CreateBee"), Event(1, "CloseCallAnima")),
+            animator.clips[2], animator.clips[3],
+        };
+        var queen = g.GetComponent<BOSSQueenBee>();
+        queen.xDis = 0.5f;
+        queen.remoteCD = 8;
+        queen.callCD = 12;
+        queen.Skills = new[] { Shot("毒针", 8), bee };
+        g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
+        Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
+        var nest = Make("蜜蜂位置", g.transform);
+        for (int i = 0; i < 3; i++) Make("位置" + i, nest.transform).transform.localPosition = new Vector3(-0.5f, i - 1);
+        Make("召唤的蜜蜂", g.transform);
+        return g;
+    }
+
+    /// <summary>A spawner that keeps the world's enemy count up, at random free cells (randomPosition) or where it stands.</summary>
+    static CreatEnemyOnWorld Spawner(GameObject g, RandomWorld world, bool randomPosition, GameObject[] enemies, int[] chances)
+    {
+        var spawner = g.AddComponent<CreatEnemyOnWorld>();
+        spawner.world = world;
+        spawner.randomPosition = randomPosition;
+        spawner.enemy = enemies;
+        spawner.range = chances;
+        spawner.creatTime = 1;
+        return spawner;
+    }
+
+    /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
+    /// stages under 隐藏要素 with their message and rewards, and the kill count and attack key on the canvas.</summary>
+    static void Fight(RandomWorld world, Transform canvas)
+    {
+        GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
+        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 2, 30, Strike(3), new[] { honey }, new[] { 50 });
+        bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
+        bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
+        GameObject snake = Snake(meat, gall);
+        GameObject queen = QueenBee(bee, new[] { honey });
+
+        GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
+        hive.GetComponent<BoxCollider2D>().isTrigger = true;
+        var hiveLife = hive.GetComponent<Attribute>();
+        hiveLife.Tape = Attribute.ObjectTape.敌人;
+        hiveLife.MHP = hiveLife.HP = 100;
+        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 5 });
+        hiveSpawner.creatTime = 3;
+        hiveSpawner.attackedCreatEnemy = new[] { bee };
+        hiveSpawner.attackedRange = new[] { 100 };
+        hiveSpawner.attackedNum = 3;
+        hiveSpawner.attackedCD = 10;
+        hive.GetComponent<AutoDestroy>().dropItem = new[] { queen };
+        hive.GetComponent<AutoDestroy>().dropRange = new[] { 100 };
+        hive.GetComponent<AutoDestroy>().activeEnemyNearPlayer = true;
+
+        var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
+        hole.d1 = new[] { snake };
+        hole.creatTime = 3;
+        hole.min = 1;
+        hole.max = 3;
+
+        world.enemyR = true;
+        world.worldAnger = new AudioClip();
+        world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
+        world.equipReward = new[]
+        {
+            Drop("奖励发型", 301, ItemTape.发饰), Drop("奖励表情", 302, ItemTape.表情), Drop("奖励护甲", 303, ItemTape.护甲),
+            Engine.Prefab("刷新加快", g => Spawner(g, null, true, new[] { snake }, new[] { 100 })),
+            Enemy<EnemyAi>("弯月刃守卫", 300, 10, 20, Strike(8), new[] { Drop("弯月刃", 304, ItemTape.武器) }, new[] { 100 }),
+            Engine.Prefab("蜂群", g => Spawner(g, null, true, new[] { bee }, new[] { 100 })),
+        };
+        Transform hidden = world.transform.Find("隐藏要素");
+        foreach (string stage in new[] { "怪物增多", "世界愤怒生成器" })
+        {
+            var g = Make(stage, hidden);
+            Spawner(g, world, true, new[] { snake, bee, queen }, new[] { 100, 100, 5 });
+            g.SetActive(false);
+        }
+
+        Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
+        // The HUD's Handle already holds the on-screen attack key A.
+        var handle = canvas.Find("Handle").gameObject;
+        Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
     }
 
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
@@ -723,184 +1178,5 @@ public static class GameScene
         for (int i = 0; i < count; i++)
             Add<Image>("图标", Make(name + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive)).transform);
         return slots;
-    }
-
-    // ---- HUD, menus, settings, sound and the guide ----
-
-    /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
-    /// the hidden shop's panel, the sounds and the game font.</summary>
-    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
-    {
-        Sound(audio);
-        UITips(ui, canvas);
-        Handle(ui, canvas);
-        UIMenu menu = Menu(canvas);
-        GameSettingsPanel(menu.hm.transform, canvas);
-        Guide(menu.hm.transform);
-        Shop(menu.transform, world);
-        canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
-        canvas.gameObject.AddComponent<UIFontDirty>();
-    }
-
-    /// <summary>A button's sound, a blank clip that lasts 0.2 s.</summary>
-    static AudioClip ButtonSound() => new AudioClip { name = "按键音", length = 0.2f };
-
-    /// <summary>Music and ambient sound play on awake; sound effects and music are switched on.</summary>
-    public static void Sound(AudioManager audio)
-    {
-        audio.bgm_ok = audio.se_ok = true;
-        audio.bgmAS.clip = new AudioClip { name = "背景音乐", length = 60 };
-        audio.bgsAS.clip = new AudioClip { name = "环境音", length = 60 };
-        audio.seAS.playOnAwake = false;
-    }
-
-    /// <summary>The prompt that UIManager.Tips and GameManager.Tips fill and show: Canvas/UI提示, its text at BG/提示.</summary>
-    public static GameObject UITips(UIManager ui, Transform canvas)
-    {
-        var tips = Make("UI提示", canvas, typeof(RectTransform), typeof(Image));
-        var bg = Make("BG", tips.transform, typeof(RectTransform), typeof(Image));
-        Add<Text>("提示", bg.transform);
-        tips.SetActive(false);
-        ui.tipsGO = tips;
-        return tips;
-    }
-
-    /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
-    public static GameObject Handle(UIManager ui, Transform canvas)
-    {
-        var handle = Make("Handle", canvas, typeof(RectTransform));
-        Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
-        ui.handle = handle;
-        return handle;
-    }
-
-    /// <summary>The menu: its button's On Click is ControlFly, which plays the IsFly clip and swaps the HP panel (hd)
-    /// for the function panel (hm).</summary>
-    public static UIMenu Menu(Transform canvas)
-    {
-        var menu = Make("Menu", canvas, typeof(RectTransform), typeof(Animator), typeof(UIMenu)).GetComponent<UIMenu>();
-        menu.anima = menu.GetComponent<Animator>();
-        menu.anima.clips = new[] { Clip("飞出", "IsFly", 0.3f, false), Clip("飞回", null, 0.3f, false) };
-        Make("菜单按钮", menu.transform, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
-        menu.hd = Make("血条", menu.transform, typeof(RectTransform), typeof(Image));
-        menu.hm = Make("功能", menu.transform, typeof(RectTransform), typeof(Image));
-        menu.hm.SetActive(false);
-        return menu;
-    }
-
-    /// <summary>The settings: one labelled switch a row, in GameSettings' order (music, sound effects, FPS, map,
-    /// joystick follow); each switch's On Click is ChangeSprite.Press, then RefreshAllSwitch with its row.</summary>
-    public static GameSettings GameSettingsPanel(Transform parent, Transform canvas)
-    {
-        var settings = Add<GameSettings>("设置", parent);
-        string[] rows = { "音乐", "音效", "帧数", "地图", "摇杆跟随" };
-        bool[] on = { true, true, false, true, false };
-        for (int i = 0; i < rows.Length; i++)
-        {
-            var label = Add<Text>(rows[i], settings.transform);
-            label.text = rows[i];
-            var sw = Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>();
-            sw.changeSprite = Blank();
-            sw.defaultSprite = Blank();
-            sw.ok = on[i];
-        }
-        settings.bgm = settings.se = settings.map = true;
-        var fps = Add<Text>("FPS", canvas);
-        fps.text = "FPS";
-        fps.gameObject.SetActive(false);
-        settings.fpsT = fps.transform;
-        settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
-        settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
-        settings.rockerXT.gameObject.SetActive(false);
-        settings.rockerT = canvas.Find("虚拟摇杆BG");
-        settings.rockerP = settings.rockerT.position;
-        return settings;
-    }
-
-    /// <summary>The guide: seven pages under tj, the first one showing; its arrows' On Click is RefreshIndex(-1 or 1).</summary>
-    public static ZZTJ Guide(Transform parent)
-    {
-        var guide = Add<ZZTJ>("图鉴", parent);
-        guide.tj = Make("tj", guide.transform).transform;
-        for (int i = 0; i < 7; i++)
-        {
-            var page = Add<Text>("第" + (i + 1) + "页", guide.tj);
-            page.text = "图鉴 第" + (i + 1) + "页";
-            page.gameObject.SetActive(i == 0);
-        }
-        return guide;
-    }
-
-    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
-    public static void Shop(Transform menu, RandomWorld world)
-    {
-        GameObject shop = world.objects[13];
-        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
-        shop.GetComponent<BoxCollider2D>().isTrigger = true;
-        shop.AddComponent<EnterUI>().uiName = "商店";
-        var panel = Add<Text>("商店", menu);
-        panel.text = "隐藏商店";
-        panel.gameObject.SetActive(false);
-    }
-
-    // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
-
-    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
-    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
-    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
-    static void MovingThroughTheWorld(GameObject[] objects)
-    {
-        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
-        Transform whole = Engine.Find("Player/整体").transform;
-        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
-        whole.Find("脑袋").gameObject.AddComponent<Breth>();
-        MapBlood(whole.parent, "血条").IsPlayer = true;
-
-        GameObject camera = Engine.Find("Main Camera");
-        camera.AddComponent<Rigidbody2D>();
-        TriggerBox(camera, 18, 10);
-        camera.AddComponent<CameraCulling>();
-
-        TriggerBox(objects[2], 1, 1);
-        objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
-        TriggerBox(objects[3], 1, 1);
-        objects[3].AddComponent<TransparentForest>();
-        objects[4].AddComponent<AutoLayer>();
-        // Ground tiles are static: the camera's trigger shows the ones it covers.
-        objects[18].isStatic = true;
-        objects[18].GetComponent<SpriteRenderer>().enabled = false;
-        TriggerBox(objects[18], 10, 10);
-    }
-
-    static void TriggerBox(GameObject g, float width, float height)
-    {
-        var box = g.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(width, height);
-        box.isTrigger = true;
-    }
-
-    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
-    public static MapBloodTiao MapBlood(Transform owner, string name)
-    {
-        var bar = Add<MapBloodTiao>(name, owner);
-        bar.transform.localPosition = new Vector3(0, 1);
-        var panel = Make("面板", bar.transform);
-        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
-        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
-        panel.SetActive(false);
-        return bar;
-    }
-
-    /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
-    /// with blank floor and wall tiles.</summary>
-    public static void Dungeon()
-    {
-        var dungeon = Add<RandomDungeon>("地牢");
-        dungeon.mapItems = new[] { Prefab("地板"), Prefab("墙壁") };
-        dungeon.width = dungeon.height = 60;
-        dungeon.minRoomNum = 4;
-        dungeon.maxRoomNum = 8;
-        dungeon.minRoomSize = 7;
-        dungeon.maxRoomSize = 13;
     }
 }
