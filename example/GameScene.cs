@@ -173,6 +173,7 @@ public static class GameScene
         MovingThroughTheWorld(world.objects);
         Fight(world, canvas);
         Items(canvas, ui, world);
+        Growth(ui, canvas, world.objects);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -937,5 +938,245 @@ public static class GameScene
         // The HUD's Handle already holds the on-screen attack key A.
         var handle = canvas.Find("Handle").gameObject;
         Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
+    }
+
+    // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
+
+    /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability screen, the
+    /// game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden
+    /// spots: the technologies under the mural, the golden boy under the statue, the materials in the material pit and
+    /// ability crystals under the bones.</summary>
+    static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
+    {
+        var player = GameObject.Find("Player").GetComponent<Player>();
+        Levels(player);
+        FeatureSelect(ui, canvas);
+        FeaturesCard(canvas);
+        FeaturePanel(canvas, player);
+        EvolutionPoint(canvas).knapsack = canvas.Find("Knapsack/BG/背包").gameObject;
+        SkillScreen(canvas, ui.itemSelect);
+        Clock(canvas);
+        Blueprint(canvas, ui.itemSelect);
+        // The menu bar's open button, where a picked-up ability flies.
+        if (canvas.Find("菜单栏") == null) Make("open", Make("BG", Make("菜单栏", canvas).transform).transform, typeof(RectTransform)).transform.position = new Vector3(1800, 1000);
+        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/打磨技术"), 1);
+        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/编织技术"), 1);
+        Hide(objects[9], GoldenBoy(), 1);
+        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/燧石"), 1);
+        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/藤条"), 2);
+        Item crystal = NewItem(31, "异能晶石", ItemTape.异能晶石, 0.1f, 20);
+        crystal.sexp = 10;
+        Hide(objects[22], crystal, 2);
+    }
+
+    /// <summary>One more item lying under a hidden spot, beside those already there.</summary>
+    static void Hide(GameObject spot, Item item, int num)
+    {
+        Transform hidden = spot.transform.Find("item");
+        var lying = Lying(Make(item.itemName, hidden), item, num).GetComponent<ItemOnWorld>();
+        lying.transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
+        // An ability goes to the skill bag.
+        lying.skillBag = item.itemTape == ItemTape.异能;
+    }
+
+    /// <summary>The player's level tables as the Inspector holds them: the total at each level 0 to 3, the evolution
+    /// points each level gives, and the eight feature slots.</summary>
+    static void Levels(Player player)
+    {
+        player.levelHP = new[] { 100, 130, 170, 230 };
+        player.levelAP = new[] { 50, 60, 75, 100 };
+        player.levelWS = new[] { 0, 2, 5, 10 };
+        player.levelDP = new[] { 0, 2, 5, 10 };
+        player.levelIQ = new[] { 0, 2, 5, 10 };
+        player.levelMPV = new[] { 0, 2, 5, 10 };
+        player.evolutions = new[] { 0, 1, 2, 3 };
+        player.features.fixedKnapsack = true;
+        player.features.items.AddRange(new Item[8]);
+    }
+
+    static Item Feature(int id, string name, string information)
+    {
+        Item item = NewItem(id, name, ItemTape.道具, 0);
+        item.information = information;
+        return item;
+    }
+
+    /// <summary>The feature cards a level draws from, and the screen that shows three of them.</summary>
+    static UIFeatureSelect FeatureSelect(UIManager ui, Transform canvas)
+    {
+        var select = Add<UIFeatureSelect>("特性选择", canvas);
+        var bg = Make("BG", select.transform);
+        Add<Button>("确定", bg.transform);
+        Add<Text>("Text", bg.transform);
+        var cards = Make("选择", select.transform);
+        for (int i = 0; i < 3; i++)
+        {
+            var card = Make("特性牌" + i, cards.transform, typeof(Image), typeof(ItemReceive), typeof(Button));
+            Add<Image>("选中", card.transform);
+            Add<Text>("名称", card.transform);
+        }
+        select.features = new[]
+        {
+            Feature(130, "复活术", "可复活次数+1"),
+            Feature(131, "幸运草", "幸运+100"),
+            Feature(132, "移民手册", "负重+250"),
+            Feature(133, "自动门卡", "暴击率+25%"),
+            Feature(134, "治愈水", "闪避率+20%，最多70%"),
+            Feature(135, "吸血", "击杀生命恢复+5"),
+            Feature(136, "胶囊眼部", "进化加成+25%"),
+        };
+        select.handle = ui.handle;
+        select.gameObject.SetActive(false);
+        ui.featureSelect = select.gameObject;
+        return select;
+    }
+
+    /// <summary>The owned feature cards: eight cards and the explanation of the chosen one.</summary>
+    static UIFeaturesCard FeaturesCard(Transform canvas)
+    {
+        var card = Add<UIFeaturesCard>("特性牌", canvas);
+        card.dSprite = Blank();
+        card.aSprite = Blank();
+        Add<Text>("说明", card.transform);
+        var cards = Make("特性牌", card.transform);
+        for (int i = 0; i < 8; i++)
+        {
+            var c = Make("牌" + i, cards.transform, typeof(Image), typeof(Button));
+            Add<Image>("图标", c.transform);
+            Add<Text>("名称", c.transform);
+        }
+        card.gameObject.SetActive(false);
+        return card;
+    }
+
+    /// <summary>The feature panel: one FeatureItem per slot of the player's features, and the text they explain into.</summary>
+    static FeaturePanel FeaturePanel(Transform canvas, Player player)
+    {
+        var panel = Make("特性面板", canvas);
+        var info = Add<Text>("说明", panel.transform);
+        var items = Add<FeaturePanel>("特性", panel.transform);
+        items.featureKnapsack = player.features;
+        for (int i = 0; i < 8; i++)
+        {
+            var item = Make("特性" + i, items.transform, typeof(Image), typeof(Button), typeof(FeatureItem)).GetComponent<FeatureItem>();
+            Add<Text>("名称", item.transform);
+            item.defaultSprite = Blank();
+            item.info = info.gameObject;
+        }
+        panel.SetActive(false);
+        return items;
+    }
+
+    /// <summary>The evolution points panel: the points left and, per attribute, its text with add, reduce and level.</summary>
+    static UIEvolutionPoint EvolutionPoint(Transform canvas)
+    {
+        var evolution = Add<UIEvolutionPoint>("进化", canvas);
+        Add<Text>("进化点数", evolution.transform);
+        var rows = Make("属性", Make("Panel", evolution.transform).transform);
+        foreach (string name in new[] { "生命值", "异能值", "腕力", "硬度", "智力", "精神力", "负重" })
+        {
+            var buttons = Make("按钮", Add<Text>(name, rows.transform).transform);
+            Add<Button>("加", buttons.transform);
+            Add<Button>("减", buttons.transform);
+            Add<Text>("等级", buttons.transform);
+        }
+        evolution.gameObject.SetActive(false);
+        return evolution;
+    }
+
+    /// <summary>The golden boy, the one ability with a body: aimed with its cursor, it turns the player gold and
+    /// invincible for three seconds. Its level icons, cooldowns, AP and the skill experience each level needs.</summary>
+    public static Item GoldenBoy()
+    {
+        var prefab = Engine.Prefab("小金人", g =>
+        {
+            var boy = g.AddComponent<SkillGoldenBoy>();
+            boy.audio = new[] { new AudioClip() };
+            boy.goldRen = new Material();
+            Make("轴点", Make("方向光标", g.transform, typeof(SpriteRenderer)).transform);
+        });
+        Item item = NewItem(30, "小金人", ItemTape.异能, 0, 1, prefab);
+        item.justOne = true;
+        item.levelImages = new[] { Blank(), Blank() };
+        item.information = "全身变成金色，3秒内无敌";
+        item.CD = new[] { 5f, 4f, 3f };
+        item.apConsume = new[] { 10, 10, 10 };
+        item.levelUpM = new[] { 10, 20 };
+        item.directUse = false;
+        return item;
+    }
+
+    /// <summary>The ability screen: the three equipped abilities with their information, the five crystal slots and
+    /// the chosen frame.</summary>
+    static UISkill SkillScreen(Transform canvas, GameObject picker)
+    {
+        var screen = Add<UISkill>("异能", canvas);
+        screen.useSkill = canvas.Find("技能栏").gameObject;
+        screen.itemSelect = picker;
+        var bg = Make("BG", screen.transform);
+        foreach (var (row, count) in new[] { ("异能选择", 3), ("材料选择", 5) })
+        {
+            var slots = Make(row, bg.transform);
+            for (int i = 0; i < count; i++)
+            {
+                var slot = Make(row + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive));
+                Add<Text>("name", slot.transform).text = "空";
+                Add<Image>("icon", slot.transform);
+            }
+        }
+        var info = Make("异能信息", bg.transform);
+        var frames = Make("异能框选择", bg.transform, typeof(UIIndex));
+        for (int i = 0; i < 3; i++)
+        {
+            var block = Make("信息" + i, info.transform);
+            foreach (string name in new[] { "itemName", "伤害", "消耗", "冷却" }) Add<Text>(name, block.transform);
+            var level = Make("阶级", block.transform, typeof(RectTransform), typeof(Slider));
+            Add<Text>("阶数", level.transform);
+            Add<Text>("升阶值", level.transform);
+            Add<Image>("框" + i, frames.transform);
+        }
+        screen.gameObject.SetActive(false);
+        return screen;
+    }
+
+    /// <summary>The game clock and the HUD text that shows it.</summary>
+    static GameTime Clock(Transform canvas)
+    {
+        Add<Text>("时间", canvas);
+        return Add<GameTime>("GameTime");
+    }
+
+    /// <summary>The blueprint screen: three technology slots, five material slots, the hours, the progress bar and the
+    /// start button, and the panel that hands over what it made.</summary>
+    static UIBuleprintMake Blueprint(Transform canvas, GameObject picker)
+    {
+        var make = Add<UIBuleprintMake>("蓝图研发", canvas);
+        make.technologyG = Slots<UIBuleprintTechnology>("技术", 3, make.transform, picker).transform;
+        make.materialG = Slots<UIBuleprintMaterial>("材料", 5, make.transform, picker).transform;
+        Add<Text>("研发需时", make.transform);
+        Add<Text>("智力", make.transform).text = "智力";
+        var bar = Make("进度条", make.transform, typeof(RectTransform), typeof(Slider));
+        Add<Text>("Text", bar.transform);
+        bar.SetActive(false);
+        Add<Text>("Text", Make("开始设计按钮", make.transform, typeof(Image), typeof(Button)).transform).text = "开始设计";
+        make.gameObject.SetActive(false);
+
+        var got = Make("UI提示获得物品", canvas);
+        var bg = Make("BG", got.transform, typeof(ItemReceive), typeof(UIGetItem));
+        Add<Text>("提示", bg.transform);
+        Add<Image>("图标", bg.transform);
+        got.SetActive(false);
+        return make;
+    }
+
+    /// <summary>A panel of item slots two levels under the blueprint screen, each a button with its icon.</summary>
+    static T Slots<T>(string name, int count, Transform make, GameObject picker) where T : UIBuleprintTechnology
+    {
+        var slots = Add<T>(name, Make(name + "栏", make).transform);
+        slots.selectItemUI = picker;
+        slots.technologies = new Item[count];
+        for (int i = 0; i < count; i++)
+            Add<Image>("图标", Make(name + i, slots.transform, typeof(Image), typeof(Button), typeof(ItemReceive)).transform);
+        return slots;
     }
 }
