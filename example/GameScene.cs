@@ -391,7 +391,7 @@ public static class GameScene
     /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
     static GameObject QueenBee(GameObject bee, GameObject[] drops)
     {
-        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 6, 20, Strike(5), drops, new[] { 100 }, "RemoteAttack", "IsCall");
+        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 4, 20, Strike(4), drops, new[] { 100 }, "RemoteAttack", "IsCall");
         var animator = g.GetComponent<Animator>();
         animator.clips = new[]
         {
@@ -404,7 +404,7 @@ public static class GameScene
         queen.xDis = 0.5f;
         queen.remoteCD = 8;
         queen.callCD = 12;
-        queen.Skills = new[] { Shot("毒针", 8), bee };
+        queen.Skills = new[] { Shot("毒针", 7), bee };
         g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
         Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
         var nest = Make("蜜蜂位置", g.transform);
@@ -430,7 +430,7 @@ public static class GameScene
     static void Fight(RandomWorld world, Transform canvas)
     {
         GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
-        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 2, 30, Strike(3), new[] { honey }, new[] { 50 });
+        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 1, 30, Strike(2), new[] { honey }, new[] { 100 });
         bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
         bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
         GameObject snake = Snake(meat, gall);
@@ -438,14 +438,15 @@ public static class GameScene
 
         GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
         hive.GetComponent<BoxCollider2D>().isTrigger = true;
+        hive.GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
         var hiveLife = hive.GetComponent<Attribute>();
         hiveLife.Tape = Attribute.ObjectTape.敌人;
         hiveLife.MHP = hiveLife.HP = 100;
-        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 5 });
+        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 10 });
         hiveSpawner.creatTime = 3;
         hiveSpawner.attackedCreatEnemy = new[] { bee };
         hiveSpawner.attackedRange = new[] { 100 };
-        hiveSpawner.attackedNum = 3;
+        hiveSpawner.attackedNum = 1;
         hiveSpawner.attackedCD = 10;
         hive.GetComponent<AutoDestroy>().dropItem = new[] { queen };
         hive.GetComponent<AutoDestroy>().dropRange = new[] { 100 };
