@@ -36,17 +36,6 @@ public static class GameScene
         foreach (Type t in components) g.AddComponent(t);
     });
 
-    /// <summary>A prefab whose tile is picked by its neighbours; the atlas is cut from a 64x96 sprite.</summary>
-    static GameObject Terrain(string name, int id, bool mountain = false)
-    {
-        GameObject g = Prefab(name, typeof(AutoTerrain), typeof(MapObjectInfo));
-        g.GetComponent<SpriteRenderer>().sprite = Blank(64, 96);
-        g.GetComponent<AutoTerrain>().id = id;
-        g.GetComponent<AutoTerrain>().mountain = mountain;
-        g.GetComponent<MapObjectInfo>().name = name;
-        return g;
-    }
-
     /// <summary>The player with the parts its scripts look up: the GameManager that hands it out, and the
     /// joystick and experience bar on the canvas.</summary>
     public static GameObject Player(Transform canvas)
@@ -169,6 +158,7 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Saving(canvas);
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -176,9 +166,9 @@ public static class GameScene
     {
         var o = new GameObject[25];
         o[0] = Prefab("草地");
-        o[1] = Terrain("山", 1, true);
-        o[2] = Terrain("水", 2);
-        o[3] = Terrain("树林", 3);
+        o[1] = Saved("山");
+        o[2] = Saved("水");
+        o[3] = Saved("树林");
         o[4] = Prefab("大树");
         o[5] = Prefab("花");
         o[6] = Prefab("草");
@@ -189,15 +179,11 @@ public static class GameScene
         o[11] = Prefab("毒池");
         o[12] = Prefab("蛇洞");
         o[13] = Prefab("隐藏商店");
-        o[14] = Prefab("竹林入口", typeof(BoxCollider2D), typeof(ChangeMap));
-        o[14].GetComponent<BoxCollider2D>().isTrigger = true;
+        o[14] = Saved("竹林入口");
         o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
         o[16] = Prefab("石头");
-        o[17] = Terrain("土地", 17);
-        o[18] = Prefab("地面", typeof(SpriteMerge));
-        o[18].GetComponent<SpriteMerge>().width = 10;
-        o[18].GetComponent<SpriteMerge>().height = 10;
-        o[18].GetComponent<SpriteMerge>().id = 18;
+        o[17] = Saved("土地");
+        o[18] = Saved("地面");
         o[19] = Prefab("外壁");
         o[20] = Prefab("屏障");
         o[21] = Prefab("烤肉点");
@@ -212,4 +198,18 @@ public static class GameScene
         creater.Cloud = new[] { cloud };
         return o;
     }
+
+    // ---- Save and load the game: AutoSave writes byBin.txt and reads the world back ----
+    /// <summary>The save object: AutoSave keeps the player beside the 存档物体 tree; the load button on the canvas.</summary>
+    public static AutoSave Saving(Transform canvas)
+    {
+        var save = Add<AutoSave>("AutoSave");
+        save.saveSE = new AudioClip();
+        save.saveEspecially = new[] { Engine.Find("Player").transform };
+        Make("读档关闭", canvas, typeof(RectTransform), typeof(Image), typeof(Button));
+        return save;
+    }
+
+    /// <summary>A world prefab that a loaded save builds again: from src/Resources/RandomMap, where its PrefabInfo points.</summary>
+    static GameObject Saved(string name) => Resources.Load<GameObject>("RandomMap/" + name);
 }

@@ -335,6 +335,7 @@ public class AutoSave : MonoBehaviour
         print("【设置数据】时间为ms:" + watch.ElapsedMilliseconds);
 
         BinaryFormatter bf = new BinaryFormatter();
+        bf.SurrogateSelector = TypeReference.Selector();
         FileStream file = File.Create(Application.persistentDataPath + "/byBin.txt");
         watch.Reset();
         watch.Start();

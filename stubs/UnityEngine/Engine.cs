@@ -131,14 +131,17 @@ namespace UnityEngine
         internal static void RemoveRoot(GameObject g) => roots.Remove(g.transform);
         internal static List<Transform> RootTransforms() => roots;
         internal static IEnumerable<GameObject> Roots() => roots.Select(r => r.owner).Where(g => !g.isAsset && !g.destroyed).ToArray();
+        /// <summary>Active scene objects, depth first, each root's tree in order; an inactive object's children are skipped.</summary>
         internal static IEnumerable<GameObject> SceneGameObjects()
         {
-            foreach (GameObject r in Roots()) foreach (GameObject g in Walk(r)) if (g.activeInHierarchy) yield return g;
-        }
-        static IEnumerable<GameObject> Walk(GameObject g)
-        {
-            yield return g;
-            foreach (Transform c in g.transform.children.ToArray()) foreach (GameObject d in Walk(c.owner)) yield return d;
+            var stack = new Stack<GameObject>(Roots().Reverse());
+            while (stack.Count > 0)
+            {
+                GameObject g = stack.Pop();
+                if (g.destroyed || !g.selfActive) continue;
+                yield return g;
+                for (int i = g.transform.children.Count - 1; i >= 0; i--) stack.Push(g.transform.children[i].owner);
+            }
         }
         internal static IEnumerable<T> SceneObjects<T>(bool includeAssets) where T : Object
         {

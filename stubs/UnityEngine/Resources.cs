@@ -6,7 +6,8 @@
 //               "children":[ another prefab object without "type" ]}
 //   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
 // Field values: numbers, strings, booleans; enums by name; Vector2/3, Quaternion, Color and Rect as arrays of numbers;
-// arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string); an object for a
+// arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string); a reference to a
+// component of the prefab itself is its type name (a string); an object for a
 // reference field is an inline asset of that field's type (or of its own "type") with its "fields";
 // {"width":W,"height":H} for a Texture2D is a blank texture of that size.
 using System;
@@ -23,6 +24,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        /// <summary>The prefab whose fields are being set, for references to its own components.</summary>
+        static GameObject prefab;
         internal static readonly List<ScriptableObject> assets = new List<ScriptableObject>();
 
         internal static void Reset() { loaded.Clear(); assets.Clear(); }
@@ -64,7 +67,7 @@ namespace UnityEngine
         {
             Type t = e.TryGetProperty("type", out var tp) ? TypeOf(tp.GetString()) : fallback;
             string n = e.TryGetProperty("name", out var np) ? np.GetString() : name;
-            if (t == typeof(GameObject)) return Engine.Prefab(n, g => Fill(g, e));
+            if (t == typeof(GameObject)) return Engine.Prefab(n, g => { GameObject outer = prefab; prefab = g; Fill(g, e); prefab = outer; });
             if (t == typeof(Texture2D)) return new Texture2D(Int(e, "width"), Int(e, "height")) { objectName = n };
             Object o = (Object)Activator.CreateInstance(t, true);
             o.objectName = n;
@@ -115,6 +118,7 @@ namespace UnityEngine
         static object Value(JsonElement e, Type t)
         {
             if (e.ValueKind == JsonValueKind.Null) return null;
+            if (typeof(Component).IsAssignableFrom(t) && e.ValueKind == JsonValueKind.String) return prefab.GetComponent(TypeOf(e.GetString()));
             if (typeof(Object).IsAssignableFrom(t))
                 return e.ValueKind == JsonValueKind.String ? Load(e.GetString(), t) : Build(e, t, "");
             if (t == typeof(Vector2)) { var f = Floats(e); return new Vector2(f[0], f[1]); }

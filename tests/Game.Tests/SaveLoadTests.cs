@@ -1,0 +1,71 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The save and load buttons: AutoSave writes byBin.txt and builds the saved objects again from it.</summary>
+public class SaveLoadTests : SceneTest
+{
+    public SaveLoadTests() => Engine.LoadScene(GameScene.Build);
+
+    static string Entrances() => string.Join(" ", Object.FindObjectsOfType<ChangeMap>().Select(c => c.mapName + c.transform.position));
+
+    [Fact]
+    public void LoadingGivesBackThePlayerTheBagTheKillsAndTheWorldAsSaved()
+    {
+        Engine.Frame();
+        var settings = Object.FindObjectOfType<MapSettings>();
+        settings.SetSize(-100);
+        settings.Ok();
+        settings.rw.CreatMap();
+        Engine.Run(1);
+        settings.rw.SetPlayer();
+        GameObject player = GameObject.Find("Player");
+        var apple = ScriptableObject.CreateInstance<Item>();
+        apple.id = 7;
+        apple.maxHold = 3;
+        player.GetComponent<Player>().bag.AddItem(apple, 2);
+        PlayerPrefs.SetInt("kill", 4);
+        Vector3 saved = player.transform.position;
+        int[,] map = (int[,])settings.rw.map.Clone();
+        string bamboo = settings.rw.transform.parent.GetChild(0).name, entrances = Entrances();
+        var save = Object.FindObjectOfType<AutoSave>();
+
+        save.SaveGameObject();
+        Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "保存成功");
+        player.transform.position += Vector3.right * 3;
+        player.GetComponent<Attribute>().HP -= 30;
+        player.GetComponent<Player>().bag.Clear();
+        PlayerPrefs.SetInt("kill", 5);
+        save.LoadGameObject();
+        Engine.Run(0.5f);
+
+        player = GameObject.Find("Player");
+        Assert.Equal(saved, player.transform.position);
+        Assert.Equal(100, player.GetComponent<Attribute>().HP);
+        Item item = Assert.Single(player.GetComponent<Player>().bag.items);
+        Assert.Equal(new[] { 7, 2 }, new[] { item.id, item.hold });
+        Assert.Equal(4, PlayerPrefs.GetInt("kill"));
+        var world = Object.FindObjectOfType<RandomWorld>();
+        Assert.Equal(map, world.map);
+        Transform sub = world.transform.parent.GetChild(0);
+        Assert.Equal(bamboo, sub.name);
+        Assert.False(sub.gameObject.activeSelf);
+        Assert.Equal(entrances, Entrances());
+        Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "读取成功");
+    }
+
+    [Fact]
+    public void LoadingWithNoSaveFileChangesNothing()
+    {
+        Engine.Frame();
+        GameObject player = GameObject.Find("Player"), world = GameObject.Find("存档物体");
+
+        Object.FindObjectOfType<AutoSave>().LoadGameObject();
+        Engine.Frame();
+
+        Assert.True(player && world);
+        Assert.Same(player, GameObject.Find("Player"));
+        Assert.Same(world, GameObject.Find("存档物体"));
+        Assert.Empty(Object.FindObjectsOfType<DisplayTextOnWrold>());
+    }
+}
