@@ -195,6 +195,7 @@ namespace UnityEngine
                 g.wasActive = now;
                 foreach (Component c in g.components.ToArray())
                 {
+                    if (now && c is AudioSource source && source.playOnAwake && source.enabled) source.Play();
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                     if (now) Wake(mb);
                     else if (mb.awoken)
@@ -363,7 +364,8 @@ namespace UnityEngine
             {
                 bool active = g.activeInHierarchy;
                 foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.owner);
-                foreach (Component c in g.components.ToArray()) DestroyComponent(c, active);
+                // The scripts go before the Transform, so OnDisable and OnDestroy still reach their object's parts.
+                foreach (Component c in g.components.Skip(1).Append(g.transform).ToArray()) DestroyComponent(c, active);
                 g.destroyed = true;
                 Transform p = g.transform.parentT;
                 if (p != null) p.children.Remove(g.transform); else roots.Remove(g.transform);
@@ -426,7 +428,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag };
+            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag, isStatic = src.isStatic };
             map[src] = g;
             Transform st = src.transform;
             if (st is RectTransform srt) { var rt = g.AddComponent<RectTransform>(); rt.sizeDelta = srt.sizeDelta; }

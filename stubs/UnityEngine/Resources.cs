@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Resources, read from the JSON files in Resources/ beside the game assembly.
 //
 // Format: one file per asset, Resources/<path>.json.
-//   A prefab:  {"type":"GameObject","name":"N","tag":"T","active":true,
+//   A prefab:  {"type":"GameObject","name":"N","tag":"T","active":true,"isStatic":false,
 //               "components":[{"type":"ScriptName","enabled":true,"fields":{"field":value,...}}],
 //               "children":[ another prefab object without "type" ]}
 //   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
@@ -81,6 +81,7 @@ namespace UnityEngine
         {
             if (e.TryGetProperty("tag", out var tag)) g.tag = tag.GetString();
             if (e.TryGetProperty("active", out var act)) g.selfActive = act.GetBoolean();
+            if (e.TryGetProperty("isStatic", out var st)) g.isStatic = st.GetBoolean();
             var pending = new List<(Component, JsonElement)>();
             if (e.TryGetProperty("components", out var comps))
                 foreach (JsonElement c in comps.EnumerateArray())
