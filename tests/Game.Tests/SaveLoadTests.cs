@@ -25,6 +25,7 @@ public class SaveLoadTests : SceneTest
         apple.maxHold = 3;
         player.GetComponent<Player>().bag.AddItem(apple, 2);
         PlayerPrefs.SetInt("kill", 4);
+        player.GetComponent<Attribute>().HP = 80;
         Vector3 saved = player.transform.position;
         int[,] map = (int[,])settings.rw.map.Clone();
         string bamboo = settings.rw.transform.parent.GetChild(0).name, entrances = Entrances();
@@ -36,12 +37,13 @@ public class SaveLoadTests : SceneTest
         player.GetComponent<Attribute>().HP -= 30;
         player.GetComponent<Player>().bag.Clear();
         PlayerPrefs.SetInt("kill", 5);
+        GameManager.WorldOK();
         save.LoadGameObject();
         Engine.Run(0.5f);
 
         player = GameObject.Find("Player");
         Assert.Equal(saved, player.transform.position);
-        Assert.Equal(100, player.GetComponent<Attribute>().HP);
+        Assert.Equal(80, player.GetComponent<Attribute>().HP);
         Item item = Assert.Single(player.GetComponent<Player>().bag.items);
         Assert.Equal(new[] { 7, 2 }, new[] { item.id, item.hold });
         Assert.Equal(4, PlayerPrefs.GetInt("kill"));
@@ -52,6 +54,7 @@ public class SaveLoadTests : SceneTest
         Assert.False(sub.gameObject.activeSelf);
         Assert.Equal(entrances, Entrances());
         Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "读取成功");
+        Assert.False(Engine.Find("Canvas/读档关闭").activeSelf);
     }
 
     [Fact]
