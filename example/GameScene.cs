@@ -36,17 +36,6 @@ public static class GameScene
         foreach (Type t in components) g.AddComponent(t);
     });
 
-    /// <summary>A prefab whose tile is picked by its neighbours; the atlas is cut from a 64x96 sprite.</summary>
-    static GameObject Terrain(string name, int id, bool mountain = false)
-    {
-        GameObject g = Prefab(name, typeof(AutoTerrain), typeof(MapObjectInfo));
-        g.GetComponent<SpriteRenderer>().sprite = Blank(64, 96);
-        g.GetComponent<AutoTerrain>().id = id;
-        g.GetComponent<AutoTerrain>().mountain = mountain;
-        g.GetComponent<MapObjectInfo>().name = name;
-        return g;
-    }
-
     /// <summary>The player with the parts its scripts look up: the GameManager that hands it out, and the
     /// joystick and experience bar on the canvas.</summary>
     public static GameObject Player(Transform canvas)
@@ -169,6 +158,9 @@ public static class GameScene
             Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
+        Hud(ui, canvas, world, audio);
+        MovingThroughTheWorld(world.objects);
+        Saving(canvas);
         Fight(world, canvas);
     }
 
@@ -177,9 +169,9 @@ public static class GameScene
     {
         var o = new GameObject[25];
         o[0] = Prefab("草地");
-        o[1] = Terrain("山", 1, true);
-        o[2] = Terrain("水", 2);
-        o[3] = Terrain("树林", 3);
+        o[1] = Saved("山");
+        o[2] = Saved("水");
+        o[3] = Saved("树林");
         o[4] = Prefab("大树");
         o[5] = Prefab("花");
         o[6] = Prefab("草");
@@ -190,15 +182,11 @@ public static class GameScene
         o[11] = Prefab("毒池");
         o[12] = Prefab("蛇洞");
         o[13] = Prefab("隐藏商店");
-        o[14] = Prefab("竹林入口", typeof(BoxCollider2D), typeof(ChangeMap));
-        o[14].GetComponent<BoxCollider2D>().isTrigger = true;
+        o[14] = Saved("竹林入口");
         o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
         o[16] = Prefab("石头");
-        o[17] = Terrain("土地", 17);
-        o[18] = Prefab("地面", typeof(SpriteMerge));
-        o[18].GetComponent<SpriteMerge>().width = 10;
-        o[18].GetComponent<SpriteMerge>().height = 10;
-        o[18].GetComponent<SpriteMerge>().id = 18;
+        o[17] = Saved("土地");
+        o[18] = Saved("地面");
         o[19] = Prefab("外壁");
         o[20] = Prefab("屏障");
         o[21] = Prefab("烤肉点");
@@ -242,9 +230,11 @@ public static class GameScene
         sword.attackTape = Weapon.AttackTape.九十度砍击;
         sword.storingForceTime = 1;
         sword.swordSpirit = SwordWave();
+        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.3f };
         Make("Center", g.transform);
         Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
         var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
+        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "击中", length = 0.3f };
         var blade = collision.GetComponent<PolygonCollider2D>();
         blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
         blade.enabled = false;
@@ -367,7 +357,7 @@ public static class GameScene
         ai.attackDis = 0.5f;
         ai.DropItem = drops;
         ai.DropProb = dropProb;
-        ai.deadClip = new AudioClip();
+        ai.deadClip = new AudioClip { name = "死亡", length = 0.5f };
         Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
         Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
         Make("中心点", g.transform);
@@ -426,7 +416,7 @@ public static class GameScene
     }
 
     /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
-    /// stages under 隐藏要素 with their message and rewards, and the kill count and attack key on the canvas.</summary>
+    /// stages under 隐藏要素 with their message and rewards, the kill count on the canvas and the unlock on its Handle.</summary>
     static void Fight(RandomWorld world, Transform canvas)
     {
         GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
@@ -436,21 +426,9 @@ public static class GameScene
         GameObject snake = Snake(meat, gall);
         GameObject queen = QueenBee(bee, new[] { honey });
 
-        GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
-        hive.GetComponent<BoxCollider2D>().isTrigger = true;
-        hive.GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
-        var hiveLife = hive.GetComponent<Attribute>();
-        hiveLife.Tape = Attribute.ObjectTape.敌人;
-        hiveLife.MHP = hiveLife.HP = 100;
-        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 10 });
+        // The hive only spawns: it is not a Resources prefab, so a load rebuilds it from its components, and AutoSave skips Tape.
+        var hiveSpawner = Spawner(world.objects[23] = Prefab("蜂巢"), null, false, new[] { bee, queen }, new[] { 100, 10 });
         hiveSpawner.creatTime = 3;
-        hiveSpawner.attackedCreatEnemy = new[] { bee };
-        hiveSpawner.attackedRange = new[] { 100 };
-        hiveSpawner.attackedNum = 1;
-        hiveSpawner.attackedCD = 10;
-        hive.GetComponent<AutoDestroy>().dropItem = new[] { queen };
-        hive.GetComponent<AutoDestroy>().dropRange = new[] { 100 };
-        hive.GetComponent<AutoDestroy>().activeEnemyNearPlayer = true;
 
         var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
         hole.d1 = new[] { snake };
@@ -459,7 +437,7 @@ public static class GameScene
         hole.max = 3;
 
         world.enemyR = true;
-        world.worldAnger = new AudioClip();
+        world.worldAnger = new AudioClip { name = "世界的愤怒", length = 60 };
         world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
         world.equipReward = new[]
         {
@@ -477,8 +455,193 @@ public static class GameScene
         }
 
         Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
-        var handle = Make("Handle", canvas, typeof(RectTransform));
-        Make("攻击键", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey));
-        Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
+        Make("隐退", canvas.Find("Handle"), typeof(RectTransform), typeof(Image)).SetActive(false);
     }
+
+    // ---- HUD, menus, settings, sound and the guide ----
+
+    /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
+    /// the hidden shop's panel, the sounds and the game font.</summary>
+    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
+    {
+        Sound(audio);
+        UITips(ui, canvas);
+        Handle(ui, canvas);
+        UIMenu menu = Menu(canvas);
+        GameSettingsPanel(menu.hm.transform, canvas);
+        Guide(menu.hm.transform);
+        Shop(menu.transform, world);
+        canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
+        canvas.gameObject.AddComponent<UIFontDirty>();
+    }
+
+    /// <summary>A button's sound, a blank clip that lasts 0.2 s.</summary>
+    static AudioClip ButtonSound() => new AudioClip { name = "按键音", length = 0.2f };
+
+    /// <summary>Music and ambient sound play on awake; sound effects and music are switched on.</summary>
+    public static void Sound(AudioManager audio)
+    {
+        audio.bgm_ok = audio.se_ok = true;
+        audio.bgmAS.clip = new AudioClip { name = "背景音乐", length = 60 };
+        audio.bgsAS.clip = new AudioClip { name = "环境音", length = 60 };
+        audio.seAS.playOnAwake = false;
+    }
+
+    /// <summary>The prompt that UIManager.Tips and GameManager.Tips fill and show: Canvas/UI提示, its text at BG/提示.</summary>
+    public static GameObject UITips(UIManager ui, Transform canvas)
+    {
+        var tips = Make("UI提示", canvas, typeof(RectTransform), typeof(Image));
+        var bg = Make("BG", tips.transform, typeof(RectTransform), typeof(Image));
+        Add<Text>("提示", bg.transform);
+        tips.SetActive(false);
+        ui.tipsGO = tips;
+        return tips;
+    }
+
+    /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
+    public static GameObject Handle(UIManager ui, Transform canvas)
+    {
+        var handle = Make("Handle", canvas, typeof(RectTransform));
+        Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        ui.handle = handle;
+        return handle;
+    }
+
+    /// <summary>The menu: its button's On Click is ControlFly, which plays the IsFly clip and swaps the HP panel (hd)
+    /// for the function panel (hm).</summary>
+    public static UIMenu Menu(Transform canvas)
+    {
+        var menu = Make("Menu", canvas, typeof(RectTransform), typeof(Animator), typeof(UIMenu)).GetComponent<UIMenu>();
+        menu.anima = menu.GetComponent<Animator>();
+        menu.anima.clips = new[] { Clip("飞出", "IsFly", 0.3f, false), Clip("飞回", null, 0.3f, false) };
+        Make("菜单按钮", menu.transform, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
+        menu.hd = Make("血条", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm = Make("功能", menu.transform, typeof(RectTransform), typeof(Image));
+        menu.hm.SetActive(false);
+        return menu;
+    }
+
+    /// <summary>The settings: one labelled switch a row, in GameSettings' order (music, sound effects, FPS, map,
+    /// joystick follow); each switch's On Click is ChangeSprite.Press, then RefreshAllSwitch with its row.</summary>
+    public static GameSettings GameSettingsPanel(Transform parent, Transform canvas)
+    {
+        var settings = Add<GameSettings>("设置", parent);
+        string[] rows = { "音乐", "音效", "帧数", "地图", "摇杆跟随" };
+        bool[] on = { true, true, false, true, false };
+        for (int i = 0; i < rows.Length; i++)
+        {
+            var label = Add<Text>(rows[i], settings.transform);
+            label.text = rows[i];
+            var sw = Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>();
+            sw.changeSprite = Blank();
+            sw.defaultSprite = Blank();
+            sw.ok = on[i];
+        }
+        settings.bgm = settings.se = settings.map = true;
+        var fps = Add<Text>("FPS", canvas);
+        fps.text = "FPS";
+        fps.gameObject.SetActive(false);
+        settings.fpsT = fps.transform;
+        settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
+        settings.rockerXT.gameObject.SetActive(false);
+        settings.rockerT = canvas.Find("虚拟摇杆BG");
+        settings.rockerP = settings.rockerT.position;
+        return settings;
+    }
+
+    /// <summary>The guide: seven pages under tj, the first one showing; its arrows' On Click is RefreshIndex(-1 or 1).</summary>
+    public static ZZTJ Guide(Transform parent)
+    {
+        var guide = Add<ZZTJ>("图鉴", parent);
+        guide.tj = Make("tj", guide.transform).transform;
+        for (int i = 0; i < 7; i++)
+        {
+            var page = Add<Text>("第" + (i + 1) + "页", guide.tj);
+            page.text = "图鉴 第" + (i + 1) + "页";
+            page.gameObject.SetActive(i == 0);
+        }
+        return guide;
+    }
+
+    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
+    public static void Shop(Transform menu, RandomWorld world)
+    {
+        GameObject shop = world.objects[13];
+        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
+        shop.GetComponent<BoxCollider2D>().isTrigger = true;
+        shop.AddComponent<EnterUI>().uiName = "商店";
+        var panel = Add<Text>("商店", menu);
+        panel.text = "隐藏商店";
+        panel.gameObject.SetActive(false);
+    }
+
+    // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
+
+    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
+    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
+    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
+    static void MovingThroughTheWorld(GameObject[] objects)
+    {
+        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
+        Transform whole = Engine.Find("Player/整体").transform;
+        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
+        whole.Find("脑袋").gameObject.AddComponent<Breth>();
+        MapBlood(whole.parent, "血条").IsPlayer = true;
+
+        GameObject camera = Engine.Find("Main Camera");
+        camera.AddComponent<Rigidbody2D>();
+        TriggerBox(camera, 18, 10);
+        camera.AddComponent<CameraCulling>();
+
+        // The water, forest and ground prefabs (src/Resources/RandomMap) carry their triggers and scripts; ground tiles
+        // are static and hidden until the camera's trigger covers them.
+        objects[4].AddComponent<AutoLayer>();
+    }
+
+    static void TriggerBox(GameObject g, float width, float height)
+    {
+        var box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = true;
+    }
+
+    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
+    public static MapBloodTiao MapBlood(Transform owner, string name)
+    {
+        var bar = Add<MapBloodTiao>(name, owner);
+        bar.transform.localPosition = new Vector3(0, 1);
+        var panel = Make("面板", bar.transform);
+        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
+        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
+        panel.SetActive(false);
+        return bar;
+    }
+
+    /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
+    /// with blank floor and wall tiles.</summary>
+    public static void Dungeon()
+    {
+        var dungeon = Add<RandomDungeon>("地牢");
+        dungeon.mapItems = new[] { Prefab("地板"), Prefab("墙壁") };
+        dungeon.width = dungeon.height = 60;
+        dungeon.minRoomNum = 4;
+        dungeon.maxRoomNum = 8;
+        dungeon.minRoomSize = 7;
+        dungeon.maxRoomSize = 13;
+    }
+
+    // ---- Save and load the game: AutoSave writes byBin.txt and reads the world back ----
+    /// <summary>The save object: AutoSave keeps the player beside the 存档物体 tree; the load button on the canvas.</summary>
+    public static AutoSave Saving(Transform canvas)
+    {
+        var save = Add<AutoSave>("AutoSave");
+        save.saveSE = new AudioClip();
+        save.saveEspecially = new[] { Engine.Find("Player").transform };
+        Make("读档关闭", canvas, typeof(RectTransform), typeof(Image), typeof(Button));
+        return save;
+    }
+
+    /// <summary>A world prefab that a loaded save builds again: from src/Resources/RandomMap, where its PrefabInfo points.</summary>
+    static GameObject Saved(string name) => Resources.Load<GameObject>("RandomMap/" + name);
 }

@@ -131,14 +131,17 @@ namespace UnityEngine
         internal static void RemoveRoot(GameObject g) => roots.Remove(g.transform);
         internal static List<Transform> RootTransforms() => roots;
         internal static IEnumerable<GameObject> Roots() => roots.Select(r => r.owner).Where(g => !g.isAsset && !g.destroyed).ToArray();
+        /// <summary>Active scene objects, depth first, each root's tree in order; an inactive object's children are skipped.</summary>
         internal static IEnumerable<GameObject> SceneGameObjects()
         {
-            foreach (GameObject r in Roots()) foreach (GameObject g in Walk(r)) if (g.activeInHierarchy) yield return g;
-        }
-        static IEnumerable<GameObject> Walk(GameObject g)
-        {
-            yield return g;
-            foreach (Transform c in g.transform.children.ToArray()) foreach (GameObject d in Walk(c.owner)) yield return d;
+            var stack = new Stack<GameObject>(Roots().Reverse());
+            while (stack.Count > 0)
+            {
+                GameObject g = stack.Pop();
+                if (g.destroyed || !g.selfActive) continue;
+                yield return g;
+                for (int i = g.transform.children.Count - 1; i >= 0; i--) stack.Push(g.transform.children[i].owner);
+            }
         }
         internal static IEnumerable<T> SceneObjects<T>(bool includeAssets) where T : Object
         {
@@ -192,6 +195,7 @@ namespace UnityEngine
                 g.wasActive = now;
                 foreach (Component c in g.components.ToArray())
                 {
+                    if (now && c is AudioSource source && source.playOnAwake && source.enabled) source.Play();
                     if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
                     if (now) Wake(mb);
                     else if (mb.awoken)
@@ -360,7 +364,8 @@ namespace UnityEngine
             {
                 bool active = g.activeInHierarchy;
                 foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.owner);
-                foreach (Component c in g.components.ToArray()) DestroyComponent(c, active);
+                // The scripts go before the Transform, so OnDisable and OnDestroy still reach their object's parts.
+                foreach (Component c in g.components.Skip(1).Append(g.transform).ToArray()) DestroyComponent(c, active);
                 g.destroyed = true;
                 Transform p = g.transform.parentT;
                 if (p != null) p.children.Remove(g.transform); else roots.Remove(g.transform);
@@ -423,7 +428,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag };
+            var g = new GameObject(src.objectName) { selfActive = src.selfActive, tag = src.tag, isStatic = src.isStatic };
             map[src] = g;
             Transform st = src.transform;
             if (st is RectTransform srt) { var rt = g.AddComponent<RectTransform>(); rt.sizeDelta = srt.sizeDelta; }

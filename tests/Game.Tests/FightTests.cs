@@ -140,7 +140,7 @@ public class FightTests : SceneTest
     {
         Scene();
         player.GetComponent<Attribute>().HP = 1000;
-        GameObject queen = Spawn(world.objects[23].GetComponent<AutoDestroy>().dropItem[0], 1.2f);
+        GameObject queen = Spawn(world.objects[23].GetComponent<CreatEnemyOnWorld>().enemy[1], 1.2f);
         bool stung = false;
         for (int i = 0; i < 50; i++)
         {
