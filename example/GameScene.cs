@@ -161,6 +161,8 @@ public static class GameScene
         Hud(ui, canvas, world, audio);
         MovingThroughTheWorld(world.objects);
         Saving(canvas);
+        Bars(canvas);
+        Death(GameObject.Find("Player"));
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -387,4 +389,53 @@ public static class GameScene
 
     /// <summary>A world prefab that a loaded save builds again: from src/Resources/RandomMap, where its PrefabInfo points.</summary>
     static GameObject Saved(string name) => Resources.Load<GameObject>("RandomMap/" + name);
+
+    // ---- Damage, death, revive or give up, and the end-of-run screen ----
+
+    /// <summary>The bars that stay at death (NewHPPanel: HP, AP, shield), the give-up button, and the HUD parts a revive
+    /// reopens, blank where nothing else places them.</summary>
+    static void Bars(Transform canvas)
+    {
+        var panel = Make("NewHPPanel", canvas, typeof(RectTransform));
+        var hp = Make("HP", panel.transform, typeof(RectTransform), typeof(Slider), typeof(HP)).GetComponent<HP>();
+        hp.fill = Make("Fill", hp.transform, typeof(RectTransform), typeof(Image));
+        hp.text = Make("Text", hp.transform, typeof(RectTransform), typeof(Text));
+        var ap = Make("AP", panel.transform, typeof(RectTransform), typeof(Slider), typeof(PlayerAPUI)).GetComponent<PlayerAPUI>();
+        ap.text = Make("Text", ap.transform, typeof(RectTransform), typeof(Text));
+        var sp = Make("SP", panel.transform, typeof(RectTransform));
+        Make("底", sp.transform, typeof(RectTransform), typeof(Image));
+        var segments = Make("护盾", sp.transform, typeof(RectTransform));
+        for (int i = 0; i < 3; i++) Make("格" + i, segments.transform, typeof(RectTransform), typeof(Image));
+        sp.AddComponent<PlayerSPUI>().text = Make("Text", sp.transform, typeof(RectTransform), typeof(Text));
+        Make("撤退", canvas, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Retreat));
+        foreach (string part in new[] { "SyetemAudio", "击杀数", "时间", "Menu" })
+            if (canvas.Find(part) == null) Make(part, canvas, typeof(RectTransform));
+    }
+
+    /// <summary>The player's death child, whose clips die and revive (the revive's event reaches ResurrectionTips).</summary>
+    static void Death(GameObject player)
+    {
+        var death = Make("死亡动画", player.transform, typeof(SpriteRenderer), typeof(Animator), typeof(ResurrectionTips));
+        death.GetComponent<Animator>().clips = new[] { Clip("死亡", "IsDie", 1, false), Clip("复活", "Resurrection", 1, false, Event(1, "Resurrection")) };
+        death.SetActive(false);
+    }
+
+    /// <summary>The end-of-run scene: the camera that plays its music, and the settlement with its background, kill
+    /// text, rank, an unlockable and the Start button, hidden until GameSettlement shows them.</summary>
+    public static void GameOver()
+    {
+        var camera = Make("Main Camera", null, typeof(Camera), typeof(AudioSource));
+        camera.tag = "MainCamera";
+        var settlement = Make("Canvas", null, typeof(RectTransform), typeof(GameSettlement)).GetComponent<GameSettlement>();
+        settlement.tgBGM = new AudioClip();
+        settlement.deBGM = new AudioClip();
+        var background = Make("背景", settlement.transform, typeof(RectTransform), typeof(Image));
+        Make("Text", background.transform, typeof(RectTransform), typeof(Text));
+        settlement.tg = Make("评价", background.transform, typeof(RectTransform), typeof(Text));
+        var unlock = Make("解锁", background.transform, typeof(RectTransform), typeof(Text), typeof(UnlockingCondition));
+        unlock.GetComponent<Text>().text = "解锁：新角色";
+        unlock.GetComponent<UnlockingCondition>().killNum = 100;
+        Make("Start", background.transform, typeof(RectTransform), typeof(Image), typeof(Button)).SetActive(false);
+        background.SetActive(false);
+    }
 }

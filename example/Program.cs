@@ -18,6 +18,7 @@ public static class Program
         if (Environment.GetEnvironmentVariable("GAME_LOG") != null) Engine.Logger = Console.WriteLine;
         Engine.RegisterScene("Game", GameScene.Build);
         Engine.RegisterScene("Dungeon", GameScene.Dungeon);
+        Engine.RegisterScene("GameOver", GameScene.GameOver);
         Engine.LoadScene(GameScene.Build);
         Engine.Frame();
         if (Console.IsInputRedirected)
