@@ -36,17 +36,6 @@ public static class GameScene
         foreach (Type t in components) g.AddComponent(t);
     });
 
-    /// <summary>A prefab whose tile is picked by its neighbours; the atlas is cut from a 64x96 sprite.</summary>
-    static GameObject Terrain(string name, int id, bool mountain = false)
-    {
-        GameObject g = Prefab(name, typeof(AutoTerrain), typeof(MapObjectInfo));
-        g.GetComponent<SpriteRenderer>().sprite = Blank(64, 96);
-        g.GetComponent<AutoTerrain>().id = id;
-        g.GetComponent<AutoTerrain>().mountain = mountain;
-        g.GetComponent<MapObjectInfo>().name = name;
-        return g;
-    }
-
     /// <summary>The player with the parts its scripts look up: the GameManager that hands it out, and the
     /// joystick and experience bar on the canvas.</summary>
     public static GameObject Player(Transform canvas)
@@ -171,7 +160,10 @@ public static class GameScene
         Settings(canvas, world);
         Hud(ui, canvas, world, audio);
         MovingThroughTheWorld(world.objects);
+        Saving(canvas);
         Fight(world, canvas);
+        Bars(canvas);
+        Death(GameObject.Find("Player"));
         Items(canvas, ui, world);
         Growth(ui, canvas, world.objects);
     }
@@ -181,9 +173,9 @@ public static class GameScene
     {
         var o = new GameObject[25];
         o[0] = Prefab("草地");
-        o[1] = Terrain("山", 1, true);
-        o[2] = Terrain("水", 2);
-        o[3] = Terrain("树林", 3);
+        o[1] = Saved("山");
+        o[2] = Saved("水");
+        o[3] = Saved("树林");
         o[4] = Prefab("大树");
         o[5] = Prefab("花");
         o[6] = Prefab("草");
@@ -194,15 +186,11 @@ public static class GameScene
         o[11] = Prefab("毒池");
         o[12] = Prefab("蛇洞");
         o[13] = Prefab("隐藏商店");
-        o[14] = Prefab("竹林入口", typeof(BoxCollider2D), typeof(ChangeMap));
-        o[14].GetComponent<BoxCollider2D>().isTrigger = true;
+        o[14] = Saved("竹林入口");
         o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
         o[16] = Prefab("石头");
-        o[17] = Terrain("土地", 17);
-        o[18] = Prefab("地面", typeof(SpriteMerge));
-        o[18].GetComponent<SpriteMerge>().width = 10;
-        o[18].GetComponent<SpriteMerge>().height = 10;
-        o[18].GetComponent<SpriteMerge>().id = 18;
+        o[17] = Saved("土地");
+        o[18] = Saved("地面");
         o[19] = Prefab("外壁");
         o[20] = Prefab("屏障");
         o[21] = Prefab("烤肉点");
@@ -216,6 +204,262 @@ public static class GameScene
         creater.ratio = 10;
         creater.Cloud = new[] { cloud };
         return o;
+    }
+
+    // ---- Fight: enemies spawn and hunt the player, the player attacks with its weapon, enemies die and the kill count rises ----
+
+    /// <summary>The stone sword as a prefab: the player's melee weapon, with the children Weapon looks up.</summary>
+    public static GameObject StoneSword() => Engine.Prefab("石剑", StoneSwordParts);
+
+    /// <summary>The stone sword's parts: a 90 degree swing whose blade points along the art's facing (local -x),
+    /// a charged swing that turns enemies to stone, and a sword wave.</summary>
+    static void StoneSwordParts(GameObject g)
+    {
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Animator>().clips = new[]
+        {
+            Clip("攻击", "IsAttack", 0.3f, false), Clip("蓄力完成", "蓄力完成", 0.3f, true), Clip("蓄力中", "蓄力中", 0.3f, true),
+        };
+        var sword = g.AddComponent<WeaponStoneSword>();
+        sword.item = ScriptableObject.CreateInstance<Item>();
+        sword.item.id = 100;
+        sword.item.itemName = "石剑";
+        sword.item.itemTape = ItemTape.武器;
+        sword.item.image = Blank();
+        sword.item.hold = 0;
+        sword.item.maxHold = 1;
+        sword.Aggressivity = 10;
+        sword.CP = 5;
+        sword.attackCD = 0.3f;
+        sword.attackTape = Weapon.AttackTape.九十度砍击;
+        sword.storingForceTime = 1;
+        sword.swordSpirit = SwordWave();
+        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.3f };
+        Make("Center", g.transform);
+        Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
+        var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
+        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "击中", length = 0.3f };
+        var blade = collision.GetComponent<PolygonCollider2D>();
+        blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
+        blade.enabled = false;
+        var view = Make("View", g.transform, typeof(CircleCollider2D), typeof(WeaponGetEnemy)).GetComponent<CircleCollider2D>();
+        view.isTrigger = true;
+        view.radius = 3;
+        Make("剑气位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("异能位置", g.transform).transform.localPosition = new Vector3(-1, 0);
+        Make("中心点", g.transform);
+    }
+
+    /// <summary>The sword wave: a bullet that flies along its facing and hurts the first enemy it meets.</summary>
+    static GameObject SwordWave()
+    {
+        GameObject g = Prefab("剑气", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 6;
+        bullet.reverse = true;
+        bullet.Aggressivity = 5;
+        bullet.destroyTime = 0.5f;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>The player's one weapon under Player/Weapon, its charge bar, and the weapon HUD that each weapon
+    /// refreshes when it starts.</summary>
+    static void PlayerWeapon(GameObject player, Transform canvas)
+    {
+        var sword = Make("石剑", player.transform.Find("Weapon"));
+        StoneSwordParts(sword);
+        var charge = Make("蓄力条", player.transform);
+        charge.transform.localPosition = new Vector3(0, 1);
+        Make("Slider", charge.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
+        var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
+        hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
+        Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
+        hud.bullet.SetActive(false);
+    }
+
+    /// <summary>An item lying in the world, as an enemy drops it.</summary>
+    static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
+    {
+        var item = ScriptableObject.CreateInstance<Item>();
+        item.id = id;
+        item.itemName = name;
+        item.itemTape = tape;
+        item.image = Blank();
+        item.hold = 0;
+        item.weight = 1;
+        GameObject g = Prefab(name, typeof(CircleCollider2D), typeof(ItemOnWorld));
+        g.GetComponent<CircleCollider2D>().isTrigger = true;
+        g.GetComponent<ItemOnWorld>().thisitem = item;
+        item.gameObject = g;
+        return g;
+    }
+
+    /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
+    /// the range is hurt.</summary>
+    static GameObject Strike(int hurt)
+    {
+        GameObject range = Prefab("攻击范围", typeof(BoxCollider2D), typeof(SkillRange));
+        range.GetComponent<BoxCollider2D>().isTrigger = true;
+        GameObject effect = Prefab("攻击特效", typeof(Animator), typeof(AnimaEvent));
+        effect.GetComponent<Animator>().clips = new[] { Clip("攻击", null, 0.2f, false, Event(0.2f, "AnimaDestroy")) };
+        GameObject g = Prefab("攻击", typeof(Skill));
+        var skill = g.GetComponent<Skill>();
+        skill.Range = range;
+        skill.RangeTime = 0.3f;
+        skill.Anima = effect;
+        skill.Hurt = hurt;
+        return g;
+    }
+
+    /// <summary>An enemy's shot: flies against its facing toward the player and hurts the player only.</summary>
+    static GameObject Shot(string name, int hurt)
+    {
+        GameObject g = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
+        g.GetComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        var bullet = g.GetComponent<Bullet>();
+        bullet.speed = 4;
+        bullet.reverse = true;
+        bullet.usePlayer = true;
+        bullet.useEnemy = false;
+        bullet.Aggressivity = hurt;
+        bullet.destroyTime = 3;
+        Make("中心点", g.transform);
+        return g;
+    }
+
+    /// <summary>An enemy: art facing left, a trigger body, its attack spot as child 0, the mark and map blood bar its
+    /// scripts look up, a call for help to its own kind, and the clips whose events run its attack and death.</summary>
+    static GameObject Enemy<T>(string name, int hp, int ws, float speed, GameObject attack, GameObject[] drops, int[] dropProb,
+        params string[] bools) where T : EnemyAi => Engine.Prefab(name, g =>
+    {
+        g.tag = "AttackAble";
+        g.AddComponent<SpriteRenderer>().sprite = Blank();
+        g.AddComponent<Rigidbody2D>().drag = 10;
+        g.AddComponent<BoxCollider2D>().isTrigger = true;
+        g.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+        var attribute = g.AddComponent<Attribute>();
+        attribute.Tape = Attribute.ObjectTape.敌人;
+        attribute.MHP = attribute.HP = hp;
+        attribute.WS = ws;
+        var animator = g.AddComponent<Animator>();
+        var parameters = new System.Collections.Generic.List<string> { "IsRun", "IsAttack", "IsDie" };
+        parameters.AddRange(bools);
+        animator.parameters = parameters.ConvertAll(b => new AnimatorControllerParameter { name = b, type = AnimatorControllerParameterType.Bool }).ToArray();
+        animator.clips = new[]
+        {
+            Clip("死亡", "IsDie", 0.5f, false, Event(0.5f, "DieEvent")),
+            Clip("攻击", "IsAttack", 0.4f, false, Event(0.2f, "OpenTargetAnima"), Event(0.4f, "CloseAttackAnima")),
+            Clip("跑", "IsRun", 0.4f, true), Clip("待机", null, 1, true),
+        };
+        var ai = g.AddComponent<T>();
+        ai.Speed = speed;
+        ai.randomMove = ai.nearPlayer = true;
+        ai.attack = attack;
+        ai.attackDis = 0.5f;
+        ai.DropItem = drops;
+        ai.DropProb = dropProb;
+        ai.deadClip = new AudioClip { name = "死亡", length = 0.5f };
+        Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
+        Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
+        Make("中心点", g.transform);
+        var blood = Make("地图血条", g.transform, typeof(MapBloodTiao)).GetComponent<MapBloodTiao>();
+        blood.name = name;
+        blood.transform.localPosition = new Vector3(0, 0.6f);
+        var bar = Make("BG", blood.transform, typeof(RectTransform));
+        foreach (string part in new[] { "等级", "名称" }) Make(part, bar.transform, typeof(RectTransform), typeof(Text));
+        foreach (string part in new[] { "高亮血条", "血条" }) Make(part, bar.transform, typeof(RectTransform), typeof(Image));
+        bar.SetActive(false);
+        var call = Make("呼救", g.transform, typeof(BoxCollider2D), typeof(CallHelp)).GetComponent<BoxCollider2D>();
+        call.isTrigger = true;
+        call.size = new Vector2(6, 6);
+        call.enabled = false;
+    });
+
+    /// <summary>The snake, the snake hole's enemy: bites, and drops meat and sometimes its gall.</summary>
+    public static GameObject Snake(GameObject meat = null, GameObject gall = null) =>
+        Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat ?? Drop("肉", 201), gall ?? Drop("蛇胆", 202) }, new[] { 100, 30 });
+
+    /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
+    static GameObject QueenBee(GameObject bee, GameObject[] drops)
+    {
+        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 4, 20, Strike(4), drops, new[] { 100 }, "RemoteAttack", "IsCall");
+        var animator = g.GetComponent<Animator>();
+        animator.clips = new[]
+        {
+            animator.clips[0], animator.clips[1],
+            Clip("远程攻击", "RemoteAttack", 0.6f, false, Event(0.3f, "SetRemoteBullet"), Event(0.6f, "CloseSkillAnima")),
+            Clip("召唤", "IsCall", 1, false, Event(0.2f, "CreateBee"), Event(1, "CloseCallAnima")),
+            animator.clips[2], animator.clips[3],
+        };
+        var queen = g.GetComponent<BOSSQueenBee>();
+        queen.xDis = 0.5f;
+        queen.remoteCD = 8;
+        queen.callCD = 12;
+        queen.Skills = new[] { Shot("毒针", 7), bee };
+        g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
+        Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
+        var nest = Make("蜜蜂位置", g.transform);
+        for (int i = 0; i < 3; i++) Make("位置" + i, nest.transform).transform.localPosition = new Vector3(-0.5f, i - 1);
+        Make("召唤的蜜蜂", g.transform);
+        return g;
+    }
+
+    /// <summary>A spawner that keeps the world's enemy count up, at random free cells (randomPosition) or where it stands.</summary>
+    static CreatEnemyOnWorld Spawner(GameObject g, RandomWorld world, bool randomPosition, GameObject[] enemies, int[] chances)
+    {
+        var spawner = g.AddComponent<CreatEnemyOnWorld>();
+        spawner.world = world;
+        spawner.randomPosition = randomPosition;
+        spawner.enemy = enemies;
+        spawner.range = chances;
+        spawner.creatTime = 1;
+        return spawner;
+    }
+
+    /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
+    /// stages under 隐藏要素 with their message and rewards, the kill count on the canvas and the unlock on its Handle.</summary>
+    static void Fight(RandomWorld world, Transform canvas)
+    {
+        GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
+        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 1, 30, Strike(2), new[] { honey }, new[] { 100 });
+        bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
+        bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
+        GameObject snake = Snake(meat, gall);
+        GameObject queen = QueenBee(bee, new[] { honey });
+
+        // The hive only spawns: it is not a Resources prefab, so a load rebuilds it from its components, and AutoSave skips Tape.
+        var hiveSpawner = Spawner(world.objects[23] = Prefab("蜂巢"), null, false, new[] { bee, queen }, new[] { 100, 10 });
+        hiveSpawner.creatTime = 3;
+
+        var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
+        hole.d1 = new[] { snake };
+        hole.creatTime = 3;
+        hole.min = 1;
+        hole.max = 3;
+
+        world.enemyR = true;
+        world.worldAnger = new AudioClip { name = "世界的愤怒", length = 60 };
+        world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
+        world.equipReward = new[]
+        {
+            Drop("奖励发型", 301, ItemTape.发饰), Drop("奖励表情", 302, ItemTape.表情), Drop("奖励护甲", 303, ItemTape.护甲),
+            Engine.Prefab("刷新加快", g => Spawner(g, null, true, new[] { snake }, new[] { 100 })),
+            Enemy<EnemyAi>("弯月刃守卫", 300, 10, 20, Strike(8), new[] { Drop("弯月刃", 304, ItemTape.武器) }, new[] { 100 }),
+            Engine.Prefab("蜂群", g => Spawner(g, null, true, new[] { bee }, new[] { 100 })),
+        };
+        Transform hidden = world.transform.Find("隐藏要素");
+        foreach (string stage in new[] { "怪物增多", "世界愤怒生成器" })
+        {
+            var g = Make(stage, hidden);
+            Spawner(g, world, true, new[] { snake, bee, queen }, new[] { 100, 100, 5 });
+            g.SetActive(false);
+        }
+
+        Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
+        Make("隐退", canvas.Find("Handle"), typeof(RectTransform), typeof(Image)).SetActive(false);
     }
 
     // ---- HUD, menus, settings, sound and the guide ----
@@ -354,15 +598,9 @@ public static class GameScene
         TriggerBox(camera, 18, 10);
         camera.AddComponent<CameraCulling>();
 
-        TriggerBox(objects[2], 1, 1);
-        objects[2].AddComponent<DeceleratingWater>().speed = 2.5f;
-        TriggerBox(objects[3], 1, 1);
-        objects[3].AddComponent<TransparentForest>();
+        // The water, forest and ground prefabs (src/Resources/RandomMap) carry their triggers and scripts; ground tiles
+        // are static and hidden until the camera's trigger covers them.
         objects[4].AddComponent<AutoLayer>();
-        // Ground tiles are static: the camera's trigger shows the ones it covers.
-        objects[18].isStatic = true;
-        objects[18].GetComponent<SpriteRenderer>().enabled = false;
-        TriggerBox(objects[18], 10, 10);
     }
 
     static void TriggerBox(GameObject g, float width, float height)
@@ -395,6 +633,69 @@ public static class GameScene
         dungeon.maxRoomNum = 8;
         dungeon.minRoomSize = 7;
         dungeon.maxRoomSize = 13;
+    }
+
+    // ---- Save and load the game: AutoSave writes byBin.txt and reads the world back ----
+    /// <summary>The save object: AutoSave keeps the player beside the 存档物体 tree; the load button on the canvas.</summary>
+    public static AutoSave Saving(Transform canvas)
+    {
+        var save = Add<AutoSave>("AutoSave");
+        save.saveSE = new AudioClip();
+        save.saveEspecially = new[] { Engine.Find("Player").transform };
+        Make("读档关闭", canvas, typeof(RectTransform), typeof(Image), typeof(Button));
+        return save;
+    }
+
+    /// <summary>A world prefab that a loaded save builds again: from src/Resources/RandomMap, where its PrefabInfo points.</summary>
+    static GameObject Saved(string name) => Resources.Load<GameObject>("RandomMap/" + name);
+
+    // ---- Damage, death, revive or give up, and the end-of-run screen ----
+
+    /// <summary>The bars that stay at death (NewHPPanel: HP, AP, shield), the give-up button, and the HUD parts a revive
+    /// reopens, blank where nothing else places them.</summary>
+    static void Bars(Transform canvas)
+    {
+        var panel = Make("NewHPPanel", canvas, typeof(RectTransform));
+        var hp = Make("HP", panel.transform, typeof(RectTransform), typeof(Slider), typeof(HP)).GetComponent<HP>();
+        hp.fill = Make("Fill", hp.transform, typeof(RectTransform), typeof(Image));
+        hp.text = Make("Text", hp.transform, typeof(RectTransform), typeof(Text));
+        var ap = Make("AP", panel.transform, typeof(RectTransform), typeof(Slider), typeof(PlayerAPUI)).GetComponent<PlayerAPUI>();
+        ap.text = Make("Text", ap.transform, typeof(RectTransform), typeof(Text));
+        var sp = Make("SP", panel.transform, typeof(RectTransform));
+        Make("底", sp.transform, typeof(RectTransform), typeof(Image));
+        var segments = Make("护盾", sp.transform, typeof(RectTransform));
+        for (int i = 0; i < 3; i++) Make("格" + i, segments.transform, typeof(RectTransform), typeof(Image));
+        sp.AddComponent<PlayerSPUI>().text = Make("Text", sp.transform, typeof(RectTransform), typeof(Text));
+        Make("撤退", canvas, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Retreat));
+        foreach (string part in new[] { "SyetemAudio", "击杀数", "时间", "Menu" })
+            if (canvas.Find(part) == null) Make(part, canvas, typeof(RectTransform));
+    }
+
+    /// <summary>The player's death child, whose clips die and revive (the revive's event reaches ResurrectionTips).</summary>
+    static void Death(GameObject player)
+    {
+        var death = Make("死亡动画", player.transform, typeof(SpriteRenderer), typeof(Animator), typeof(ResurrectionTips));
+        death.GetComponent<Animator>().clips = new[] { Clip("死亡", "IsDie", 1, false), Clip("复活", "Resurrection", 1, false, Event(1, "Resurrection")) };
+        death.SetActive(false);
+    }
+
+    /// <summary>The end-of-run scene: the camera that plays its music, and the settlement with its background, kill
+    /// text, rank, an unlockable and the Start button, hidden until GameSettlement shows them.</summary>
+    public static void GameOver()
+    {
+        var camera = Make("Main Camera", null, typeof(Camera), typeof(AudioSource));
+        camera.tag = "MainCamera";
+        var settlement = Make("Canvas", null, typeof(RectTransform), typeof(GameSettlement)).GetComponent<GameSettlement>();
+        settlement.tgBGM = new AudioClip();
+        settlement.deBGM = new AudioClip();
+        var background = Make("背景", settlement.transform, typeof(RectTransform), typeof(Image));
+        Make("Text", background.transform, typeof(RectTransform), typeof(Text));
+        settlement.tg = Make("评价", background.transform, typeof(RectTransform), typeof(Text));
+        var unlock = Make("解锁", background.transform, typeof(RectTransform), typeof(Text), typeof(UnlockingCondition));
+        unlock.GetComponent<Text>().text = "解锁：新角色";
+        unlock.GetComponent<UnlockingCondition>().killNum = 100;
+        Make("Start", background.transform, typeof(RectTransform), typeof(Image), typeof(Button)).SetActive(false);
+        background.SetActive(false);
     }
 
     // ---- Items: find and pick up, the knapsack, equipment and weapons, the item picker, the capsule box ----
@@ -669,275 +970,6 @@ public static class GameScene
         get.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
         get.transform.position = new Vector3(-6, 16);
         get.GetComponent<Animator>().clips = new[] { Clip("胶囊开仓待机", "开仓动画", 0.5f, false), Clip("胶囊待机", null, 1, true) };
-    }
-
-    // ---- Fight: enemies spawn and hunt the player, the player attacks with its weapon, enemies die and the kill count rises ----
-
-    /// <summary>The stone sword as a prefab: the player's melee weapon, with the children Weapon looks up.</summary>
-    public static GameObject StoneSword() => Engine.Prefab("石剑", StoneSwordParts);
-
-    /// <summary>The stone sword's parts: a 90 degree swing whose blade points along the art's facing (local -x),
-    /// a charged swing that turns enemies to stone, and a sword wave.</summary>
-    static void StoneSwordParts(GameObject g)
-    {
-        g.AddComponent<SpriteRenderer>().sprite = Blank();
-        g.AddComponent<Animator>().clips = new[]
-        {
-            Clip("攻击", "IsAttack", 0.3f, false), Clip("蓄力完成", "蓄力完成", 0.3f, true), Clip("蓄力中", "蓄力中", 0.3f, true),
-        };
-        var sword = g.AddComponent<WeaponStoneSword>();
-        sword.item = ScriptableObject.CreateInstance<Item>();
-        sword.item.id = 100;
-        sword.item.itemName = "石剑";
-        sword.item.itemTape = ItemTape.武器;
-        sword.item.image = Blank();
-        sword.item.hold = 0;
-        sword.item.maxHold = 1;
-        sword.Aggressivity = 10;
-        sword.CP = 5;
-        sword.attackCD = 0.3f;
-        sword.attackTape = Weapon.AttackTape.九十度砍击;
-        sword.storingForceTime = 1;
-        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.2f };
-        sword.swordSpirit = SwordWave();
-        Make("Center", g.transform);
-        Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
-        var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
-        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "砍中", length = 0.2f };
-        var blade = collision.GetComponent<PolygonCollider2D>();
-        blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
-        blade.enabled = false;
-        var view = Make("View", g.transform, typeof(CircleCollider2D), typeof(WeaponGetEnemy)).GetComponent<CircleCollider2D>();
-        view.isTrigger = true;
-        view.radius = 3;
-        Make("剑气位置", g.transform).transform.localPosition = new Vector3(-1, 0);
-        Make("异能位置", g.transform).transform.localPosition = new Vector3(-1, 0);
-        Make("中心点", g.transform);
-    }
-
-    /// <summary>The sword wave: a bullet that flies along its facing and hurts the first enemy it meets.</summary>
-    static GameObject SwordWave()
-    {
-        GameObject g = Prefab("剑气", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
-        g.GetComponent<BoxCollider2D>().isTrigger = true;
-        var bullet = g.GetComponent<Bullet>();
-        bullet.speed = 6;
-        bullet.reverse = true;
-        bullet.Aggressivity = 5;
-        bullet.destroyTime = 0.5f;
-        Make("中心点", g.transform);
-        return g;
-    }
-
-    /// <summary>The player's one weapon under Player/Weapon, its charge bar, and the weapon HUD that each weapon
-    /// refreshes when it starts.</summary>
-    static void PlayerWeapon(GameObject player, Transform canvas)
-    {
-        var sword = Make("石剑", player.transform.Find("Weapon"));
-        StoneSwordParts(sword);
-        var charge = Make("蓄力条", player.transform);
-        charge.transform.localPosition = new Vector3(0, 1);
-        Make("Slider", charge.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
-        var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
-        hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
-        Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
-        hud.bullet.SetActive(false);
-    }
-
-    /// <summary>An item lying in the world, as an enemy drops it.</summary>
-    static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
-    {
-        var item = ScriptableObject.CreateInstance<Item>();
-        item.id = id;
-        item.itemName = name;
-        item.itemTape = tape;
-        item.image = Blank();
-        item.hold = 0;
-        item.weight = 1;
-        GameObject g = Prefab(name, typeof(CircleCollider2D), typeof(ItemOnWorld));
-        g.GetComponent<CircleCollider2D>().isTrigger = true;
-        g.GetComponent<ItemOnWorld>().thisitem = item;
-        item.gameObject = g;
-        return g;
-    }
-
-    /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
-    /// the range is hurt.</summary>
-    static GameObject Strike(int hurt)
-    {
-        GameObject range = Prefab("攻击范围", typeof(BoxCollider2D), typeof(SkillRange));
-        range.GetComponent<BoxCollider2D>().isTrigger = true;
-        GameObject effect = Prefab("攻击特效", typeof(Animator), typeof(AnimaEvent));
-        effect.GetComponent<Animator>().clips = new[] { Clip("攻击", null, 0.2f, false, Event(0.2f, "AnimaDestroy")) };
-        GameObject g = Prefab("攻击", typeof(Skill));
-        var skill = g.GetComponent<Skill>();
-        skill.Range = range;
-        skill.RangeTime = 0.3f;
-        skill.Anima = effect;
-        skill.Hurt = hurt;
-        return g;
-    }
-
-    /// <summary>An enemy's shot: flies against its facing toward the player and hurts the player only.</summary>
-    static GameObject Shot(string name, int hurt)
-    {
-        GameObject g = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
-        g.GetComponent<BoxCollider2D>().isTrigger = true;
-        g.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
-        var bullet = g.GetComponent<Bullet>();
-        bullet.speed = 4;
-        bullet.reverse = true;
-        bullet.usePlayer = true;
-        bullet.useEnemy = false;
-        bullet.Aggressivity = hurt;
-        bullet.destroyTime = 3;
-        Make("中心点", g.transform);
-        return g;
-    }
-
-    /// <summary>An enemy: art facing left, a trigger body, its attack spot as child 0, the mark and map blood bar its
-    /// scripts look up, a call for help to its own kind, and the clips whose events run its attack and death.</summary>
-    static GameObject Enemy<T>(string name, int hp, int ws, float speed, GameObject attack, GameObject[] drops, int[] dropProb,
-        params string[] bools) where T : EnemyAi => Engine.Prefab(name, g =>
-    {
-        g.tag = "AttackAble";
-        g.AddComponent<SpriteRenderer>().sprite = Blank();
-        g.AddComponent<Rigidbody2D>().drag = 10;
-        g.AddComponent<BoxCollider2D>().isTrigger = true;
-        g.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-        var attribute = g.AddComponent<Attribute>();
-        attribute.Tape = Attribute.ObjectTape.敌人;
-        attribute.MHP = attribute.HP = hp;
-        attribute.WS = ws;
-        var animator = g.AddComponent<Animator>();
-        var parameters = new System.Collections.Generic.List<string> { "IsRun", "IsAttack", "IsDie" };
-        parameters.AddRange(bools);
-        animator.parameters = parameters.ConvertAll(b => new AnimatorControllerParameter { name = b, type = AnimatorControllerParameterType.Bool }).ToArray();
-        animator.clips = new[]
-        {
-            Clip("死亡", "IsDie", 0.5f, false, Event(0.5f, "DieEvent")),
-            Clip("攻击", "IsAttack", 0.4f, false, Event(0.2f, "OpenTargetAnima"), Event(0.4f, "CloseAttackAnima")),
-            Clip("跑", "IsRun", 0.4f, true), Clip("待机", null, 1, true),
-        };
-        var ai = g.AddComponent<T>();
-        ai.Speed = speed;
-        ai.randomMove = ai.nearPlayer = true;
-        ai.attack = attack;
-        ai.attackDis = 0.5f;
-        ai.DropItem = drops;
-        ai.DropProb = dropProb;
-        ai.deadClip = new AudioClip();
-        Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
-        Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
-        Make("中心点", g.transform);
-        var blood = Make("地图血条", g.transform, typeof(MapBloodTiao)).GetComponent<MapBloodTiao>();
-        blood.name = name;
-        blood.transform.localPosition = new Vector3(0, 0.6f);
-        var bar = Make("BG", blood.transform, typeof(RectTransform));
-        foreach (string part in new[] { "等级", "名称" }) Make(part, bar.transform, typeof(RectTransform), typeof(Text));
-        foreach (string part in new[] { "高亮血条", "血条" }) Make(part, bar.transform, typeof(RectTransform), typeof(Image));
-        bar.SetActive(false);
-        var call = Make("呼救", g.transform, typeof(BoxCollider2D), typeof(CallHelp)).GetComponent<BoxCollider2D>();
-        call.isTrigger = true;
-        call.size = new Vector2(6, 6);
-        call.enabled = false;
-    });
-
-    /// <summary>The snake, the snake hole's enemy: bites, and drops meat and sometimes its gall.</summary>
-    public static GameObject Snake(GameObject meat = null, GameObject gall = null) =>
-        Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat ?? Drop("肉", 201), gall ?? Drop("蛇胆", 202) }, new[] { 100, 30 });
-
-    /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
-    static GameObject QueenBee(GameObject bee, GameObject[] drops)
-    {
-        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 6, 20, Strike(5), drops, new[] { 100 }, "RemoteAttack", "IsCall");
-        var animator = g.GetComponent<Animator>();
-        animator.clips = new[]
-        {
-            animator.clips[0], animator.clips[1],
-            Clip("远程攻击", "RemoteAttack", 0.6f, false, Event(0.3f, "SetRemoteBullet"), Event(0.6f, "CloseSkillAnima")),
-            Clip("召唤", "IsCall", 1, false, Event(0.2f, "CreateBee"), Event(1, "CloseCallAnima")),
-            animator.clips[2], animator.clips[3],
-        };
-        var queen = g.GetComponent<BOSSQueenBee>();
-        queen.xDis = 0.5f;
-        queen.remoteCD = 8;
-        queen.callCD = 12;
-        queen.Skills = new[] { Shot("毒针", 8), bee };
-        g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
-        Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
-        var nest = Make("蜜蜂位置", g.transform);
-        for (int i = 0; i < 3; i++) Make("位置" + i, nest.transform).transform.localPosition = new Vector3(-0.5f, i - 1);
-        Make("召唤的蜜蜂", g.transform);
-        return g;
-    }
-
-    /// <summary>A spawner that keeps the world's enemy count up, at random free cells (randomPosition) or where it stands.</summary>
-    static CreatEnemyOnWorld Spawner(GameObject g, RandomWorld world, bool randomPosition, GameObject[] enemies, int[] chances)
-    {
-        var spawner = g.AddComponent<CreatEnemyOnWorld>();
-        spawner.world = world;
-        spawner.randomPosition = randomPosition;
-        spawner.enemy = enemies;
-        spawner.range = chances;
-        spawner.creatTime = 1;
-        return spawner;
-    }
-
-    /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
-    /// stages under 隐藏要素 with their message and rewards, and the kill count and attack key on the canvas.</summary>
-    static void Fight(RandomWorld world, Transform canvas)
-    {
-        GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
-        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 2, 30, Strike(3), new[] { honey }, new[] { 50 });
-        bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
-        bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
-        GameObject snake = Snake(meat, gall);
-        GameObject queen = QueenBee(bee, new[] { honey });
-
-        GameObject hive = world.objects[23] = Prefab("蜂巢", typeof(BoxCollider2D), typeof(Attribute), typeof(AutoDestroy));
-        hive.GetComponent<BoxCollider2D>().isTrigger = true;
-        var hiveLife = hive.GetComponent<Attribute>();
-        hiveLife.Tape = Attribute.ObjectTape.敌人;
-        hiveLife.MHP = hiveLife.HP = 100;
-        var hiveSpawner = Spawner(hive, null, false, new[] { bee, queen }, new[] { 100, 5 });
-        hiveSpawner.creatTime = 3;
-        hiveSpawner.attackedCreatEnemy = new[] { bee };
-        hiveSpawner.attackedRange = new[] { 100 };
-        hiveSpawner.attackedNum = 3;
-        hiveSpawner.attackedCD = 10;
-        hive.GetComponent<AutoDestroy>().dropItem = new[] { queen };
-        hive.GetComponent<AutoDestroy>().dropRange = new[] { 100 };
-        hive.GetComponent<AutoDestroy>().activeEnemyNearPlayer = true;
-
-        var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
-        hole.d1 = new[] { snake };
-        hole.creatTime = 3;
-        hole.min = 1;
-        hole.max = 3;
-
-        world.enemyR = true;
-        world.worldAnger = new AudioClip();
-        world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
-        world.equipReward = new[]
-        {
-            Drop("奖励发型", 301, ItemTape.发饰), Drop("奖励表情", 302, ItemTape.表情), Drop("奖励护甲", 303, ItemTape.护甲),
-            Engine.Prefab("刷新加快", g => Spawner(g, null, true, new[] { snake }, new[] { 100 })),
-            Enemy<EnemyAi>("弯月刃守卫", 300, 10, 20, Strike(8), new[] { Drop("弯月刃", 304, ItemTape.武器) }, new[] { 100 }),
-            Engine.Prefab("蜂群", g => Spawner(g, null, true, new[] { bee }, new[] { 100 })),
-        };
-        Transform hidden = world.transform.Find("隐藏要素");
-        foreach (string stage in new[] { "怪物增多", "世界愤怒生成器" })
-        {
-            var g = Make(stage, hidden);
-            Spawner(g, world, true, new[] { snake, bee, queen }, new[] { 100, 100, 5 });
-            g.SetActive(false);
-        }
-
-        Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
-        // The HUD's Handle already holds the on-screen attack key A.
-        var handle = canvas.Find("Handle").gameObject;
-        Make("隐退", handle.transform, typeof(RectTransform), typeof(Image)).SetActive(false);
     }
 
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
