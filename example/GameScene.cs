@@ -162,10 +162,10 @@ public static class GameScene
         MovingThroughTheWorld(world.objects);
         Saving(canvas);
         Fight(world, canvas);
-        Bars(canvas);
-        Death(GameObject.Find("Player"));
         Items(canvas, ui, world);
         Growth(ui, canvas, world.objects);
+        Bars(canvas);
+        Death(GameObject.Find("Player"));
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
