@@ -282,18 +282,9 @@ public static class GameScene
     /// <summary>An item lying in the world, as an enemy drops it.</summary>
     static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
     {
-        var item = ScriptableObject.CreateInstance<Item>();
-        item.id = id;
-        item.itemName = name;
-        item.itemTape = tape;
-        item.image = Blank();
+        Item item = NewItem(id, name, tape, 1, 99);
         item.hold = 0;
-        item.weight = 1;
-        GameObject g = Prefab(name, typeof(CircleCollider2D), typeof(ItemOnWorld));
-        g.GetComponent<CircleCollider2D>().isTrigger = true;
-        g.GetComponent<ItemOnWorld>().thisitem = item;
-        item.gameObject = g;
-        return g;
+        return item.gameObject = Engine.Prefab(name, g => Lying(g, item));
     }
 
     /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
