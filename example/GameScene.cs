@@ -36,8 +36,8 @@ public static class GameScene
         foreach (Type t in components) g.AddComponent(t);
     });
 
-    /// <summary>The player with the parts its scripts look up: the GameManager that hands it out, and the
-    /// joystick and experience bar on the canvas.</summary>
+    /// <summary>The player (src/Resources/Perfabs/Player) with the parts its scripts look up: the GameManager that hands
+    /// it out, and the joystick, experience bar and weapon HUD on the canvas.</summary>
     public static GameObject Player(Transform canvas)
     {
         var rocker = Make("虚拟摇杆BG", canvas, typeof(RectTransform), typeof(Image));
@@ -48,36 +48,12 @@ public static class GameScene
         exp.fill = Add<Image>("fill", exp.transform);
         exp.bfbt = Add<Text>("bfbt", exp.transform);
         Make("GameManager", null, typeof(GameManager));
-        var p = Make("Player", null, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Attribute), typeof(Move), typeof(Player));
-        p.tag = "Player";
+        // The player is a Resources prefab, so a loaded save builds it again whole.
+        var p = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Perfabs/Player"));
+        p.name = "Player";
         // Off the map until the loading screen places it, so it touches no entrance while the world is built.
         p.transform.position = new Vector3(0, 10000);
-        p.GetComponent<Rigidbody2D>().drag = 2;
-        var whole = Make("整体", p.transform, typeof(SpriteRenderer));
-        foreach (string part in new[] { "脑袋", "身体" })
-        {
-            var g = Make(part, whole.transform, typeof(SpriteRenderer), typeof(Animator));
-            foreach (string slot in part == "脑袋" ? new[] { "头盔", "发饰", "表情" } : new[] { "护甲", "背饰", "特效" }) Make(slot, g.transform);
-        }
-        // The body's run clip bobs the player up and back down each step.
-        var body = whole.transform.Find("身体").gameObject;
-        body.AddComponent<RunUpDown>();
-        body.GetComponent<Animator>().clips = new[] { Clip("跑", "IsRun", 0.4f, true, Event(0.1f, "RunUp", 0.1f), Event(0.3f, "RunDown", 0.1f)) };
-        Make("Weapon", p.transform);
-        var attr = p.GetComponent<Attribute>();
-        attr.Tape = Attribute.ObjectTape.玩家;
-        attr.MHP = attr.HP = attr.inherent[0] = 100;
-        attr.MAP = attr.inherent[1] = 50;
-        attr.APR = 2;
-        var move = p.GetComponent<Move>();
-        move.weightBearing = move.weightBearingInherent = 50;
-        var pl = p.GetComponent<Player>();
-        pl.bag = ScriptableObject.CreateInstance<Knapsack>();
-        pl.equips = ScriptableObject.CreateInstance<Knapsack>();
-        pl.weapons = ScriptableObject.CreateInstance<Knapsack>();
-        pl.skills = ScriptableObject.CreateInstance<Knapsack>();
-        pl.features = ScriptableObject.CreateInstance<Knapsack>();
-        pl.levelExp = new[] { 0, 10, 20, 30 };
+        PlayerWeapon(canvas);
         return p;
     }
 
@@ -130,7 +106,7 @@ public static class GameScene
     public static void Build()
     {
         var canvas = Make("Canvas", null, typeof(RectTransform)).transform;
-        PlayerWeapon(Player(canvas), canvas);
+        Player(canvas);
         Make("MapAutoTerrainManager", null, typeof(MapAutoTerrainManager));
         var audio = Add<AudioManager>("AudioManager");
         audio.bgmAS = audio.gameObject.AddComponent<AudioSource>();
@@ -165,7 +141,6 @@ public static class GameScene
         Items(canvas, ui, world);
         Growth(ui, canvas, world.objects);
         Bars(canvas);
-        Death(GameObject.Find("Player"));
     }
 
     /// <summary>The prefabs RandomWorld.objects holds, by the index the generator uses.</summary>
@@ -208,71 +183,10 @@ public static class GameScene
 
     // ---- Fight: enemies spawn and hunt the player, the player attacks with its weapon, enemies die and the kill count rises ----
 
-    /// <summary>The stone sword as a prefab: the player's melee weapon, with the children Weapon looks up.</summary>
-    public static GameObject StoneSword() => Engine.Prefab("石剑", StoneSwordParts);
-
-    /// <summary>The stone sword's parts: a 90 degree swing whose blade points along the art's facing (local -x),
-    /// a charged swing that turns enemies to stone, and a sword wave.</summary>
-    static void StoneSwordParts(GameObject g)
+    /// <summary>The weapon HUD that each weapon refreshes when it starts (the player's stone sword and charge bar are
+    /// in its prefab).</summary>
+    static void PlayerWeapon(Transform canvas)
     {
-        g.AddComponent<SpriteRenderer>().sprite = Blank();
-        g.AddComponent<Animator>().clips = new[]
-        {
-            Clip("攻击", "IsAttack", 0.3f, false), Clip("蓄力完成", "蓄力完成", 0.3f, true), Clip("蓄力中", "蓄力中", 0.3f, true),
-        };
-        var sword = g.AddComponent<WeaponStoneSword>();
-        sword.item = ScriptableObject.CreateInstance<Item>();
-        sword.item.id = 100;
-        sword.item.itemName = "石剑";
-        sword.item.itemTape = ItemTape.武器;
-        sword.item.image = Blank();
-        sword.item.hold = 0;
-        sword.item.maxHold = 1;
-        sword.Aggressivity = 10;
-        sword.CP = 5;
-        sword.attackCD = 0.3f;
-        sword.attackTape = Weapon.AttackTape.九十度砍击;
-        sword.storingForceTime = 1;
-        sword.swordSpirit = SwordWave();
-        sword.attackAudio = new AudioClip { name = "挥剑", length = 0.3f };
-        Make("Center", g.transform);
-        Make("Direction", g.transform).transform.localPosition = new Vector3(-1, 0);
-        var collision = Make("Collision", g.transform, typeof(PolygonCollider2D), typeof(CombatCollision), typeof(TurnStone));
-        collision.GetComponent<CombatCollision>().audio = new AudioClip { name = "击中", length = 0.3f };
-        var blade = collision.GetComponent<PolygonCollider2D>();
-        blade.points = new[] { new Vector2(-1.3f, -0.2f), new Vector2(0, -0.2f), new Vector2(0, 0.2f), new Vector2(-1.3f, 0.2f) };
-        blade.enabled = false;
-        var view = Make("View", g.transform, typeof(CircleCollider2D), typeof(WeaponGetEnemy)).GetComponent<CircleCollider2D>();
-        view.isTrigger = true;
-        view.radius = 3;
-        Make("剑气位置", g.transform).transform.localPosition = new Vector3(-1, 0);
-        Make("异能位置", g.transform).transform.localPosition = new Vector3(-1, 0);
-        Make("中心点", g.transform);
-    }
-
-    /// <summary>The sword wave: a bullet that flies along its facing and hurts the first enemy it meets.</summary>
-    static GameObject SwordWave()
-    {
-        GameObject g = Prefab("剑气", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
-        g.GetComponent<BoxCollider2D>().isTrigger = true;
-        var bullet = g.GetComponent<Bullet>();
-        bullet.speed = 6;
-        bullet.reverse = true;
-        bullet.Aggressivity = 5;
-        bullet.destroyTime = 0.5f;
-        Make("中心点", g.transform);
-        return g;
-    }
-
-    /// <summary>The player's one weapon under Player/Weapon, its charge bar, and the weapon HUD that each weapon
-    /// refreshes when it starts.</summary>
-    static void PlayerWeapon(GameObject player, Transform canvas)
-    {
-        var sword = Make("石剑", player.transform.Find("Weapon"));
-        StoneSwordParts(sword);
-        var charge = Make("蓄力条", player.transform);
-        charge.transform.localPosition = new Vector3(0, 1);
-        Make("Slider", charge.transform, typeof(RectTransform), typeof(Slider)).SetActive(false);
         var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
         hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
         Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
@@ -573,16 +487,12 @@ public static class GameScene
 
     // ---- Moving through the world: joystick, camera, terrain effects and the room-and-corridor dungeon ----
 
-    /// <summary>What moving through the world needs besides the walk: the joystick where the thumb rests, the body parts
-    /// sorted by the head, the breathing head, the map blood bar over the player, the camera's culling trigger, and the
-    /// water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
+    /// <summary>What moving through the world needs besides the walk and the player's prefab (its body parts sorted by
+    /// the head, the breathing head, the map blood bar over it): the joystick where the thumb rests, the camera's culling
+    /// trigger, and the water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
     static void MovingThroughTheWorld(GameObject[] objects)
     {
         Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
-        Transform whole = Engine.Find("Player/整体").transform;
-        foreach (string part in new[] { "脑袋", "身体" }) whole.Find(part).gameObject.AddComponent<AutoLayer>().IsPlayerBody = true;
-        whole.Find("脑袋").gameObject.AddComponent<Breth>();
-        MapBlood(whole.parent, "血条").IsPlayer = true;
 
         GameObject camera = Engine.Find("Main Camera");
         camera.AddComponent<Rigidbody2D>();
@@ -599,18 +509,6 @@ public static class GameScene
         var box = g.AddComponent<BoxCollider2D>();
         box.size = new Vector2(width, height);
         box.isTrigger = true;
-    }
-
-    /// <summary>A map blood bar over its owner: a hidden panel with the level, the name, the bar and its trailing highlight.</summary>
-    public static MapBloodTiao MapBlood(Transform owner, string name)
-    {
-        var bar = Add<MapBloodTiao>(name, owner);
-        bar.transform.localPosition = new Vector3(0, 1);
-        var panel = Make("面板", bar.transform);
-        foreach (string text in new[] { "等级", "名称" }) Add<Text>(text, panel.transform);
-        foreach (string image in new[] { "高亮血条", "血条" }) Add<Image>(image, panel.transform);
-        panel.SetActive(false);
-        return bar;
     }
 
     /// <summary>The dungeon scene: one RandomDungeon that lays out its rooms and corridors and draws them on Start,
@@ -660,14 +558,6 @@ public static class GameScene
         Make("撤退", canvas, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Retreat));
         foreach (string part in new[] { "SyetemAudio", "击杀数", "时间", "Menu" })
             if (canvas.Find(part) == null) Make(part, canvas, typeof(RectTransform));
-    }
-
-    /// <summary>The player's death child, whose clips die and revive (the revive's event reaches ResurrectionTips).</summary>
-    static void Death(GameObject player)
-    {
-        var death = Make("死亡动画", player.transform, typeof(SpriteRenderer), typeof(Animator), typeof(ResurrectionTips));
-        death.GetComponent<Animator>().clips = new[] { Clip("死亡", "IsDie", 1, false), Clip("复活", "Resurrection", 1, false, Event(1, "Resurrection")) };
-        death.SetActive(false);
     }
 
     /// <summary>The end-of-run scene: the camera that plays its music, and the settlement with its background, kill
@@ -727,17 +617,16 @@ public static class GameScene
         return item;
     }
 
-    /// <summary>A weapon: a copy of the stone sword with this item, adding its attack while in hand.</summary>
+    /// <summary>A weapon: a variant of the stone sword prefab with this item, adding its attack while in hand.</summary>
     static Item WeaponItem(int id, string name, int ws)
     {
         Item item = NewItem(id, name, ItemTape.武器, 3);
         item.ws = ws;
         item.gameObject = Engine.Prefab(name, g =>
         {
-            StoneSwordParts(g);
             g.GetComponent<Weapon>().item = item;
             g.AddComponent<EquipBuff>();
-        });
+        }, Resources.Load<GameObject>("Perfabs/石剑"));
         return item;
     }
 
@@ -799,13 +688,6 @@ public static class GameScene
         o[11] = HiddenSpot("毒池", (ExpCrystal, 1));
         o[21] = HiddenSpot("烤肉点", (Food, 3));
         o[22] = HiddenSpot("骨头", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (IronSword, 1), (ExpCrystal, 1));
-
-        // The fixed bags behind the player's slots: six worn pieces, and three weapons with the one in hand first.
-        var player = GameObject.Find("Player").GetComponent<Player>();
-        player.equips.fixedKnapsack = player.weapons.fixedKnapsack = true;
-        player.equips.items.AddRange(new Item[6]);
-        player.weapons.items.AddRange(new Item[3]);
-        player.weapons.AddItem(player.transform.Find("Weapon").GetComponentInChildren<Weapon>().item, 1, 0);
 
         var weapons = canvas.Find("WeaponManager").GetComponent<WeaponManager>();
         ui.itemSelect = ItemPicker(canvas).gameObject;
@@ -965,14 +847,13 @@ public static class GameScene
 
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
 
-    /// <summary>The parts of growth: the level tables, the feature screens, the evolution panel, the ability screen, the
+    /// <summary>The parts of growth (the player's level tables are in its prefab): the feature screens, the evolution panel, the ability screen, the
     /// game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden
     /// spots: the technologies under the mural, the golden boy under the statue, the materials in the material pit and
     /// ability crystals under the bones.</summary>
     static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
-        Levels(player);
         FeatureSelect(ui, canvas);
         FeaturesCard(canvas);
         FeaturePanel(canvas, player);
@@ -1000,21 +881,6 @@ public static class GameScene
         lying.transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
         // An ability goes to the skill bag.
         lying.skillBag = item.itemTape == ItemTape.异能;
-    }
-
-    /// <summary>The player's level tables as the Inspector holds them: the total at each level 0 to 3, the evolution
-    /// points each level gives, and the eight feature slots.</summary>
-    static void Levels(Player player)
-    {
-        player.levelHP = new[] { 100, 130, 170, 230 };
-        player.levelAP = new[] { 50, 60, 75, 100 };
-        player.levelWS = new[] { 0, 2, 5, 10 };
-        player.levelDP = new[] { 0, 2, 5, 10 };
-        player.levelIQ = new[] { 0, 2, 5, 10 };
-        player.levelMPV = new[] { 0, 2, 5, 10 };
-        player.evolutions = new[] { 0, 1, 2, 3 };
-        player.features.fixedKnapsack = true;
-        player.features.items.AddRange(new Item[8]);
     }
 
     static Item Feature(int id, string name, string information)

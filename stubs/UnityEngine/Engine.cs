@@ -70,13 +70,16 @@ namespace UnityEngine
         /// <summary>The scene's root objects.</summary>
         public static GameObject[] SceneRoots() => Roots().ToArray();
 
-        /// <summary>A prefab: a template outside the scene, never woken, found by no Find.</summary>
-        public static GameObject Prefab(string name, Action<GameObject> build = null)
+        /// <summary>A prefab: a template outside the scene, never woken, found by no Find. A variant starts as a copy of
+        /// the prefab it is based on.</summary>
+        public static GameObject Prefab(string name, Action<GameObject> build = null, GameObject basedOn = null)
         {
             suspended++;
             try
             {
-                var g = new GameObject(name) { isAsset = true };
+                var g = basedOn == null ? new GameObject(name) : (GameObject)Clone(basedOn, null, null, null);
+                g.objectName = name;
+                g.isAsset = true;
                 build?.Invoke(g);
                 return g;
             }

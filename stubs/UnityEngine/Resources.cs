@@ -3,7 +3,7 @@
 // Format: one file per asset, Resources/<path>.json.
 //   A prefab:  {"type":"GameObject","name":"N","tag":"T","active":true,"isStatic":false,
 //               "components":[{"type":"ScriptName","enabled":true,"fields":{"field":value,...}}],
-//               "children":[ another prefab object without "type" ]}
+//               "children":[ another prefab object without "type"; with "prefab":"path" it is an instance of that prefab ]}
 //   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
 // Field values: numbers, strings, booleans; enums by name; Vector2/3, Quaternion, Color and Rect as arrays of numbers;
 // arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string); a reference to a
@@ -93,7 +93,9 @@ namespace UnityEngine
             if (e.TryGetProperty("children", out var kids))
                 foreach (JsonElement k in kids.EnumerateArray())
                 {
-                    var child = new GameObject(k.GetProperty("name").GetString());
+                    // A child with "prefab" is an instance of that prefab (a nested prefab), its own parts added to it.
+                    var child = k.TryGetProperty("prefab", out var nested) ? (GameObject)Engine.Clone(Load<GameObject>(nested.GetString()), null, null, null) : new GameObject();
+                    child.name = k.GetProperty("name").GetString();
                     child.transform.SetParent(g.transform, false);
                     Fill(child, k);
                 }

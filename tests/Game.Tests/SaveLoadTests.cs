@@ -44,6 +44,8 @@ public class SaveLoadTests : SceneTest
         player = GameObject.Find("Player");
         Assert.Equal(saved, player.transform.position);
         Assert.Equal(80, player.GetComponent<Attribute>().HP);
+        Assert.Equal(("Player", "石剑"), (player.tag, player.GetComponent<Move>().weapon.name));
+        Assert.NotNull(player.transform.Find("整体/身体").GetComponent<Animator>());
         Item item = Assert.Single(player.GetComponent<Player>().bag.items);
         Assert.Equal(new[] { 7, 2 }, new[] { item.id, item.hold });
         Assert.Equal(4, PlayerPrefs.GetInt("kill"));
