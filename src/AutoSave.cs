@@ -521,6 +521,21 @@ public class AutoSave : MonoBehaviour
             Destroy(GameObject.Find(list[i].name));
             GameObject g = UseJsonCreatGO(list[i]);
             LoadAllChildGO(list[i], g);
+            //新建的物体替换旧的：下次存档存新的，地图管理器指向存档时打开的地图
+            if (i < saveEspecially.Length)
+            {
+                saveEspecially[i] = g.transform;
+            }
+            else
+            {
+                foreach (Transform map in g.transform)
+                {
+                    if (map.gameObject.activeSelf)
+                    {
+                        GameObject.Find("MapManager").GetComponent<MapManagerr>().nowMap = map.gameObject;
+                    }
+                }
+            }
         }
         watch.Reset();
         watch.Start();

@@ -53,6 +53,8 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(bamboo, sub.name);
         Assert.False(sub.gameObject.activeSelf);
         Assert.Equal(entrances, Entrances());
+        Assert.Same(world.gameObject, Object.FindObjectOfType<MapManagerr>().nowMap);
+        Assert.Same(player.transform, save.saveEspecially[0]);
         Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "读取成功");
         Assert.False(Engine.Find("Canvas/读档关闭").activeSelf);
     }
