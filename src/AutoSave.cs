@@ -328,7 +328,11 @@ public class AutoSave : MonoBehaviour
         for (int i = 0; i < gos.Count; i++)
         {
             GameObjectJson gj = GOToJson(gos[i]);
-            CreatAllChildJson(gos[i], gj);
+            //不存子物体的预制体，子物体来自预制体
+            if (gos[i].GetComponent<PrefabInfo>() == null || gos[i].GetComponent<PrefabInfo>().SaveChild)
+            {
+                CreatAllChildJson(gos[i], gj);
+            }
             list.Add(gj);
         }
         watch.Stop();

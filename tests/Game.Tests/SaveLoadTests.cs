@@ -45,6 +45,7 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(saved, player.transform.position);
         Assert.Equal(80, player.GetComponent<Attribute>().HP);
         Assert.Equal(("Player", "石剑"), (player.tag, player.GetComponent<Move>().weapon.name));
+        Assert.Single(player.GetComponentsInChildren<Weapon>());
         Assert.NotNull(player.transform.Find("整体/身体").GetComponent<Animator>());
         Item item = Assert.Single(player.GetComponent<Player>().bag.items);
         Assert.Equal(new[] { 7, 2 }, new[] { item.id, item.hold });
