@@ -152,10 +152,9 @@ public static class GameScene
         ui.weightTiao = weight;
 
         var save = Make("存档物体");
-        var world = Add<RandomWorld>("随机世界", save.transform);
+        var world = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("RandomMap/随机世界"), save.transform).GetComponent<RandomWorld>();
+        world.name = "随机世界";
         Add<MapManagerr>("MapManager").nowMap = world.gameObject;
-        foreach (string child in new[] { "水", "墙", "树林", "杂项", "竹林", "怪物", "隐藏要素", "外壁", "土地", "五级城镇" })
-            Make(child, world.transform);
         world.objects = Objects();
         Settings(canvas, world);
         Hud(ui, canvas, world, audio);
@@ -184,7 +183,7 @@ public static class GameScene
         o[9] = Prefab("雕像");
         o[10] = Prefab("材料坑");
         o[11] = Prefab("毒池");
-        o[12] = Prefab("蛇洞");
+        o[12] = Saved("蛇洞");
         o[13] = Prefab("隐藏商店");
         o[14] = Saved("竹林入口");
         o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
@@ -195,7 +194,7 @@ public static class GameScene
         o[20] = Prefab("屏障");
         o[21] = Prefab("烤肉点");
         o[22] = Prefab("骨头");
-        o[23] = Prefab("蜂巢");
+        o[23] = Saved("蜂巢");
         var cloud = Engine.Prefab("云朵", g => g.AddComponent<Cloud>());
         GameScene.Make("影子", cloud.transform, typeof(SpriteRenderer));
         o[24] = Prefab("云", typeof(CloudCreater));
@@ -279,175 +278,14 @@ public static class GameScene
         hud.bullet.SetActive(false);
     }
 
-    /// <summary>An item lying in the world, as an enemy drops it.</summary>
-    static GameObject Drop(string name, int id, ItemTape tape = ItemTape.材料)
-    {
-        Item item = NewItem(id, name, tape, 1, 99);
-        item.hold = 0;
-        return item.gameObject = Engine.Prefab(name, g => Lying(g, item));
-    }
-
-    /// <summary>An enemy's melee attack: a range marker fades in, the strike plays and ends itself, then whoever stands in
-    /// the range is hurt.</summary>
-    static GameObject Strike(int hurt)
-    {
-        GameObject range = Prefab("攻击范围", typeof(BoxCollider2D), typeof(SkillRange));
-        range.GetComponent<BoxCollider2D>().isTrigger = true;
-        GameObject effect = Prefab("攻击特效", typeof(Animator), typeof(AnimaEvent));
-        effect.GetComponent<Animator>().clips = new[] { Clip("攻击", null, 0.2f, false, Event(0.2f, "AnimaDestroy")) };
-        GameObject g = Prefab("攻击", typeof(Skill));
-        var skill = g.GetComponent<Skill>();
-        skill.Range = range;
-        skill.RangeTime = 0.3f;
-        skill.Anima = effect;
-        skill.Hurt = hurt;
-        return g;
-    }
-
-    /// <summary>An enemy's shot: flies against its facing toward the player and hurts the player only.</summary>
-    static GameObject Shot(string name, int hurt)
-    {
-        GameObject g = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(Bullet));
-        g.GetComponent<BoxCollider2D>().isTrigger = true;
-        g.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
-        var bullet = g.GetComponent<Bullet>();
-        bullet.speed = 4;
-        bullet.reverse = true;
-        bullet.usePlayer = true;
-        bullet.useEnemy = false;
-        bullet.Aggressivity = hurt;
-        bullet.destroyTime = 3;
-        Make("中心点", g.transform);
-        return g;
-    }
-
-    /// <summary>An enemy: art facing left, a trigger body, its attack spot as child 0, the mark and map blood bar its
-    /// scripts look up, a call for help to its own kind, and the clips whose events run its attack and death.</summary>
-    static GameObject Enemy<T>(string name, int hp, int ws, float speed, GameObject attack, GameObject[] drops, int[] dropProb,
-        params string[] bools) where T : EnemyAi => Engine.Prefab(name, g =>
-    {
-        g.tag = "AttackAble";
-        g.AddComponent<SpriteRenderer>().sprite = Blank();
-        g.AddComponent<Rigidbody2D>().drag = 10;
-        g.AddComponent<BoxCollider2D>().isTrigger = true;
-        g.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
-        var attribute = g.AddComponent<Attribute>();
-        attribute.Tape = Attribute.ObjectTape.敌人;
-        attribute.MHP = attribute.HP = hp;
-        attribute.WS = ws;
-        var animator = g.AddComponent<Animator>();
-        var parameters = new System.Collections.Generic.List<string> { "IsRun", "IsAttack", "IsDie" };
-        parameters.AddRange(bools);
-        animator.parameters = parameters.ConvertAll(b => new AnimatorControllerParameter { name = b, type = AnimatorControllerParameterType.Bool }).ToArray();
-        animator.clips = new[]
-        {
-            Clip("死亡", "IsDie", 0.5f, false, Event(0.5f, "DieEvent")),
-            Clip("攻击", "IsAttack", 0.4f, false, Event(0.2f, "OpenTargetAnima"), Event(0.4f, "CloseAttackAnima")),
-            Clip("跑", "IsRun", 0.4f, true), Clip("待机", null, 1, true),
-        };
-        var ai = g.AddComponent<T>();
-        ai.Speed = speed;
-        ai.randomMove = ai.nearPlayer = true;
-        ai.attack = attack;
-        ai.attackDis = 0.5f;
-        ai.DropItem = drops;
-        ai.DropProb = dropProb;
-        ai.deadClip = new AudioClip { name = "死亡", length = 0.5f };
-        Make("攻击点", g.transform).transform.localPosition = new Vector3(-0.4f, 0);
-        Make("感叹", g.transform).transform.localPosition = new Vector3(0, 0.8f);
-        Make("中心点", g.transform);
-        var blood = Make("地图血条", g.transform, typeof(MapBloodTiao)).GetComponent<MapBloodTiao>();
-        blood.name = name;
-        blood.transform.localPosition = new Vector3(0, 0.6f);
-        var bar = Make("BG", blood.transform, typeof(RectTransform));
-        foreach (string part in new[] { "等级", "名称" }) Make(part, bar.transform, typeof(RectTransform), typeof(Text));
-        foreach (string part in new[] { "高亮血条", "血条" }) Make(part, bar.transform, typeof(RectTransform), typeof(Image));
-        bar.SetActive(false);
-        var call = Make("呼救", g.transform, typeof(BoxCollider2D), typeof(CallHelp)).GetComponent<BoxCollider2D>();
-        call.isTrigger = true;
-        call.size = new Vector2(6, 6);
-        call.enabled = false;
-    });
-
-    /// <summary>The snake, the snake hole's enemy: bites, and drops meat and sometimes its gall.</summary>
-    public static GameObject Snake(GameObject meat = null, GameObject gall = null) =>
-        Enemy<EnemyAi>("蛇", 40, 4, 25, Strike(4), new[] { meat ?? Drop("肉", 201), gall ?? Drop("蛇胆", 202) }, new[] { 100, 30 });
-
-    /// <summary>The queen bee: bites, shoots stings from 子弹位置 and calls a bee to each child of 蜜蜂位置.</summary>
-    static GameObject QueenBee(GameObject bee, GameObject[] drops)
-    {
-        GameObject g = Enemy<BOSSQueenBee>("蜂后", 150, 4, 20, Strike(4), drops, new[] { 100 }, "RemoteAttack", "IsCall");
-        var animator = g.GetComponent<Animator>();
-        animator.clips = new[]
-        {
-            animator.clips[0], animator.clips[1],
-            Clip("远程攻击", "RemoteAttack", 0.6f, false, Event(0.3f, "SetRemoteBullet"), Event(0.6f, "CloseSkillAnima")),
-            Clip("召唤", "IsCall", 1, false, Event(0.2f, "CreateBee"), Event(1, "CloseCallAnima")),
-            animator.clips[2], animator.clips[3],
-        };
-        var queen = g.GetComponent<BOSSQueenBee>();
-        queen.xDis = 0.5f;
-        queen.remoteCD = 8;
-        queen.callCD = 12;
-        queen.Skills = new[] { Shot("毒针", 7), bee };
-        g.transform.Find("地图血条").GetComponent<MapBloodTiao>().IsBoss = true;
-        Make("子弹位置", g.transform).transform.localPosition = new Vector3(-0.5f, 0);
-        var nest = Make("蜜蜂位置", g.transform);
-        for (int i = 0; i < 3; i++) Make("位置" + i, nest.transform).transform.localPosition = new Vector3(-0.5f, i - 1);
-        Make("召唤的蜜蜂", g.transform);
-        return g;
-    }
-
-    /// <summary>A spawner that keeps the world's enemy count up, at random free cells (randomPosition) or where it stands.</summary>
-    static CreatEnemyOnWorld Spawner(GameObject g, RandomWorld world, bool randomPosition, GameObject[] enemies, int[] chances)
-    {
-        var spawner = g.AddComponent<CreatEnemyOnWorld>();
-        spawner.world = world;
-        spawner.randomPosition = randomPosition;
-        spawner.enemy = enemies;
-        spawner.range = chances;
-        spawner.creatTime = 1;
-        return spawner;
-    }
-
-    /// <summary>The fight's parts of the world: the enemies, the bee hive and snake hole that spawn them, the kill-count
-    /// stages under 隐藏要素 with their message and rewards, the kill count on the canvas and the unlock on its Handle.</summary>
+    /// <summary>The fight's parts of the world: the enemies, their drops, the bee hive and snake hole that spawn them and
+    /// the world's kill-stage message and rewards are prefabs in src/Resources (Enemy, Drop, RandomMap) that a load builds
+    /// again; here the kill-stage spawners under 隐藏要素 (inactive), the kill count on the canvas and the unlock on its Handle.</summary>
     static void Fight(RandomWorld world, Transform canvas)
     {
-        GameObject meat = Drop("肉", 201), gall = Drop("蛇胆", 202), honey = Drop("蜂蜜", 203);
-        GameObject bee = Enemy<EnemyBothSides>("蜜蜂", 20, 1, 30, Strike(2), new[] { honey }, new[] { 100 });
-        bee.GetComponent<EnemyBothSides>().attackOverRandomMove = true;
-        bee.GetComponent<EnemyBothSides>().xDis = 0.5f;
-        GameObject snake = Snake(meat, gall);
-        GameObject queen = QueenBee(bee, new[] { honey });
-
-        // The hive only spawns: it is not a Resources prefab, so a load rebuilds it from its components, and AutoSave skips Tape.
-        var hiveSpawner = Spawner(world.objects[23] = Prefab("蜂巢"), null, false, new[] { bee, queen }, new[] { 100, 10 });
-        hiveSpawner.creatTime = 3;
-
-        var hole = (world.objects[12] = Prefab("蛇洞", typeof(CreatWormDong))).GetComponent<CreatWormDong>();
-        hole.d1 = new[] { snake };
-        hole.creatTime = 3;
-        hole.min = 1;
-        hole.max = 3;
-
-        world.enemyR = true;
-        world.worldAnger = new AudioClip { name = "世界的愤怒", length = 60 };
-        world.sText = Engine.Prefab("提示", g => Make("Text", g.transform, typeof(RectTransform), typeof(Text), typeof(ScaleText)));
-        world.equipReward = new[]
-        {
-            Drop("奖励发型", 301, ItemTape.发饰), Drop("奖励表情", 302, ItemTape.表情), Drop("奖励护甲", 303, ItemTape.护甲),
-            Engine.Prefab("刷新加快", g => Spawner(g, null, true, new[] { snake }, new[] { 100 })),
-            Enemy<EnemyAi>("弯月刃守卫", 300, 10, 20, Strike(8), new[] { Drop("弯月刃", 304, ItemTape.武器) }, new[] { 100 }),
-            Engine.Prefab("蜂群", g => Spawner(g, null, true, new[] { bee }, new[] { 100 })),
-        };
         Transform hidden = world.transform.Find("隐藏要素");
         foreach (string stage in new[] { "怪物增多", "世界愤怒生成器" })
-        {
-            var g = Make(stage, hidden);
-            Spawner(g, world, true, new[] { snake, bee, queen }, new[] { 100, 100, 5 });
-            g.SetActive(false);
-        }
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Enemy/" + stage), hidden).name = stage;
 
         Make("击杀数", canvas, typeof(RectTransform), typeof(Text), typeof(KillNum));
         Make("隐退", canvas.Find("Handle"), typeof(RectTransform), typeof(Image)).SetActive(false);

@@ -6,7 +6,8 @@
 //               "children":[ another prefab object without "type" ]}
 //   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
 // Field values: numbers, strings, booleans; enums by name; Vector2/3, Quaternion, Color and Rect as arrays of numbers;
-// arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string); a reference to a
+// arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string), the prefab's own path
+// included (an inline Item whose gameObject is the prefab that holds it); a reference to a
 // component of the prefab itself is its type name (a string); an object for a
 // reference field is an inline asset of that field's type (or of its own "type") with its "fields";
 // {"width":W,"height":H} for a Texture2D is a blank texture of that size.
@@ -38,7 +39,7 @@ namespace UnityEngine
             string file = Path.Combine(Root, path + ".json");
             if (!File.Exists(file)) return null;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file)))
-                o = Build(doc.RootElement, null, Path.GetFileName(path));
+                o = Build(doc.RootElement, null, Path.GetFileName(path), path);
             return loaded[path] = o;
         }
         public static T Load<T>(string path) where T : Object => Load(path) as T;
@@ -63,11 +64,12 @@ namespace UnityEngine
             return types[name] = t ?? throw new InvalidDataException("Unknown type in Resources: " + name);
         }
 
-        static Object Build(JsonElement e, Type fallback, string name)
+        /// <summary>A prefab loaded by path is known under it before its fields are set, so its parts may refer back to it.</summary>
+        static Object Build(JsonElement e, Type fallback, string name, string path = null)
         {
             Type t = e.TryGetProperty("type", out var tp) ? TypeOf(tp.GetString()) : fallback;
             string n = e.TryGetProperty("name", out var np) ? np.GetString() : name;
-            if (t == typeof(GameObject)) return Engine.Prefab(n, g => { GameObject outer = prefab; prefab = g; Fill(g, e); prefab = outer; });
+            if (t == typeof(GameObject)) return Engine.Prefab(n, g => { if (path != null) loaded[path] = g; GameObject outer = prefab; prefab = g; Fill(g, e); prefab = outer; });
             if (t == typeof(Texture2D)) return new Texture2D(Int(e, "width"), Int(e, "height")) { objectName = n };
             Object o = (Object)Activator.CreateInstance(t, true);
             o.objectName = n;

@@ -86,7 +86,7 @@ public class FightTests : SceneTest
     public void AnEnemyNoticesThePlayerComesAndBitesWithADamageNumber()
     {
         Scene();
-        GameObject snake = Spawn(GameScene.Snake(), 2.5f);
+        GameObject snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 2.5f);
         Engine.Run(0.3f);
         Assert.Same(player, snake.GetComponent<EnemyAi>().hTarget);
         Assert.NotNull(snake.transform.Find("感叹号(Clone)"));
@@ -101,7 +101,7 @@ public class FightTests : SceneTest
     public void PressingZBesideAnEnemySwingsTheSwordAtItAndHurtsIt()
     {
         Scene();
-        Attribute snake = Spawn(GameScene.Snake(), 1).GetComponent<Attribute>();
+        Attribute snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 1).GetComponent<Attribute>();
         Engine.Run(0.6f);
 
         Engine.SetKey(KeyCode.Z, true);
@@ -118,7 +118,7 @@ public class FightTests : SceneTest
     public void KillingAnEnemyCountsOneKillOnceAndLeavesItsDrop()
     {
         Scene();
-        GameObject snake = Spawn(GameScene.Snake(), 1);
+        GameObject snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 1);
         snake.GetComponent<Attribute>().HP = 5;
         Engine.Run(0.6f);
 
@@ -160,7 +160,7 @@ public class FightTests : SceneTest
     public void DefenceCutsEachHitACriticalDoublesWhatGetsThroughAndFatalIgnoresDefence()
     {
         Scene();
-        Attribute snake = Spawn(GameScene.Snake(), 5).GetComponent<Attribute>();
+        Attribute snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 5).GetComponent<Attribute>();
         snake.DP = 4;
         int Hit(int value, int tape)
         {
