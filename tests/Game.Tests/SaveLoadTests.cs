@@ -26,6 +26,7 @@ public class SaveLoadTests : SceneTest
         player.GetComponent<Player>().bag.AddItem(apple, 2);
         PlayerPrefs.SetInt("kill", 4);
         player.GetComponent<Attribute>().HP = 80;
+        Object.Instantiate(Resources.Load<GameObject>("Enemy/蛇"), settings.rw.transform.Find("怪物")).GetComponent<Attribute>().HP = 25;
         Vector3 saved = player.transform.position;
         int[,] map = (int[,])settings.rw.map.Clone();
         string bamboo = settings.rw.transform.parent.GetChild(0).name, entrances = Entrances();
@@ -49,6 +50,9 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(4, PlayerPrefs.GetInt("kill"));
         var world = Object.FindObjectOfType<RandomWorld>();
         Assert.Equal(map, world.map);
+        Attribute snake = world.transform.Find("怪物/蛇(Clone)").GetComponent<Attribute>();
+        Assert.Equal((Attribute.ObjectTape.敌人, 25), (snake.Tape, snake.HP));
+        Assert.Equal(world.transform.Find("怪物").childCount, world.nowEnemy);
         Transform sub = world.transform.parent.GetChild(0);
         Assert.Equal(bamboo, sub.name);
         Assert.False(sub.gameObject.activeSelf);
