@@ -433,6 +433,12 @@ public class AutoSave : MonoBehaviour
                         if (cj.dataValues[i] != null && cj.dataTypes[i] == typeof(Knapsack))
                         {
                             cj.dataValues[i] = KnapsackData.ToKnapsack((KnapsackData)cj.dataValues[i]);
+                            //背包界面记着原来的背包：读出的物品放回原来的背包
+                            if (field.GetValue(g.GetComponent(type)) is Knapsack bag)
+                            {
+                                bag.items = ((Knapsack)cj.dataValues[i]).items;
+                                cj.dataValues[i] = bag;
+                            }
                         }
                         else
                          if (cj.dataValues[i] != null && cj.dataTypes[i] == typeof(Vector2))

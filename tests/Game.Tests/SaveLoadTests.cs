@@ -23,7 +23,8 @@ public class SaveLoadTests : SceneTest
         var apple = ScriptableObject.CreateInstance<Item>();
         apple.id = 7;
         apple.maxHold = 3;
-        player.GetComponent<Player>().bag.AddItem(apple, 2);
+        Knapsack bag = player.GetComponent<Player>().bag;
+        bag.AddItem(apple, 2);
         PlayerPrefs.SetInt("kill", 4);
         player.GetComponent<Attribute>().HP = 80;
         Object.Instantiate(Resources.Load<GameObject>("Enemy/蛇"), settings.rw.transform.Find("怪物")).GetComponent<Attribute>().HP = 25;
@@ -48,7 +49,8 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(("Player", "石剑"), (player.tag, player.GetComponent<Move>().weapon.name));
         Assert.Single(player.GetComponentsInChildren<Weapon>());
         Assert.NotNull(player.transform.Find("整体/身体").GetComponent<Animator>());
-        Item item = Assert.Single(player.GetComponent<Player>().bag.items);
+        Assert.Same(bag, player.GetComponent<Player>().bag); // the bag that the bag's panels hold
+        Item item = Assert.Single(bag.items);
         Assert.Equal(new[] { 7, 2 }, new[] { item.id, item.hold });
         Assert.Equal(4, PlayerPrefs.GetInt("kill"));
         var world = Object.FindObjectOfType<RandomWorld>();
