@@ -150,33 +150,27 @@ public static class GameScene
         o[1] = Saved("山");
         o[2] = Saved("水");
         o[3] = Saved("树林");
-        o[4] = Prefab("大树");
+        o[4] = Saved("大树");
         o[5] = Prefab("花");
         o[6] = Prefab("草");
         o[7] = Prefab("竹子");
-        o[8] = Prefab("壁画");
-        o[9] = Prefab("雕像");
-        o[10] = Prefab("材料坑");
-        o[11] = Prefab("毒池");
+        o[8] = Saved("壁画");
+        o[9] = Saved("雕像");
+        o[10] = Saved("材料坑");
+        o[11] = Saved("毒池");
         o[12] = Saved("蛇洞");
-        o[13] = Prefab("隐藏商店");
+        o[13] = Saved("隐藏商店");
         o[14] = Saved("竹林入口");
-        o[15] = Prefab("城镇入口", typeof(BoxCollider2D), typeof(ChangeCityMap));
+        o[15] = Saved("城镇入口");
         o[16] = Prefab("石头");
         o[17] = Saved("土地");
         o[18] = Saved("地面");
         o[19] = Prefab("外壁");
         o[20] = Prefab("屏障");
-        o[21] = Prefab("烤肉点");
-        o[22] = Prefab("骨头");
+        o[21] = Saved("烤肉点");
+        o[22] = Saved("骨头");
         o[23] = Saved("蜂巢");
-        var cloud = Engine.Prefab("云朵", g => g.AddComponent<Cloud>());
-        GameScene.Make("影子", cloud.transform, typeof(SpriteRenderer));
-        o[24] = Prefab("云", typeof(CloudCreater));
-        var creater = o[24].GetComponent<CloudCreater>();
-        creater.width = creater.height = 100;
-        creater.ratio = 10;
-        creater.Cloud = new[] { cloud };
+        o[24] = Saved("云");
         return o;
     }
 
@@ -311,13 +305,10 @@ public static class GameScene
         return guide;
     }
 
-    /// <summary>The hidden shop: A beside it (its trigger covers its cross of cells) opens the Menu/商店 panel.</summary>
+    /// <summary>The hidden shop's panel: A beside the shop (src/Resources/RandomMap/隐藏商店, its trigger covers its cross of
+    /// cells) opens Menu/商店.</summary>
     public static void Shop(Transform menu, RandomWorld world)
     {
-        GameObject shop = world.objects[13];
-        shop.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
-        shop.GetComponent<BoxCollider2D>().isTrigger = true;
-        shop.AddComponent<EnterUI>().uiName = "商店";
         var panel = Add<Text>("商店", menu);
         panel.text = "隐藏商店";
         panel.gameObject.SetActive(false);
@@ -337,9 +328,8 @@ public static class GameScene
         TriggerBox(camera, 18, 10);
         camera.AddComponent<CameraCulling>();
 
-        // The water, forest and ground prefabs (src/Resources/RandomMap) carry their triggers and scripts; ground tiles
-        // are static and hidden until the camera's trigger covers them.
-        objects[4].AddComponent<AutoLayer>();
+        // The water, forest, big tree and ground prefabs (src/Resources/RandomMap) carry their triggers and scripts;
+        // ground tiles are static and hidden until the camera's trigger covers them.
     }
 
     static void TriggerBox(GameObject g, float width, float height)
@@ -419,8 +409,11 @@ public static class GameScene
 
     // ---- Items: find and pick up, the knapsack, equipment and weapons, the item picker, the capsule box ----
 
-    /// <summary>The Item assets of the scene, by id.</summary>
+    /// <summary>The Item assets of the scene, by id (src/Resources/Knapsack/物品, their bodies in Perfabs/物品).</summary>
     public static Item Food, ExpCrystal, GuideBook, Wood, Helmet, Hair, Face, Armour, Back, Effect, IronSword, SwordInStone;
+
+    /// <summary>An Item asset from src/Resources/Knapsack/物品.</summary>
+    static Item Item(string name) => Resources.Load<Item>("Knapsack/物品/" + name);
 
     /// <summary>An Item asset with plain values and a blank image; `body` is what using or wearing it makes.</summary>
     public static Item NewItem(int id, string name, ItemTape tape, float weight, int maxHold = 1, GameObject body = null)
@@ -437,37 +430,6 @@ public static class GameScene
         return item;
     }
 
-    /// <summary>A consumable: its prefab runs the uses on the player.</summary>
-    static Item Consumable(int id, string name, float weight, int maxHold, Type use)
-    {
-        Item item = NewItem(id, name, ItemTape.道具, weight, maxHold, Engine.Prefab(name, g => g.AddComponent(use)));
-        item.use = true;
-        return item;
-    }
-
-    /// <summary>A piece worn in one of the player's slots: its model adds the item's stats while worn.</summary>
-    static Item Wearable(int id, string name, ItemTape tape, EquipTape slot, float weight)
-    {
-        GameObject model = Prefab(name, typeof(Equip), typeof(EquipBuff));
-        Item item = NewItem(id, name, tape, weight, 1, model);
-        model.GetComponent<Equip>().equipTape = slot;
-        model.GetComponent<Equip>().equipItem = item;
-        return item;
-    }
-
-    /// <summary>A weapon: a variant of the stone sword prefab with this item, adding its attack while in hand.</summary>
-    static Item WeaponItem(int id, string name, int ws)
-    {
-        Item item = NewItem(id, name, ItemTape.武器, 3);
-        item.ws = ws;
-        item.gameObject = Engine.Prefab(name, g =>
-        {
-            g.GetComponent<Weapon>().item = item;
-            g.AddComponent<EquipBuff>();
-        }, Resources.Load<GameObject>("Perfabs/石剑"));
-        return item;
-    }
-
     /// <summary>Makes g an item lying in the world: A in its trigger puts `num` of the item in the bag.</summary>
     static GameObject Lying(GameObject g, Item item, int num = 1)
     {
@@ -478,54 +440,23 @@ public static class GameScene
         return g;
     }
 
-    /// <summary>A hidden spot: A in its trigger uncovers what lies under its inactive `item` child.</summary>
-    static GameObject HiddenSpot(string name, params (Item item, int num)[] items) => Engine.Prefab(name, g =>
-    {
-        g.AddComponent<SpriteRenderer>().sprite = Blank();
-        var box = g.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(3, 3);
-        g.AddComponent<HideItem>();
-        var hidden = Make("item", g.transform);
-        for (int i = 0; i < items.Length; i++)
-            Lying(Make(items[i].item.itemName, hidden.transform), items[i].item, items[i].num).transform.localPosition = new Vector3(0.1f * i, 0);
-        hidden.SetActive(false);
-    });
-
-    /// <summary>The items, the hidden spots among the world's prefabs, the player's slots, the bag and its panels,
+    /// <summary>The items (the hidden spots that hold them are in src/Resources/RandomMap), the player's slots, the bag and its panels,
     /// the weapon bar, the item picker and the capsule boxes.</summary>
     static void Items(Transform canvas, UIManager ui, RandomWorld world)
     {
-        Food = Consumable(1, "烤肉", 0.5f, 20, typeof(UseItem));
-        Food.hp = 20;
-        ExpCrystal = Consumable(2, "进化结晶", 0.1f, 20, typeof(UseZXJJ));
-        ExpCrystal.gameObject.GetComponent<UseZXJJ>().exp = 5;
-        GuideBook = Consumable(3, "新手秘典", 0, 1, typeof(OpenXXMD));
-        GuideBook.noConsume = GuideBook.justOne = true;
-        Wood = NewItem(4, "木材", ItemTape.材料, 1, 99);
-        Helmet = Wearable(5, "头盔", ItemTape.头盔, EquipTape.头盔, 2);
-        Helmet.dp = 5;
-        Hair = Wearable(6, "发带", ItemTape.发饰, EquipTape.发饰, 0.5f);
-        Hair.lucky = 5;
-        Face = Wearable(7, "眼镜", ItemTape.表情, EquipTape.表情, 0.5f);
-        Face.iq = 3;
-        Armour = Wearable(8, "皮甲", ItemTape.护甲, EquipTape.护甲, 5);
-        Armour.Msp = 30;
-        Back = Wearable(9, "披风", ItemTape.背饰, EquipTape.背饰, 1);
-        Back.speed = 1;
-        Effect = Wearable(10, "光环", ItemTape.特效, EquipTape.特效, 0);
-        Effect.gameObject.AddComponent<LuckyBuff>().lucky = 10;
-        IronSword = WeaponItem(11, "铁剑", 8);
-        SwordInStone = WeaponItem(23, "石中剑", 15);
+        Food = Item("烤肉");
+        ExpCrystal = Item("进化结晶");
+        GuideBook = Item("新手秘典");
+        Wood = Item("木材");
+        Helmet = Item("头盔");
+        Hair = Item("发带");
+        Face = Item("眼镜");
+        Armour = Item("皮甲");
+        Back = Item("披风");
+        Effect = Item("光环");
+        IronSword = Item("铁剑");
+        SwordInStone = Item("石中剑");
         Engine.Prefab("(世界)石中剑", g => Lying(g, SwordInStone));
-
-        GameObject[] o = world.objects;
-        o[8] = HiddenSpot("壁画", (GuideBook, 1));
-        o[9] = HiddenSpot("雕像", (ExpCrystal, 2));
-        o[10] = HiddenSpot("材料坑", (Wood, 3));
-        o[11] = HiddenSpot("毒池", (ExpCrystal, 1));
-        o[21] = HiddenSpot("烤肉点", (Food, 3));
-        o[22] = HiddenSpot("骨头", (Helmet, 1), (Hair, 1), (Face, 1), (Armour, 1), (Back, 1), (Effect, 1), (IronSword, 1), (ExpCrystal, 1));
 
         var weapons = canvas.Find("WeaponManager").GetComponent<WeaponManager>();
         ui.itemSelect = ItemPicker(canvas).gameObject;
@@ -686,9 +617,8 @@ public static class GameScene
     // ---- Growth: experience and levels, feature cards, evolution points; abilities; blueprint research over game time ----
 
     /// <summary>The parts of growth (the player's level tables are in its prefab): the feature screens, the evolution panel, the ability screen, the
-    /// game clock, and the blueprint screen with the panel that hands over what it made. Under the world's hidden
-    /// spots: the technologies under the mural, the golden boy under the statue, the materials in the material pit and
-    /// ability crystals under the bones.</summary>
+    /// game clock, and the blueprint screen with the panel that hands over what it made. (The technologies, the golden
+    /// boy, the materials and the ability crystals lie under the world's hidden spots, src/Resources/RandomMap.)</summary>
     static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
@@ -701,24 +631,6 @@ public static class GameScene
         Blueprint(canvas, ui.itemSelect);
         // The menu bar's open button, where a picked-up ability flies.
         if (canvas.Find("菜单栏") == null) Make("open", Make("BG", Make("菜单栏", canvas).transform).transform, typeof(RectTransform)).transform.position = new Vector3(1800, 1000);
-        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/打磨技术"), 1);
-        Hide(objects[8], Resources.Load<Item>("Knapsack/锻造系统/技术/编织技术"), 1);
-        Hide(objects[9], GoldenBoy(), 1);
-        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/燧石"), 1);
-        Hide(objects[10], Resources.Load<Item>("Knapsack/锻造系统/材料/藤条"), 2);
-        Item crystal = NewItem(31, "异能晶石", ItemTape.异能晶石, 0.1f, 20);
-        crystal.sexp = 10;
-        Hide(objects[22], crystal, 2);
-    }
-
-    /// <summary>One more item lying under a hidden spot, beside those already there.</summary>
-    static void Hide(GameObject spot, Item item, int num)
-    {
-        Transform hidden = spot.transform.Find("item");
-        var lying = Lying(Make(item.itemName, hidden), item, num).GetComponent<ItemOnWorld>();
-        lying.transform.localPosition = new Vector3(0.1f * hidden.childCount, 0);
-        // An ability goes to the skill bag.
-        lying.skillBag = item.itemTape == ItemTape.异能;
     }
 
     static Item Feature(int id, string name, string information)
@@ -813,25 +725,7 @@ public static class GameScene
 
     /// <summary>The golden boy, the one ability with a body: aimed with its cursor, it turns the player gold and
     /// invincible for three seconds. Its level icons, cooldowns, AP and the skill experience each level needs.</summary>
-    public static Item GoldenBoy()
-    {
-        var prefab = Engine.Prefab("小金人", g =>
-        {
-            var boy = g.AddComponent<SkillGoldenBoy>();
-            boy.audio = new[] { new AudioClip() };
-            boy.goldRen = new Material();
-            Make("轴点", Make("方向光标", g.transform, typeof(SpriteRenderer)).transform);
-        });
-        Item item = NewItem(30, "小金人", ItemTape.异能, 0, 1, prefab);
-        item.justOne = true;
-        item.levelImages = new[] { Blank(), Blank() };
-        item.information = "全身变成金色，3秒内无敌";
-        item.CD = new[] { 5f, 4f, 3f };
-        item.apConsume = new[] { 10, 10, 10 };
-        item.levelUpM = new[] { 10, 20 };
-        item.directUse = false;
-        return item;
-    }
+    public static Item GoldenBoy() => Item("小金人");
 
     /// <summary>The ability screen: the three equipped abilities with their information, the five crystal slots and
     /// the chosen frame.</summary>

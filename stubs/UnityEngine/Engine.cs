@@ -88,6 +88,8 @@ namespace UnityEngine
 
         public static void Frame(float dt = 1f / 30f)
         {
+            // What the host destroyed between frames (a click, a test's call) belongs to the frame that ended.
+            RunDestroys();
             frame++;
             Time.Advance(dt);
             RunStarts();

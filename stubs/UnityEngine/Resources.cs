@@ -4,10 +4,13 @@
 //   A prefab:  {"type":"GameObject","name":"N","tag":"T","active":true,"isStatic":false,
 //               "components":[{"type":"ScriptName","enabled":true,"fields":{"field":value,...}}],
 //               "children":[ another prefab object without "type"; with "prefab":"path" it is an instance of that prefab ]}
+//              with "prefab":"path" at the top it is a variant of that prefab: the components it lists that the base has
+//              get their fields set, the others are added.
 //   An asset:  {"type":"Material" (or a ScriptableObject class),"name":"N","fields":{...}}
 // Field values: numbers, strings, booleans; enums by name; Vector2/3, Quaternion, Color and Rect as arrays of numbers;
 // arrays and lists as JSON arrays; a reference to another asset is its Resources path (a string), the prefab's own path
-// included (an inline Item whose gameObject is the prefab that holds it); a reference to a
+// included (an inline Item whose gameObject is the prefab that holds it), and assets may refer to each other (an Item and
+// the body whose script holds it); a reference to a
 // component of the prefab itself is its type name (a string); an object for a
 // reference field is an inline asset of that field's type (or of its own "type") with its "fields";
 // {"width":W,"height":H} for a Texture2D is a blank texture of that size.
@@ -69,17 +72,22 @@ namespace UnityEngine
         {
             Type t = e.TryGetProperty("type", out var tp) ? TypeOf(tp.GetString()) : fallback;
             string n = e.TryGetProperty("name", out var np) ? np.GetString() : name;
-            if (t == typeof(GameObject)) return Engine.Prefab(n, g => { if (path != null) loaded[path] = g; GameObject outer = prefab; prefab = g; Fill(g, e); prefab = outer; });
+            if (t == typeof(GameObject))
+            {
+                GameObject basedOn = e.TryGetProperty("prefab", out var b) ? Load<GameObject>(b.GetString()) : null;
+                return Engine.Prefab(n, g => { if (path != null) loaded[path] = g; GameObject outer = prefab; prefab = g; Fill(g, e, basedOn != null); prefab = outer; }, basedOn);
+            }
             if (t == typeof(Texture2D)) return new Texture2D(Int(e, "width"), Int(e, "height")) { objectName = n };
             Object o = (Object)Activator.CreateInstance(t, true);
             o.objectName = n;
+            if (path != null) loaded[path] = o;
             if (e.TryGetProperty("fields", out var fields)) SetFields(o, fields);
             return o;
         }
 
         static int Int(JsonElement e, string p) => e.TryGetProperty(p, out var v) ? v.GetInt32() : 1;
 
-        static void Fill(GameObject g, JsonElement e)
+        static void Fill(GameObject g, JsonElement e, bool variant = false)
         {
             if (e.TryGetProperty("tag", out var tag)) g.tag = tag.GetString();
             if (e.TryGetProperty("active", out var act)) g.selfActive = act.GetBoolean();
@@ -89,7 +97,7 @@ namespace UnityEngine
                 foreach (JsonElement c in comps.EnumerateArray())
                 {
                     Type t = TypeOf(c.GetProperty("type").GetString());
-                    Component comp = t == typeof(Transform) ? g.transform : g.AddComponent(t);
+                    Component comp = t == typeof(Transform) ? g.transform : variant && g.GetComponent(t) != null ? g.GetComponent(t) : g.AddComponent(t);
                     pending.Add((comp, c));
                 }
             if (e.TryGetProperty("children", out var kids))
