@@ -31,6 +31,7 @@ public class SaveLoadTests : SceneTest
         Vector3 saved = player.transform.position;
         int[,] map = (int[,])settings.rw.map.Clone();
         string bamboo = settings.rw.transform.parent.GetChild(0).name, entrances = Entrances();
+        int spots = Object.FindObjectsOfType<HideItem>().Length;
         var save = Object.FindObjectOfType<AutoSave>();
 
         save.SaveGameObject();
@@ -62,6 +63,11 @@ public class SaveLoadTests : SceneTest
         Assert.Equal(bamboo, sub.name);
         Assert.False(sub.gameObject.activeSelf);
         Assert.Equal(entrances, Entrances());
+        HideItem[] hidden = Object.FindObjectsOfType<HideItem>(); // the hidden spots come back as themselves, items and all
+        Assert.Equal(spots, hidden.Length);
+        Assert.NotEmpty(hidden);
+        Assert.All(hidden, h => Assert.True(h.GetComponent<BoxCollider2D>().isTrigger
+            && h.transform.Find("item").GetComponentsInChildren<ItemOnWorld>(true).Count(i => i.thisitem != null) > 0));
         Assert.Same(world.gameObject, Object.FindObjectOfType<MapManagerr>().nowMap);
         Assert.Same(player.transform, save.saveEspecially[0]);
         Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "读取成功");
