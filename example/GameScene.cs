@@ -133,12 +133,12 @@ public static class GameScene
         Add<MapManagerr>("MapManager").nowMap = world.gameObject;
         world.objects = Objects();
         Settings(canvas, world);
-        Hud(ui, canvas, world, audio);
+        Hud(ui, canvas, audio);
         MovingThroughTheWorld(world.objects);
         Saving(canvas);
         Fight(world, canvas);
-        Items(canvas, ui, world);
-        Growth(ui, canvas, world.objects);
+        Items(canvas, ui);
+        Growth(ui, canvas);
         Bars(canvas);
     }
 
@@ -203,7 +203,7 @@ public static class GameScene
 
     /// <summary>The screens around the play: the prompt, the on-screen keys, the menu with its settings and guide,
     /// the hidden shop's panel, the sounds and the game font.</summary>
-    public static void Hud(UIManager ui, Transform canvas, RandomWorld world, AudioManager audio)
+    public static void Hud(UIManager ui, Transform canvas, AudioManager audio)
     {
         Sound(audio);
         UITips(ui, canvas);
@@ -211,7 +211,7 @@ public static class GameScene
         UIMenu menu = Menu(canvas);
         GameSettingsPanel(menu.hm.transform, canvas);
         Guide(menu.hm.transform);
-        Shop(menu.transform, world);
+        Shop(menu.transform);
         canvas.gameObject.AddComponent<FontSet>().font = new Font { name = "像素字体" };
         canvas.gameObject.AddComponent<UIFontDirty>();
     }
@@ -307,7 +307,7 @@ public static class GameScene
 
     /// <summary>The hidden shop's panel: A beside the shop (src/Resources/RandomMap/隐藏商店, its trigger covers its cross of
     /// cells) opens Menu/商店.</summary>
-    public static void Shop(Transform menu, RandomWorld world)
+    public static void Shop(Transform menu)
     {
         var panel = Add<Text>("商店", menu);
         panel.text = "隐藏商店";
@@ -442,7 +442,7 @@ public static class GameScene
 
     /// <summary>The items (the hidden spots that hold them are in src/Resources/RandomMap), the player's slots, the bag and its panels,
     /// the weapon bar, the item picker and the capsule boxes.</summary>
-    static void Items(Transform canvas, UIManager ui, RandomWorld world)
+    static void Items(Transform canvas, UIManager ui)
     {
         Food = Item("烤肉");
         ExpCrystal = Item("进化结晶");
@@ -619,7 +619,7 @@ public static class GameScene
     /// <summary>The parts of growth (the player's level tables are in its prefab): the feature screens, the evolution panel, the ability screen, the
     /// game clock, and the blueprint screen with the panel that hands over what it made. (The technologies, the golden
     /// boy, the materials and the ability crystals lie under the world's hidden spots, src/Resources/RandomMap.)</summary>
-    static void Growth(UIManager ui, Transform canvas, GameObject[] objects)
+    static void Growth(UIManager ui, Transform canvas)
     {
         var player = GameObject.Find("Player").GetComponent<Player>();
         FeatureSelect(ui, canvas);
