@@ -136,6 +136,34 @@ public class FightTests : SceneTest
     }
 
     [Fact]
+    public void AChargedSwingTurnsAnEnemyToStoneThatStandsStillAndStillDiesWhenItsHPRunsOut()
+    {
+        Scene();
+        GameObject snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 1);
+        snake.GetComponent<Attribute>().HP = 200;
+        GameObject key = Engine.Find("Canvas/Handle/A");
+        Engine.Run(0.6f);
+        Engine.Send(key, "Down");
+        Engine.Run(1.2f);
+        Engine.Send(key, "Up");
+        Engine.Run(0.3f);
+
+        Assert.Equal(Color.gray, snake.GetComponent<SpriteRenderer>().color);
+        Assert.False(snake.GetComponent<EnemyAi>().enabled);
+        Vector3 stone = snake.transform.position;
+        int hp = player.GetComponent<Attribute>().HP;
+        Engine.Run(0.5f);
+        Assert.Equal(stone, snake.transform.position);
+        Assert.Equal(hp, player.GetComponent<Attribute>().HP);
+
+        snake.GetComponent<Attribute>().Hurt(200);
+        Engine.Run(1);
+        Assert.True(snake == null);
+        Assert.Equal(1, PlayerPrefs.GetInt("kill"));
+        Assert.NotNull(world.transform.Find("肉(Clone)"));
+    }
+
+    [Fact]
     public void TheQueenBeeShootsAStingThenCallsThreeBeesOntoThePlayer()
     {
         Scene();
