@@ -37,10 +37,12 @@ public static class GameScene
     });
 
     /// <summary>The player (src/Resources/Perfabs/Player) with the parts its scripts look up: the GameManager that hands
-    /// it out, and the joystick, experience bar and weapon HUD on the canvas.</summary>
+    /// it out, the experience bar on the canvas, and the joystick and weapon HUD on its Handle (the on-screen controls,
+    /// which a revive turns back on).</summary>
     public static GameObject Player(Transform canvas)
     {
-        var rocker = Make("虚拟摇杆BG", canvas, typeof(RectTransform), typeof(Image));
+        Transform handle = Make("Handle", canvas, typeof(RectTransform)).transform;
+        var rocker = Make("虚拟摇杆BG", handle, typeof(RectTransform), typeof(Image));
         ((RectTransform)rocker.transform).sizeDelta = new Vector2(200, 200);
         Make("摇杆", rocker.transform, typeof(RectTransform), typeof(Image), typeof(UIVirtualRocker));
         var exp = Make("ExpStrip", canvas, typeof(RectTransform), typeof(Slider), typeof(ExpStrip)).GetComponent<ExpStrip>();
@@ -53,7 +55,7 @@ public static class GameScene
         p.name = "Player";
         // Off the map until the loading screen places it, so it touches no entrance while the world is built.
         p.transform.position = new Vector3(0, 10000);
-        PlayerWeapon(canvas);
+        PlayerWeapon(handle);
         return p;
     }
 
@@ -81,10 +83,10 @@ public static class GameScene
         return settings;
     }
 
-    /// <summary>The skill bar: three buttons, each a handle with a cooldown overlay, and the fixed skill bag behind it.</summary>
+    /// <summary>The skill bar on the Handle: three buttons, each a handle with a cooldown overlay, and the fixed skill bag behind it.</summary>
     public static UIUseSkill SkillBar(Transform canvas)
     {
-        var bar = Add<UIUseSkill>("技能栏", canvas);
+        var bar = Add<UIUseSkill>("技能栏", canvas.Find("Handle"));
         for (int i = 0; i < 3; i++)
         {
             var slot = Make("技能" + i, bar.transform, typeof(RectTransform), typeof(ItemReceive));
@@ -178,9 +180,9 @@ public static class GameScene
 
     /// <summary>The weapon HUD that each weapon refreshes when it starts (the player's stone sword and charge bar are
     /// in its prefab).</summary>
-    static void PlayerWeapon(Transform canvas)
+    static void PlayerWeapon(Transform handle)
     {
-        var hud = Make("WeaponManager", canvas, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
+        var hud = Make("WeaponManager", handle, typeof(RectTransform), typeof(Image), typeof(WeaponManager)).GetComponent<WeaponManager>();
         hud.bullet = Make("子弹", hud.transform, typeof(RectTransform));
         Make("Text", Make("图标", hud.bullet.transform, typeof(RectTransform), typeof(Image)).transform, typeof(RectTransform), typeof(Text));
         hud.bullet.SetActive(false);
@@ -242,7 +244,7 @@ public static class GameScene
     /// <summary>The on-screen controls: the attack key A, whose event trigger sends pointer down and up to VirtualKey.</summary>
     public static GameObject Handle(UIManager ui, Transform canvas)
     {
-        var handle = Make("Handle", canvas, typeof(RectTransform));
+        var handle = canvas.Find("Handle").gameObject;
         Make("A", handle.transform, typeof(RectTransform), typeof(Image), typeof(VirtualKey), typeof(ButtonSE)).GetComponent<ButtonSE>().se = ButtonSound();
         ui.handle = handle;
         return handle;
@@ -286,7 +288,7 @@ public static class GameScene
         settings.mapT = Make("小地图", canvas, typeof(RectTransform), typeof(Image)).transform;
         settings.rockerXT = Make("跟随摇杆", canvas, typeof(RectTransform), typeof(Image)).transform;
         settings.rockerXT.gameObject.SetActive(false);
-        settings.rockerT = canvas.Find("虚拟摇杆BG");
+        settings.rockerT = canvas.Find("Handle/虚拟摇杆BG");
         settings.rockerP = settings.rockerT.position;
         return settings;
     }
@@ -321,7 +323,7 @@ public static class GameScene
     /// trigger, and the water, forest, big tree and ground prefabs of the overworld with their triggers and scripts.</summary>
     static void MovingThroughTheWorld(GameObject[] objects)
     {
-        Engine.Find("Canvas/虚拟摇杆BG").transform.position = new Vector3(250, 250);
+        Engine.Find("Canvas/Handle/虚拟摇杆BG").transform.position = new Vector3(250, 250);
 
         GameObject camera = Engine.Find("Main Camera");
         camera.AddComponent<Rigidbody2D>();
@@ -368,7 +370,7 @@ public static class GameScene
 
     // ---- Damage, death, revive or give up, and the end-of-run screen ----
 
-    /// <summary>The bars that stay at death (NewHPPanel: HP, AP, shield), the give-up button, and the HUD parts a revive
+    /// <summary>The bars that stay at death (NewHPPanel: HP, AP, shield), the give-up button on the Handle, and the HUD parts a revive
     /// reopens, blank where nothing else places them.</summary>
     static void Bars(Transform canvas)
     {
@@ -383,7 +385,7 @@ public static class GameScene
         var segments = Make("护盾", sp.transform, typeof(RectTransform));
         for (int i = 0; i < 3; i++) Make("格" + i, segments.transform, typeof(RectTransform), typeof(Image));
         sp.AddComponent<PlayerSPUI>().text = Make("Text", sp.transform, typeof(RectTransform), typeof(Text));
-        Make("撤退", canvas, typeof(RectTransform), typeof(Image), typeof(Button), typeof(Retreat));
+        Make("撤退", canvas.Find("Handle"), typeof(RectTransform), typeof(Image), typeof(Button), typeof(Retreat));
         foreach (string part in new[] { "SyetemAudio", "击杀数", "时间", "Menu" })
             if (canvas.Find(part) == null) Make(part, canvas, typeof(RectTransform));
     }
@@ -458,7 +460,7 @@ public static class GameScene
         SwordInStone = Item("石中剑");
         Engine.Prefab("(世界)石中剑", g => Lying(g, SwordInStone));
 
-        var weapons = canvas.Find("WeaponManager").GetComponent<WeaponManager>();
+        var weapons = canvas.Find("Handle/WeaponManager").GetComponent<WeaponManager>();
         ui.itemSelect = ItemPicker(canvas).gameObject;
         Knapsack(canvas, weapons);
         Capsules();
@@ -732,7 +734,7 @@ public static class GameScene
     static UISkill SkillScreen(Transform canvas, GameObject picker)
     {
         var screen = Add<UISkill>("异能", canvas);
-        screen.useSkill = canvas.Find("技能栏").gameObject;
+        screen.useSkill = canvas.Find("Handle/技能栏").gameObject;
         screen.itemSelect = picker;
         var bg = Make("BG", screen.transform);
         foreach (var (row, count) in new[] { ("异能选择", 3), ("材料选择", 5) })

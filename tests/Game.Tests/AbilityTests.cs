@@ -34,7 +34,7 @@ public class AbilityTests : SceneTest
         abilities.SetIndex(0);
         Pick("小金人");
 
-        var bar = Engine.Find("Canvas/技能栏").GetComponent<UIUseSkill>();
+        var bar = Engine.Find("Canvas/Handle/技能栏").GetComponent<UIUseSkill>();
         Assert.Equal("小金人", bar.transform.GetChild(0).GetComponent<ItemReceive>().item.itemName);
         Assert.Equal("小金人", Engine.Find("Canvas/UISkillManager").GetComponent<UISkillManeger>().uiSkillKnapsack.items[0].itemName);
         bar.OnMouseDown(0);

@@ -51,7 +51,7 @@ public class DeathTests : SceneTest
         Assert.True(death.GetCurrentAnimatorStateInfo(0).IsName("死亡"));
         Assert.True(Camera.main.orthographicSize < 1.2f);
         Assert.True(Engine.Find("Canvas/NewHPPanel").activeSelf);
-        Assert.False(Engine.Find("Canvas/技能栏").activeSelf);
+        Assert.False(Engine.Find("Canvas/Handle/技能栏").activeInHierarchy);
         Assert.True(ad.gameObject.activeSelf);
         Assert.Equal("是否观看广告进行复活？", ad.tips.text);
 
@@ -69,6 +69,12 @@ public class DeathTests : SceneTest
         Assert.False(death.gameObject.activeSelf);
         Assert.Equal(4, Camera.main.orthographicSize);
         Assert.True(Engine.Find("Canvas/ExpStrip").activeSelf);
+        Assert.All(new[] { "虚拟摇杆BG", "WeaponManager", "技能栏" }, part => Assert.True(Engine.Find("Canvas/Handle/" + part).activeInHierarchy));
+        float x = player.transform.position.x;
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Run(0.5f);
+        Engine.SetAxis("Horizontal", 0);
+        Assert.True(player.transform.position.x > x + 0.2f);
         Assert.Equal(new[] { "复活剩余0次", "获得5秒无敌时间！" }, Object.FindObjectsOfType<DisplayTextOnWrold>().Select(t => t.text).OrderBy(t => t.Length));
 
         Engine.Run(5);

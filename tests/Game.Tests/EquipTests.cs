@@ -29,7 +29,7 @@ public class EquipTests : SceneTest
         Assert.Equal((5, 0), (attribute.DP, attribute.WS));
         Assert.Equal(1, player.transform.Find("整体/脑袋/头盔").childCount);
 
-        Engine.Send(Engine.Find("Canvas/WeaponManager"), "ChangeWeapon");
+        Engine.Send(Engine.Find("Canvas/Handle/WeaponManager"), "ChangeWeapon");
         Engine.Frame();
         Assert.Equal(8, attribute.WS);
         Assert.Equal(GameScene.IronSword.id, player.GetComponent<Move>().weapon.item.id);

@@ -20,7 +20,7 @@ public class GameOverTests : SceneTest
         PlayerPrefs.SetInt("Maxkill", 10);
         Engine.Frame();
 
-        Engine.Find("Canvas/撤退").GetComponent<Retreat>().GameOver();
+        Engine.Find("Canvas/Handle/撤退").GetComponent<Retreat>().GameOver();
         Engine.Run(3.5f);
 
         Assert.Null(GameObject.Find("Player"));

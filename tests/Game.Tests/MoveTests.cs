@@ -32,7 +32,7 @@ public class MoveTests : SceneTest
         Engine.LoadScene(GameScene.Build);
         GameObject player = GameObject.Find("Player");
         player.transform.position = Vector3.zero;
-        GameObject knob = GameObject.Find("Canvas/虚拟摇杆BG/摇杆");
+        GameObject knob = GameObject.Find("Canvas/Handle/虚拟摇杆BG/摇杆");
         Engine.Frame();
 
         Engine.SetMouse(new Vector3(250, 250));
