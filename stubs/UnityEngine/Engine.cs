@@ -246,10 +246,16 @@ namespace UnityEngine
 
         internal static void Log(object message) => Logger?.Invoke(message?.ToString() ?? "Null");
 
-        /// <summary>Sends a method by name to every script of g, as a Button's On Click entry or a mouse event does.</summary>
+        /// <summary>Sends a method by name to every script of g, as a Button's On Click entry or a mouse event does; a
+        /// pointer handler sent no argument gets the event at the pointer's position, as the event system hands it.</summary>
         public static void Send(GameObject g, string method, params object[] args)
         {
-            foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>()) Call(mb, method, args);
+            foreach (MonoBehaviour mb in g.GetComponents<MonoBehaviour>())
+            {
+                ParameterInfo[] p = FindMethod(mb.GetType(), method)?.GetParameters();
+                bool pointer = args.Length == 0 && p?.Length == 1 && p[0].ParameterType == typeof(EventSystems.PointerEventData);
+                Call(mb, method, pointer ? new object[] { new EventSystems.PointerEventData { position = Input.mousePosition } } : args);
+            }
         }
 
         /// <summary>An animation event: the method with no argument, or with the event's parameter of the type it takes.</summary>
