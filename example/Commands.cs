@@ -99,7 +99,8 @@ public static class Commands
     static void Show(GameObject g)
     {
         var sprite = g.GetComponent<SpriteRenderer>();
-        Console.WriteLine($"{g.name}：{(g.activeInHierarchy && (sprite == null || sprite.enabled) ? "显示" : "隐藏")}，位置 {g.transform.position}" + (sprite != null ? $"，颜色 {sprite.color}" : ""));
+        var image = g.GetComponent<Image>();
+        Console.WriteLine($"{g.name}：{(g.activeInHierarchy && (sprite == null || sprite.enabled) && (image == null || image.enabled) ? "显示" : "隐藏")}，位置 {g.transform.position}" + (sprite != null ? $"，颜色 {sprite.color}" : ""));
         foreach (Text t in g.GetComponentsInChildren<Text>()) if (t.enabled) Console.WriteLine($"  {t.name}：{t.text}");
         foreach (Slider s in g.GetComponentsInChildren<Slider>()) Console.WriteLine($"  {s.name}：{s.value}");
         foreach (AudioSource s in g.GetComponents<AudioSource>()) Console.WriteLine($"  声音 {s.clip?.name}：{(s.isPlaying ? "播放" : "停")}");

@@ -69,7 +69,7 @@ public static class GameScene
         return ad;
     }
 
-    /// <summary>The settings screen: size and enemy count, and the easy-mode button.</summary>
+    /// <summary>The settings screen: size and enemy count, and the easy-mode button; beside it the icon of the easy or hell mode.</summary>
     public static MapSettings Settings(Transform canvas, RandomWorld world)
     {
         var settings = Add<MapSettings>("MapSettings", canvas);
@@ -80,6 +80,9 @@ public static class GameScene
         var label = Add<Text>("傻瓜模式", bg.transform);
         label.text = "傻瓜模式";
         Make("按钮", label.transform, typeof(Image), typeof(ChangeSprite)).GetComponent<ChangeSprite>().changeSprite = Blank();
+        var mode = Make("模式", canvas, typeof(RectTransform), typeof(Image), typeof(ModeImage)).GetComponent<ModeImage>();
+        mode.pigImage = Blank();
+        mode.infernalImage = Blank();
         return settings;
     }
 

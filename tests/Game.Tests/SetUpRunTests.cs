@@ -9,7 +9,6 @@ public class SetUpRunTests : SceneTest
     MapSettings settings;
     UIPlayAd ad;
     ModeImage mode;
-    Sprite pig = GameScene.Blank(), hell = GameScene.Blank();
 
     public SetUpRunTests()
     {
@@ -19,10 +18,8 @@ public class SetUpRunTests : SceneTest
             GameScene.Player(canvas);
             ad = GameScene.AdPrompt(GameScene.Add<UIManager>("UIManager", canvas), canvas);
             settings = GameScene.Settings(canvas, GameScene.Add<RandomWorld>("随机世界"));
-            mode = GameScene.Make("模式", canvas, typeof(Image), typeof(ModeImage)).GetComponent<ModeImage>();
-            mode.pigImage = pig;
-            mode.infernalImage = hell;
         });
+        mode = Engine.Find("Canvas/模式").GetComponent<ModeImage>();
         Engine.Frame();
     }
 
@@ -78,7 +75,8 @@ public class SetUpRunTests : SceneTest
         Assert.False(ad.gameObject.activeSelf);
         Assert.Equal(249, BonusHP);
         Assert.Equal(3, Revives);
-        Assert.Same(pig, mode.GetComponent<Image>().sprite);
+        Assert.True(mode.GetComponent<Image>().enabled);
+        Assert.Same(mode.pigImage, mode.GetComponent<Image>().sprite);
 
         settings.SetPigMode();
         Assert.Equal(0, BonusHP);
@@ -93,6 +91,6 @@ public class SetUpRunTests : SceneTest
         Assert.Equal("地狱模式", settings.transform.Find("BG/傻瓜模式").GetComponent<Text>().text);
         Assert.Equal(0, BonusHP);
         Assert.Equal(1, PlayerPrefs.GetInt("地狱模式"));
-        Assert.Same(hell, mode.GetComponent<Image>().sprite);
+        Assert.Same(mode.infernalImage, mode.GetComponent<Image>().sprite);
     }
 }
