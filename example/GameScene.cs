@@ -468,10 +468,10 @@ public static class GameScene
         Knapsack(canvas, weapons);
         Capsules();
     }
-    /// <summary>The item picker, inactive until opened: the prompt and the list of item buttons.</summary>
-    static UISelectItem ItemPicker(Transform canvas)
+    /// <summary>An item picker, inactive until opened: the prompt and the list of item buttons.</summary>
+    static UISelectItem ItemPicker(Transform parent)
     {
-        var picker = Make("物品选择", canvas, typeof(RectTransform), typeof(UISelectItem)).GetComponent<UISelectItem>();
+        var picker = Make("物品选择", parent, typeof(RectTransform), typeof(UISelectItem)).GetComponent<UISelectItem>();
         var bg = Make("BG", picker.transform, typeof(RectTransform)).transform;
         Make("提示", bg, typeof(RectTransform), typeof(Text));
         Make("物品列表", Make("物品Panel", bg, typeof(RectTransform)).transform, typeof(RectTransform));
@@ -631,7 +631,7 @@ public static class GameScene
         FeaturesCard(canvas);
         FeaturePanel(canvas, player);
         EvolutionPoint(canvas).knapsack = canvas.Find("Knapsack/BG/背包").gameObject;
-        SkillScreen(canvas, ui.itemSelect);
+        SkillScreen(canvas);
         Clock(canvas);
         Blueprint(canvas, ui.itemSelect);
         // The menu bar's open button, where a picked-up ability flies.
@@ -732,13 +732,13 @@ public static class GameScene
     /// invincible for three seconds. Its level icons, cooldowns, AP and the skill experience each level needs.</summary>
     public static Item GoldenBoy() => Item("小金人");
 
-    /// <summary>The ability screen: the three equipped abilities with their information, the five crystal slots and
-    /// the chosen frame.</summary>
-    static UISkill SkillScreen(Transform canvas, GameObject picker)
+    /// <summary>The ability screen: the three equipped abilities with their information, the five crystal slots, the
+    /// chosen frame and a picker of its own (it sets the picker's bag to the skills bag).</summary>
+    static UISkill SkillScreen(Transform canvas)
     {
         var screen = Add<UISkill>("异能", canvas);
         screen.useSkill = canvas.Find("Handle/技能栏").gameObject;
-        screen.itemSelect = picker;
+        screen.itemSelect = ItemPicker(screen.transform).gameObject;
         var bg = Make("BG", screen.transform);
         foreach (var (row, count) in new[] { ("异能选择", 3), ("材料选择", 5) })
         {

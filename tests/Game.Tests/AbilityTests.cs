@@ -8,9 +8,9 @@ public class AbilityTests : SceneTest
 {
     static void Pick(string name)
     {
-        Transform list = Engine.Find("Canvas/物品选择/BG/物品Panel/物品列表").transform;
+        Transform list = Engine.Find("Canvas/异能/物品选择/BG/物品Panel/物品列表").transform;
         list.Cast<Transform>().First(b => b.GetComponent<ItemReceive>().item?.itemName == name).GetComponent<ItemReceive>().Select();
-        Engine.Find("Canvas/物品选择").GetComponent<UISelectItem>().OK();
+        Engine.Find("Canvas/异能/物品选择").GetComponent<UISelectItem>().OK();
         Engine.Frame();
     }
 
