@@ -11,7 +11,7 @@ public class TurnStone : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         EnemyAi enemy = collision.GetComponent<EnemyAi>();
-        if (ok && enemy != null && enemy.enabled)
+        if (ok && enemy != null)
         {
             enemy.enabled = false;
             collision.GetComponent<SpriteRenderer>().color = Color.gray;
