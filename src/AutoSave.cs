@@ -231,7 +231,9 @@ public class AutoSave : MonoBehaviour
                 else
                 if(info.GetValue(com) != null && info.GetValue(com).GetType() == typeof(Dictionary<int, Dictionary<string, Texture2D>>))
                 {
-
+                    //贴图字典不存：名字也去掉，后面的值才对得上
+                    json.dataNames.RemoveAt(json.dataNames.Count - 1);
+                    continue;
                 }
                 else
                 {
@@ -265,7 +267,7 @@ public class AutoSave : MonoBehaviour
                         {
                             continue;
                         }
-                        print(set.Name+"类型为："+ get.Invoke(com, null).GetType()+"  值为  "+get.Invoke(com, null));
+                        print(set.Name+"类型为："+ get.Invoke(com, null)?.GetType()+"  值为  "+get.Invoke(com, null));
                         json.methodNames.Add(set.Name);
                         AddValueJson(json.methodValues, get.Invoke(com, null),set.Name);
                     }
@@ -341,12 +343,18 @@ public class AutoSave : MonoBehaviour
         BinaryFormatter bf = new BinaryFormatter();
         bf.SurrogateSelector = TypeReference.Selector();
         FileStream file = File.Create(Application.persistentDataPath + "/byBin.txt");
-        watch.Reset();
-        watch.Start();
-        bf.Serialize(file, list);
-        watch.Stop();
-        print("【序列化】时间为ms:" + watch.ElapsedMilliseconds);
-        file.Close();
+        try
+        {
+            watch.Reset();
+            watch.Start();
+            bf.Serialize(file, list);
+            watch.Stop();
+            print("【序列化】时间为ms:" + watch.ElapsedMilliseconds);
+        }
+        finally
+        {
+            file.Close();
+        }
         
 
         int kill = PlayerPrefs.GetInt("kill", 0);
@@ -517,14 +525,23 @@ public class AutoSave : MonoBehaviour
             return;
         }
         BinaryFormatter bf = new BinaryFormatter();
+        //只读存档会写的类型
+        bf.Binder = new SaveTypeBinder();
         FileStream file = File.Open(Application.persistentDataPath + "/byBin.txt", FileMode.Open);
 
-        watch.Reset();
-        watch.Start();
-        List<GameObjectJson> list = (List<GameObjectJson>)bf.Deserialize(file);
-        watch.Stop();
-        print("【反序列化】时间为ms:" + watch.ElapsedMilliseconds);
-        file.Close();
+        List<GameObjectJson> list;
+        try
+        {
+            watch.Reset();
+            watch.Start();
+            list = (List<GameObjectJson>)bf.Deserialize(file);
+            watch.Stop();
+            print("【反序列化】时间为ms:" + watch.ElapsedMilliseconds);
+        }
+        finally
+        {
+            file.Close();
+        }
 
         for (int i = 0; i < list.Count; i++)
         {

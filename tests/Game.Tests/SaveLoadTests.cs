@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +76,28 @@ public class SaveLoadTests : SceneTest
         Assert.Same(player.transform, save.saveEspecially[0]);
         Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "读取成功");
         Assert.False(Engine.Find("Canvas/读档关闭").activeSelf);
+    }
+
+    [Fact]
+    public void ASaveFileHoldingATypeTheGameNeverSavesIsRefusedAndClosedSoASaveCanReplaceIt()
+    {
+        Engine.Frame();
+        GameObject player = GameObject.Find("Player");
+        var component = new ComponentJson { type = typeof(Attribute) };
+        component.dataNames.Add("HP");
+        component.dataValues.Add(new System.Version(1, 0));
+        component.dataTypes.Add(typeof(System.Version));
+        var saved = new GameObjectJson { name = "Player" };
+        saved.components.Add(component);
+        using (FileStream file = File.Create(Path.Combine(Application.persistentDataPath, "byBin.txt")))
+            new BinaryFormatter { SurrogateSelector = TypeReference.Selector() }.Serialize(file, new List<GameObjectJson> { saved });
+        var save = Object.FindObjectOfType<AutoSave>();
+
+        Assert.Throws<SerializationException>(() => save.LoadGameObject());
+        Engine.Frame();
+        Assert.Same(player, GameObject.Find("Player"));
+        save.SaveGameObject();
+        Assert.Contains(Object.FindObjectsOfType<DisplayTextOnWrold>(), t => t.text == "保存成功");
     }
 
     [Fact]
