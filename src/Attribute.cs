@@ -480,10 +480,15 @@ public class Attribute : MonoBehaviour
                 Invoke("BackMaterial", 0.05f);//恢复默认材质
             }
         }
+        else if (HP <= 0)
+        {
+            // Without the flash there is no BackMaterial call, so the death is recorded here.
+            dead = true;
+        }
     }
     /// <summary>
-    /// Also sets the dead flag. Death is therefore only recorded when the flash ends, 0.05 s after
-    /// a hit reduces HP to 0.
+    /// Also sets the dead flag. With Twinkle on, death is therefore only recorded when the flash
+    /// ends, 0.05 s after a hit reduces HP to 0.
     /// </summary>
     public void BackMaterial()
     {

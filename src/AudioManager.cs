@@ -43,6 +43,11 @@ public class AudioManager : MonoBehaviour
     //过场动画结束恢复BGM和BGS
     public void RecoveryBGMAndBGS()
     {
+        // Music turned off in the settings stays off (turning it off paused both).
+        if (!bgm_ok)
+        {
+            return;
+        }
         bgmAS.Play();
         bgsAS.Play();
     }

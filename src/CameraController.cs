@@ -5,6 +5,7 @@ public class CameraController : MonoBehaviour {
 
     public GameObject Target;
     public float Speed;
+    Vector3 moveVelocity = Vector3.zero;
 
     // Use this for initialization
     void Start()
@@ -24,10 +25,7 @@ public class CameraController : MonoBehaviour {
 
         // z is held at -20 whatever the target's depth.
         Vector3 targetPosition = new Vector3(targetx, targety, -20);
-        // Velocity restarts at zero every step, so no damping state carries over. Speed is the
-        // smooth time.
-        Vector3 moveVelocity = Vector3.zero;
-
+        // The damping velocity carries over from step to step. Speed is the smooth time.
         transform.position = Vector3.SmoothDamp(transform.position, targetPosition, ref moveVelocity, Speed);
 
     }

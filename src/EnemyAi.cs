@@ -108,6 +108,8 @@ public class EnemyAi : MonoBehaviour
         {
             randomMove = false;
             nearPlayer = false;
+            attackOk = false;
+            useSkill = false;
             Destroy(gameObject.GetComponent<Attribute>());
             CloseAllAnima();
             Anima.SetBool("IsDie", true);
@@ -341,7 +343,7 @@ public class EnemyAi : MonoBehaviour
             }
 
 
-            if (inheritWS&&GetComponent<Attribute>()!=null)//设置生成物继承武器属性值
+            if (inheritWS&&GetComponent<Attribute>()!=null&&attackd.gameObject.GetComponent<Skill>()!=null)//设置生成物继承武器属性值
             {
                 attackd.gameObject.GetComponent<Skill>().SetAttackerWS(GetComponent<Attribute>().WS);
                 attackd.gameObject.GetComponent<Skill>().SetAttackerCP(GetComponent<Attribute>().CP);

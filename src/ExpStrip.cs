@@ -52,10 +52,10 @@ public class ExpStrip : MonoBehaviour
                 timer = 0;
             }
 
-            // While the timer stays at 5 or more, a new fade coroutine starts every frame until
-            // active turns false.
+            // One fade at a time: the bar stops being active while it fades.
             if (timer>= 5)
             {
+                active = false;
                 StartCoroutine(HideExp());
             }
             
@@ -68,6 +68,9 @@ public class ExpStrip : MonoBehaviour
         bg.color = new Color(bg.color.r, bg.color.g, bg.color.b, 1);
         fill.color = new Color(fill.color.r, fill.color.g, fill.color.b, 1);
         bfbt.color += new Color(0, 0, 0, 1);
+        //重新显示时停掉正在进行的淡出
+        StopAllCoroutines();
+        timer = 0;
 
         active = true;
     }

@@ -23,6 +23,10 @@ public class HP : MonoBehaviour
         if (player == null)
         {
             player = GameManager._instance.GetPlayer();
+            if (player == null)
+            {
+                return;
+            }
         }
 
         // Read every frame so the bar follows health changes without events.

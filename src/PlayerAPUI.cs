@@ -28,6 +28,10 @@ public class PlayerAPUI : MonoBehaviour
         if (player == null)
         {
             player = GameManager._instance.GetPlayer();
+            if (player == null)
+            {
+                return;
+            }
         }
         Mvalue = player.GetComponent<Attribute>().MAP;
         value = player.GetComponent<Attribute>().AP;

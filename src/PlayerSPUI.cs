@@ -45,7 +45,10 @@ public class PlayerSPUI : MonoBehaviour
         if (player == null)
         {
             player = GameManager._instance.GetPlayer();
-
+            if (player == null)
+            {
+                return;
+            }
         }
         sp = player.transform.GetComponent<Attribute>().SP;
         // ieM lets only one animation run at a time; a change during a run is picked up after it
@@ -91,6 +94,8 @@ public class PlayerSPUI : MonoBehaviour
         int mm = (int)oldSp - nn * 100;
 
         text.GetComponent<Text>().text = mm.ToString();
+        RefreshSPUI();
+        Last().GetComponent<Image>().fillAmount = mm / 100f;
         ieM = false;
     }
 

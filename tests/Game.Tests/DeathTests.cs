@@ -43,6 +43,9 @@ public class DeathTests : SceneTest
         string save = Path.Combine(Application.persistentDataPath, "byBin.txt");
         File.WriteAllText(save, "");
         Animator death = player.transform.Find("死亡动画").GetComponent<Animator>();
+        GameSettings settings = Engine.Find("Canvas/Menu/功能/设置").GetComponent<GameSettings>();
+        settings.transform.GetChild(0).GetChild(0).GetComponent<ChangeSprite>().Press();
+        settings.RefreshAllSwitch(0);
 
         Die();
 
@@ -69,6 +72,7 @@ public class DeathTests : SceneTest
         Assert.False(death.gameObject.activeSelf);
         Assert.Equal(4, Camera.main.orthographicSize);
         Assert.True(Engine.Find("Canvas/ExpStrip").activeSelf);
+        Assert.False(AudioManager._instance.bgmAS.isPlaying);
         Assert.All(new[] { "虚拟摇杆BG", "WeaponManager", "技能栏" }, part => Assert.True(Engine.Find("Canvas/Handle/" + part).activeInHierarchy));
         float x = player.transform.position.x;
         Engine.SetAxis("Horizontal", 1);

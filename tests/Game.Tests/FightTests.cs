@@ -136,6 +136,22 @@ public class FightTests : SceneTest
     }
 
     [Fact]
+    public void AnEnemyKilledAsItsBiteCoolsDownDiesWithoutStartingAnotherBite()
+    {
+        Scene();
+        GameObject snake = Spawn(Resources.Load<GameObject>("Enemy/蛇"), 1);
+        EnemyAi ai = snake.GetComponent<EnemyAi>();
+        for (int i = 0; i < 300 && !(ai.attackStage == 3 && ai.AttackTime < 0.1f); i++) Engine.Run(0.02f);
+
+        snake.GetComponent<Attribute>().Hurt(999);
+        Engine.Run(0.25f);
+        Assert.True(snake.GetComponent<Animator>().GetBool("IsDie"));
+        Assert.False(snake.GetComponent<Animator>().GetBool("IsAttack"));
+        Engine.Run(0.5f);
+        Assert.True(snake == null);
+    }
+
+    [Fact]
     public void AChargedSwingTurnsAnEnemyToStoneThatStandsStillAndStillDiesWhenItsHPRunsOut()
     {
         Scene();

@@ -44,6 +44,22 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
+    public void TheExperienceBarFadesOnceWhenIdleAndAGainWhileItFadesShowsItAgain()
+    {
+        Engine.LoadScene(GameScene.Build);
+        Engine.Frame();
+        Player player = GameObject.Find("Player").GetComponent<Player>();
+        ExpStrip bar = Engine.Find("Canvas/ExpStrip").GetComponent<ExpStrip>();
+
+        player.AddExp(1);
+        Engine.Run(9);
+        Assert.InRange(bar.bg.color.a, 0.3f, 0.9f);
+        player.AddExp(1);
+        Engine.Run(3);
+        Assert.Equal(1f, bar.bg.color.a);
+    }
+
+    [Fact]
     public void TheBonusRaisesAGainWhichPassesSeveralLevelsUpToTheLast()
     {
         Engine.LoadScene(GameScene.Build);

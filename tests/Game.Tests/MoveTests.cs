@@ -41,6 +41,7 @@ public class MoveTests : SceneTest
         Engine.Run(1);
         Assert.Equal(1f, knob.GetComponent<UIVirtualRocker>().horizontal);
         Assert.True(player.transform.position.x > 1);
+        Assert.InRange(player.transform.position.x - Camera.main.transform.position.x, 0, 0.3f);
         Assert.Equal(180f, player.transform.eulerAngles.y, 1);
 
         Engine.Send(knob, "OnMouseUp");
