@@ -88,8 +88,8 @@ public class ItemOnWorld : MonoBehaviour
             AddItem();//先添加
 
             // getItem is never cleared, so another A key press during the flight never adds the
-            // item a second time.
-            getItem = true;
+            // item a second time. A full bag leaves it lying for another try after the cooldown.
+            getItem = !knapFull;
 
             if (!knapFull)
             {
@@ -151,6 +151,12 @@ public class ItemOnWorld : MonoBehaviour
         if (skillBag)
         {
             targetBag = player.GetComponent<Player>().skills;
+        }
+        if (!targetBag.ItemIsCanAdd(thisitem))//背包满了
+        {
+            knapFull = true;
+            cd = true;
+            return;
         }
         targetBag.AddItem(thisitem, ItemNum);
 

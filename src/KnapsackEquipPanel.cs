@@ -80,6 +80,7 @@ public class KnapsackEquipPanel : MonoBehaviour
         if (item != null)
         {
             //刷新显示信息
+            image.SetActive(true);
             image.GetComponent<Image>().sprite = item.image;
             name.GetComponent<Text>().text = "名称：" + item.itemName;
             quality.GetComponent<Text>().color = item.QualityColor();

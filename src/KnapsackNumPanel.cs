@@ -42,6 +42,7 @@ public class KnapsackNumPanel : MonoBehaviour
                 slider.GetComponent<Slider>().value += itemNum;
                 //刷新滑块值文本。
                 RefreshText();
+                downTime = Time.unscaledTime;
             }
         }
     }

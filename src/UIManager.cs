@@ -58,7 +58,10 @@ public class UIManager : MonoBehaviour
             }
         }
         //所有UI关闭
-        canvas.transform.Find("NewHPPanel").gameObject.SetActive(true);
+        if (canvas != null)
+        {
+            canvas.transform.Find("NewHPPanel").gameObject.SetActive(true);
+        }
     }
 
     ///<summary>
@@ -82,12 +85,9 @@ public class UIManager : MonoBehaviour
     public void OpenItemSelect(GameObject ir, bool aSet = false, Knapsack k = null, bool allTape = true, string tips = "选择一个物品")
     {
         UISelectItem uis = itemSelect.GetComponent<UISelectItem>();
-        // Options are only ever set here and never cleared, so a value set by an earlier call
-        // carries over to the next one.
-        if (k != null)
-        {
-            uis.pk = k;
-        }
+        // The bag is set on every call: without one the picker reads the player's bag. aSet and
+        // allTape are only set here; the picker clears them when it closes.
+        uis.pk = k;
         if (allTape)
         {
             uis.allTape = true;

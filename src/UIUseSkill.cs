@@ -345,9 +345,9 @@ public class UIUseSkill : MonoBehaviour
             {
                 skill.nowCD = 0;
                 cdt.gameObject.SetActive(false);
-                // When the timer ends, the button re-enables only if the skill is currently
-                // usable. Otherwise RefreshSkillCanUse re-enables it later.
-                if (cdt.parent.parent.GetComponent<ItemReceive>().item.gameObject.GetComponent<SkillBase>().SkillCanUse())
+                // When the timer ends, the button re-enables if its slot is empty or the skill is
+                // currently usable. Otherwise RefreshSkillCanUse re-enables it later.
+                if (cdt.parent.parent.GetComponent<ItemReceive>().item == null || cdt.parent.parent.GetComponent<ItemReceive>().item.gameObject.GetComponent<SkillBase>().SkillCanUse())
                 {
                     cdt.parent.GetComponent<Button>().interactable = true;
                 }

@@ -295,10 +295,12 @@ public class Weapon : MonoBehaviour
                 float newRz1 = weaponnewR.z > 180 ? weaponnewR.z - 360 : weaponnewR.z;
                 float oldRz1 = transform.eulerAngles.z > 180 ? transform.eulerAngles.z - 360 : transform.eulerAngles.z;
 
-                // The wind-up turns 20 degrees per physics step until the arc is reached. Example:
-                // a 90 arc needs five steps, reaching 100.
-                if (Mathf.Abs(newRz1 - oldRz1) >= oneMovementAngle)
+                // The wind-up turns 20 degrees per physics step until the arc is reached, counted
+                // in ssAangle (the wrapped angles above cannot tell a 360 wind-up from none).
+                // Example: a 90 arc needs five steps, reaching 100.
+                if (Mathf.Abs(ssAangle) >= oneMovementAngle)
                 {
+                    ssAangle = 0;
                     GetComponent<Animator>().SetBool("IsAttack", true);
                     AudioManager._instance.PlaySE(attackAudio);
                     AangleAtage = 1;
@@ -306,6 +308,7 @@ public class Weapon : MonoBehaviour
                 else
                 {
                     transform.RotateAround(center, new Vector3(0, 0, 1), di * 20);
+                    ssAangle += di * 20;
                 }
 
                 break;

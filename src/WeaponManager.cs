@@ -69,8 +69,8 @@ public class WeaponManager : MonoBehaviour
         }
 
         // The count is redrawn every frame while the bullet panel shows. The panel is active only
-        // when the current weapon has a bullet item.
-        if (bullet.activeSelf)
+        // when the current weapon has a bullet item; with none active, RefreshIcon below hides it.
+        if (bullet.activeSelf && GetNowWeaponIndex() != -1)
         {
             int num = playerWeapons.GetChild(GetNowWeaponIndex()).GetComponent<Weapon>().GetBulletNum();
             bullet.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = num.ToString();
@@ -131,6 +131,7 @@ public class WeaponManager : MonoBehaviour
     {
         if (GetNowWeaponIndex() == -1)
         {
+            RefreshBullet();
             return;
         }
 

@@ -55,5 +55,14 @@ public class AbilityTests : SceneTest
         Assert.Equal("小金人ⅠⅠ", info.Find("itemName").GetComponent<Text>().text);
         Assert.Equal("冷却：4秒", info.Find("冷却").GetComponent<Text>().text);
         Assert.Equal(0, player.bag.GetItemNum(0));
+
+        // Taken off (the picker's empty choice) while its button cools down: the button comes back when it ends.
+        Engine.Run(3.5f);
+        abilities.OpenItemSelect(true);
+        abilities.SetIndex(0);
+        Engine.Find("Canvas/异能/物品选择").GetComponent<UISelectItem>().OK();
+        Engine.Run(5);
+        Assert.Null(bar.transform.GetChild(0).GetComponent<ItemReceive>().item);
+        Assert.True(bar.transform.GetChild(0).GetChild(0).GetComponent<Button>().interactable);
     }
 }

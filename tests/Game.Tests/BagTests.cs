@@ -59,6 +59,18 @@ public class BagTests : SceneTest
     }
 
     [Fact]
+    public void HoldingTheCountButtonAddsOneEveryFifthOfASecond()
+    {
+        OpenBag(("Food", 20));
+        Select(0);
+        Click("物品面板", "UseItem");
+        Click("数量面板", "PressDown", 1);
+        Engine.Run(0.5f);
+        Click("数量面板", "PressUp");
+        Assert.Equal(4, Engine.Find("Canvas/Knapsack/BG/数量面板/Slider").GetComponent<UnityEngine.UI.Slider>().value);
+    }
+
+    [Fact]
     public void TheExperienceItemRaisesTheLevelAndTheGuideItemOpensTheGuideAndStays()
     {
         OpenBag(("ExpCrystal", 1), ("GuideBook", 1));
