@@ -14,6 +14,7 @@ public class MapBloodTiao : MonoBehaviour
     public int HP;
     public string name = "未命名";
     bool fadeOut;
+    bool fading;
     float timer;
     public bool IsPlayer;
     public bool IsBoss;
@@ -57,8 +58,11 @@ public class MapBloodTiao : MonoBehaviour
         transform.GetChild(0).Find("等级").GetComponent<Text>().text = "Lv."+level;
         transform.GetChild(0).Find("名称").GetComponent<Text>().text = name;
         
-        if (!transform.GetChild(0).gameObject.activeSelf)
+        if (!transform.GetChild(0).gameObject.activeSelf || fading)
         {
+            // A hit while the bar fades out stops the fade and fades the bar in again.
+            StopAllCoroutines();
+            fading = false;
             StartCoroutine(ActiveBlood());
         }
         // No guard on mhp: zero gives NaN or infinity as the fill.
@@ -134,6 +138,7 @@ public class MapBloodTiao : MonoBehaviour
 
     IEnumerator DisableBlood()
     {
+        fading = true;
         Image[] images = transform.GetComponentsInChildren<Image>();        
         Text[] texts = transform.GetComponentsInChildren<Text>();
         while (true)
@@ -154,6 +159,6 @@ public class MapBloodTiao : MonoBehaviour
             yield return null;
         }
         transform.GetChild(0).gameObject.SetActive(false);
-
+        fading = false;
     }
 }

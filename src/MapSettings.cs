@@ -78,6 +78,7 @@ public class MapSettings : MonoBehaviour {
             // zero it switches to hell mode instead of granting the bonus.
             if (pigTimes % 10 == 0 && pigTimes!=0)
             {
+                pigTimes += 1;
                 transform.Find("BG/傻瓜模式").GetComponent<Text>().text = "地狱模式";
                 PlayerPrefs.SetInt("地狱模式", 1);
             }

@@ -118,7 +118,7 @@ public class RandomBamboo : RandomWorld {
 				bx ++;
 			}		
 			if (d [2] == 1) {
-				CreatCorridor (new Vector2 (lx, ly), new Vector2 (lx-10, by), 1);
+				CreatCorridor (new Vector2 (lx, ly), new Vector2 (lx-10, ly), 1);
 				ly++;
 			}
 			if (d [3] == 1) {
@@ -149,7 +149,7 @@ public class RandomBamboo : RandomWorld {
 			if (d [2] == 1) {
 				wr = Random.Range (3, 9);
 				hr = Random.Range (3, 9);
-			fAC.Add (new Vector2 (lx-10, ly - (3 + hr)));
+			fAC.Add (new Vector2 (lx-10-(wr*2+2), ly - (3 + hr)));
 				int[] temp = { 1, 1, 1, 0 };
 				fAD.Add (temp);
 				fAS.Add (new Vector2 (wr, hr));

@@ -723,9 +723,10 @@ public class RandomDungeon : MonoBehaviour
         {
             case 1:
                 {
-                    // Drawing stops at the first nonzero cell, which is the room or corridor being
-                    // reached. The recursion depth equals the gap length.
-                    if (mapData[x, y] == 0)     //能绘制的部分，如果不为0则不绘制
+                    // Drawing stops when the middle column meets a nonzero cell, which is the room or
+                    // corridor being reached (a 3-wide room misses the outer columns). The
+                    // recursion depth equals the gap length.
+                    if (mapData[x + 2, y] == 0)     //能绘制的部分，如果不为0则不绘制
                     {
                         for (int i = 0; i < 5; ++i)
                         {
@@ -756,7 +757,7 @@ public class RandomDungeon : MonoBehaviour
                 break;
             case 3:
                 {
-                    if (mapData[x, y] == 0)
+                    if (mapData[x, y + 2] == 0)
                     {
                         for (int i = 0; i < 5; ++i)
                         {

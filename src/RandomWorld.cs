@@ -1571,7 +1571,7 @@ public class RandomWorld : MonoBehaviour
                 {
                     for (int k = 0; k < h; k++)
                     {
-                        if (map[j + x, k + y] == 1)//这个区域有一个位置被占领了
+                        if (map[j + x, k + y] != 0)//这个区域有一个位置被占领了
                         {
                             t_f = false;
                         }

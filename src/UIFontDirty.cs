@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class UIFontDirty : MonoBehaviour
 {
     private bool isDirty;
-    private Font dirtyFont;
+    private List<Font> dirtyFonts = new List<Font>();
 
     private void OnEnable ()
     {
@@ -19,8 +20,7 @@ public class UIFontDirty : MonoBehaviour
     }
 
     /// <summary>
-    /// Refresh runs at most once per frame; if several fonts rebuild in one frame, only the last
-    /// one is handled.
+    /// Refresh runs at most once per frame, for every font that rebuilt since the last one.
     /// </summary>
     private void LateUpdate ()
     {
@@ -35,17 +35,17 @@ public class UIFontDirty : MonoBehaviour
         var texts = this.transform.GetComponentsInChildren<Text>();
         foreach (var text in texts)
         {
-            if (text.font == dirtyFont)
+            if (dirtyFonts.Contains(text.font))
             {
                 text.FontTextureChanged();
             }
         }
-        dirtyFont = null;
+        dirtyFonts.Clear();
     }
 
     private void FontChanged (Font font)
     {
         isDirty = true;
-        dirtyFont = font;
+        dirtyFonts.Add(font);
     }
 }
