@@ -347,7 +347,8 @@ public class UIUseSkill : MonoBehaviour
                 cdt.gameObject.SetActive(false);
                 // When the timer ends, the button re-enables if its slot is empty or the skill is
                 // currently usable. Otherwise RefreshSkillCanUse re-enables it later.
-                if (cdt.parent.parent.GetComponent<ItemReceive>().item == null || cdt.parent.parent.GetComponent<ItemReceive>().item.gameObject.GetComponent<SkillBase>().SkillCanUse())
+                Item slotSkill = cdt.parent.parent.GetComponent<ItemReceive>().item;
+                if (slotSkill == null || slotSkill.gameObject.GetComponent<SkillBase>().SkillCanUse())
                 {
                     cdt.parent.GetComponent<Button>().interactable = true;
                 }
