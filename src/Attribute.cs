@@ -1,4 +1,3 @@
-using Node;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MyAttackSystem;
 
 public class UIEvolutionPoint : MonoBehaviour
 {
