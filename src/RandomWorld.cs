@@ -311,18 +311,18 @@ public class RandomWorld : MonoBehaviour
         {
             player = GameObject.Find("Player");
         }
-        int killP=player.GetComponent<Player>().nowLevel;
+        int playerLevel=player.GetComponent<Player>().nowLevel;
 
         #region 隐藏要素
         // The "NB" PlayerPrefs flag makes this message appear only once across sessions. The block
         // below it re-enables the "隐退" object on every frame while the condition holds.
-        if (kill>=3000&&killP==10&&PlayerPrefs.GetInt("NB",0)==0)//需要玩家在高地
+        if (kill>=3000&&playerLevel==10&&PlayerPrefs.GetInt("NB",0)==0)//需要玩家在高地
         {
             var t =Instantiate(sText);
             t.transform.GetChild(0).GetComponent<ScaleText>().text = "装备墙解锁！";
             PlayerPrefs.SetInt("NB", 1);
         }
-        if (kill >= 3000 && killP == 10)//需要玩家在高地
+        if (kill >= 3000 && playerLevel == 10)//需要玩家在高地
         {
             GameObject.Find("Handle").transform.Find("隐退").gameObject.SetActive(true);
         }
@@ -367,10 +367,8 @@ public class RandomWorld : MonoBehaviour
             // not 4.8.
             maxEnemy = enemyNum/5*2;
             //加快刷新速度
-            var tt=Instantiate(equipReward[3]);
-            SetRandomEnemy(tt);
-            var t_x = Instantiate(equipReward[5]);
-            SetRandomEnemy(t_x);
+            SetRandomEnemy(Instantiate(equipReward[3]));
+            SetRandomEnemy(Instantiate(equipReward[5]));
 
             //怪物增多之后，会将世界愤怒的第一层关闭。所以需要将愤怒层重新打开。
             transform.Find("隐藏要素/怪物增多").gameObject.SetActive(true);
@@ -384,10 +382,8 @@ public class RandomWorld : MonoBehaviour
             //加快刷新速度
             for (int i = 0; i < 10; i++)
             {
-                var tt = Instantiate(equipReward[3]);
-                SetRandomEnemy(tt);
-                var t_x = Instantiate(equipReward[5]);
-                SetRandomEnemy(t_x);
+                SetRandomEnemy(Instantiate(equipReward[3]));
+                SetRandomEnemy(Instantiate(equipReward[5]));
             }
             maxEnemy = enemyNum / 5 * 3;
         }
@@ -398,16 +394,13 @@ public class RandomWorld : MonoBehaviour
             var t = Instantiate(sText);
             t.transform.GetChild(0).GetComponent<ScaleText>().text = "世界的愤怒！";
 
-            GameObject player = GameObject.Find("Player");
-            
             AudioManager._instance.PlayBGM(worldAnger);
 
             maxEnemy = enemyNum;
             transform.Find("隐藏要素/世界愤怒生成器").gameObject.SetActive(true);
 
             //世界愤怒奖励弯月刃
-            var tx = Instantiate(equipReward[4]);
-            SetRandomEnemy(tx);
+            SetRandomEnemy(Instantiate(equipReward[4]));
         }
         #endregion
     }
