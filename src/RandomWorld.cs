@@ -1132,10 +1132,10 @@ public class RandomWorld : MonoBehaviour
         //随机区域位置
         Vector2 t_p = RandomRatioPosition(w, h);
         print("区域位置" + t_p);
-        // Lower-left map cell of the patch. Patch cell (x,y) maps to map cell (t_width+x,
-        // t_height+y).
-        int t_width = (int)t_p.x;
-        int t_height = (int)t_p.y;
+        // Lower-left map cell of the patch. Patch cell (x,y) maps to map cell (t_offsetX+x,
+        // t_offsetY+y).
+        int t_offsetX = (int)t_p.x;
+        int t_offsetY = (int)t_p.y;
 
         //创建区域等比缩放数组
         t_mark = RandomFillMap2(t_mark, r, w, h);
@@ -1155,10 +1155,10 @@ public class RandomWorld : MonoBehaviour
                 // In the patch grid, 0 means place bamboo, matching CreatTree and CreatWater.
                 if (t_mark[x, y] == 0)
                 {
-                    Vector3 t_p2 = new Vector3(-width / 2 + x + 0.5f + t_width, -height / 2 + y + 0.5f + t_height, 0);
+                    Vector3 t_p2 = new Vector3(-width / 2 + x + 0.5f + t_offsetX, -height / 2 + y + 0.5f + t_offsetY, 0);
                     t_entryObject[x, y] = Instantiate(g, t_p2, Quaternion.identity);
                     t_entryObject[x, y].transform.SetParent(transform.GetChild(child));
-                    map[t_width + x, t_height + y] = 1;//竹子单位占用了原先的空位
+                    map[t_offsetX + x, t_offsetY + y] = 1;//竹子单位占用了原先的空位
                     
                 }
             }
@@ -1170,20 +1170,20 @@ public class RandomWorld : MonoBehaviour
         //创建入口点
         if (entrance)
         {
-            GameObject t_r = (GameObject)Resources.Load("RandomMap/Bamboo");
-            t_r = Instantiate(t_r, new Vector3(0, 0, 0), Quaternion.identity);
-            t_r.transform.SetParent(transform.parent);
+            GameObject t_scene = (GameObject)Resources.Load("RandomMap/Bamboo");
+            t_scene = Instantiate(t_scene, new Vector3(0, 0, 0), Quaternion.identity);
+            t_scene.transform.SetParent(transform.parent);
             // The name combines the prefab name with 0..100, so two groves can end up with the
             // same scene name.
             int t_num = Random.Range(0, 101);//将当前数组的随机数
-            t_r.name = g.name + "场景" + t_num;//将地图单位的名字和随机数合并，
+            t_scene.name = g.name + "场景" + t_num;//将地图单位的名字和随机数合并，
             // Sibling index 0 plus inactive keeps the sub-scene out of play until an entrance is
             // used.
-            t_r.transform.SetSiblingIndex(0);
-            t_r.SetActive(false);
+            t_scene.transform.SetSiblingIndex(0);
+            t_scene.SetActive(false);
             //实例化该场景物体
 
-            int r1 = Random.Range(0, 2);//选择入口所在的方向
+            int t_entryAxis = Random.Range(0, 2);//选择入口所在的方向
             List<GameObject> t_top = new List<GameObject>();
             List<GameObject> t_down = new List<GameObject>();
             List<GameObject> t_left = new List<GameObject>();
@@ -1306,7 +1306,7 @@ public class RandomWorld : MonoBehaviour
                 }
             }
             //上和下
-            if (r1 == 0)
+            if (t_entryAxis == 0)
             {
                 //上边
                 //修改该目标地点对应的进入位置
@@ -1318,7 +1318,7 @@ public class RandomWorld : MonoBehaviour
                     print("竹林生成失败");
                     return;
                 }
-                c += new Vector2(t_width, t_height);
+                c += new Vector2(t_offsetX, t_offsetY);
                 //创建竹子入口
                 GameObject t_entry_top = Instantiate(objects[14], t_top[index_top].transform.position, Quaternion.identity);
                 t_entry_top.transform.SetParent(transform.GetChild(child));
@@ -1327,7 +1327,7 @@ public class RandomWorld : MonoBehaviour
                 Destroy(t_top[index_top]);
 
                 //初始化入口点的目的地
-                EntryProcessing(t_entry_top, 4, c, t_r);
+                EntryProcessing(t_entry_top, 4, c, t_scene);
 
                 //下面
                 //修改该目标地点对应的进入位置
@@ -1339,14 +1339,14 @@ public class RandomWorld : MonoBehaviour
                     print("竹林生成失败");
                     return;
                 }
-                c += new Vector2(t_width, t_height);
+                c += new Vector2(t_offsetX, t_offsetY);
                 //创建竹子入口
-                GameObject t_entry = Instantiate(objects[14], t_down[index_down].transform.position, Quaternion.identity);
-                t_entry.transform.SetParent(transform.GetChild(child));
+                GameObject t_entry_down = Instantiate(objects[14], t_down[index_down].transform.position, Quaternion.identity);
+                t_entry_down.transform.SetParent(transform.GetChild(child));
                 Destroy(t_down[index_down]);
 
                 //初始化入口点的目的地
-                EntryProcessing(t_entry, 3, c, t_r);
+                EntryProcessing(t_entry_down, 3, c, t_scene);
                 
             }
             else//左和右
@@ -1356,7 +1356,7 @@ public class RandomWorld : MonoBehaviour
                 int index_left = Random.Range(0, t_left.Count);
 
                 Vector2 c = TDArrayIndex(t_entryObject, t_left[index_left]);
-                c += new Vector2(t_width, t_height);
+                c += new Vector2(t_offsetX, t_offsetY);
                 if (c == new Vector2(-1, -1))
                 {
                     print("竹林生成失败");
@@ -1369,25 +1369,25 @@ public class RandomWorld : MonoBehaviour
                 Destroy(t_left[index_left]);
 
                 //初始化入口点的目的地
-                EntryProcessing(t_entry_left, 1, c, t_r);
+                EntryProcessing(t_entry_left, 1, c, t_scene);
                 //右
                 //修改该目标地点对应的进入位置
-                int t_index1 = Random.Range(0, t_right.Count);
+                int index_right = Random.Range(0, t_right.Count);
 
-                c = TDArrayIndex(t_entryObject, t_right[t_index1]);
+                c = TDArrayIndex(t_entryObject, t_right[index_right]);
                 if (c == new Vector2(-1, -1))
                 {
                     print("竹林生成失败");
                     return;
                 }
-                c += new Vector2(t_width, t_height);
+                c += new Vector2(t_offsetX, t_offsetY);
                 //创建竹子入口
-                GameObject t_entry1 = Instantiate(objects[14], t_right[t_index1].transform.position, Quaternion.identity);
-                t_entry1.transform.SetParent(transform.GetChild(child));
-                Destroy(t_right[t_index1]);
+                GameObject t_entry_right = Instantiate(objects[14], t_right[index_right].transform.position, Quaternion.identity);
+                t_entry_right.transform.SetParent(transform.GetChild(child));
+                Destroy(t_right[index_right]);
 
                 //初始化入口点的目的地
-                EntryProcessing(t_entry1, 2, c, t_r);
+                EntryProcessing(t_entry_right, 2, c, t_scene);
             }
         }
 
