@@ -606,24 +606,24 @@ public class RandomWorld : MonoBehaviour
                             {
                                 //可以生成蛇洞的条件
                                 //当前点的上下左右两个位置一个为墙，一个为空
-                                int t_f = 0;
+                                int t_wallCount = 0;
                                 if (map[x, y + 1] == 1)
                                 {
-                                    t_f++;
+                                    t_wallCount++;
                                 }
                                 if (map[x, y - 1] == 1)
                                 {
-                                    t_f++;
+                                    t_wallCount++;
                                 }
                                 if (map[x + 1, y] == 1)
                                 {
-                                    t_f++;
+                                    t_wallCount++;
                                 }
                                 if (map[x - 1, y] == 1)
                                 {
-                                    t_f++;
+                                    t_wallCount++;
                                 }
-                                if (t_f == 2 || t_f == 3)
+                                if (t_wallCount == 2 || t_wallCount == 3)
                                 {
                                     t_sHolePoint.Add(new Vector2(x, y));
                                 }
@@ -731,18 +731,18 @@ public class RandomWorld : MonoBehaviour
                 // edges.
                 if (map[x, y] == 0)
                 {
-                    int t_f = 0;
+                    int t_carvedCount = 0;
                     for (int i = x - 1; i < x + 2; i++)
                     {
                         for (int j = y - 1; j < y + 2; j++)
                         {
                             if (i >= 0 && i < width && j >= 0 && j < height && map[i, j] == 1)
                             {
-                                t_f++;
+                                t_carvedCount++;
                             }
                         }
                     }
-                    if (t_f > 4)
+                    if (t_carvedCount > 4)
                     {
                         map[x, y] = 1;
                     }
@@ -939,13 +939,13 @@ public class RandomWorld : MonoBehaviour
     {
         // Captured once, so the water list does not change during the search.
         MapObjectInfo[] allItem=transform.GetComponentsInChildren<MapObjectInfo>();
-        int cN = 0;//循环计数器
+        int tries = 0;//循环计数器
         while (true)
         {
-            cN++;
+            tries++;
             int x = Random.Range(0, width);
             int y = Random.Range(0, height);
-            bool sF = false;//成功标记
+            bool placed = false;//成功标记
             //判断这里可以放置
             if (map[x, y]==0)
             {
@@ -958,21 +958,21 @@ public class RandomWorld : MonoBehaviour
                         {
                             SetGameObjectPosition(g, new Vector2(x, y));
                             g.transform.SetParent(transform.Find("怪物"));
-                            sF = true;
+                            placed = true;
                             break;
                         }
                     }
                 }
             }
            
-            if (sF)
+            if (placed)
             {
                 break;
                 
             }
             else
             {
-                if (cN >= 1000)
+                if (tries >= 1000)
                 {
                     print("循环超过1000次，放弃了寻找");
                     break;
@@ -1559,18 +1559,18 @@ public class RandomWorld : MonoBehaviour
 
                 //检测是否符合条件
                 //判断这个区域没有被其他单位占领
-                bool t_f = true;
+                bool t_free = true;
                 for (int j = 0; j < w; j++)
                 {
                     for (int k = 0; k < h; k++)
                     {
                         if (map[j + x, k + y] != 0)//这个区域有一个位置被占领了
                         {
-                            t_f = false;
+                            t_free = false;
                         }
                     }
                 }
-                if (t_f)
+                if (t_free)
                 {
                     return new Vector2(x, y);
                 }
