@@ -125,12 +125,12 @@ public class ItemOnWorld : MonoBehaviour
         {
             // The UI target's position is read as a screen point and converted to world space
             // every frame, so the flight follows the camera.
-            Vector2 aa = Camera.main.ScreenToWorldPoint(knapsack.position);
+            Vector2 targetPoint = Camera.main.ScreenToWorldPoint(knapsack.position);
 
-            transform.position = Vector2.Lerp(transform.position, aa, sp * Time.deltaTime);
+            transform.position = Vector2.Lerp(transform.position, targetPoint, sp * Time.deltaTime);
             transform.localScale = Vector2.Lerp(transform.localScale, new Vector2(0.4f, 0.4f), Time.deltaTime);
 
-            if (Vector2.Distance(transform.position, aa) <= 0.5f)
+            if (Vector2.Distance(transform.position, targetPoint) <= 0.5f)
             {
                 GameObject.Find("Player").GetComponent<Move>().situation = 0;
                 Destroy(gameObject);//完全飞进去之后销毁自己
@@ -173,15 +173,15 @@ public class ItemOnWorld : MonoBehaviour
             // fortieth of the screen height, for example 27 at 1080.
             mPoint = new Vector2(mScreen.x, Screen.height - mScreen.y);
 
-            string text1 = thisitem.itemName + " "
+            string caption = thisitem.itemName + " "
                 + ((int)autoDestroyTimer).ToString();
 
-            Vector2 textSize = GUI.skin.label.CalcSize(new GUIContent(text1));
+            Vector2 textSize = GUI.skin.label.CalcSize(new GUIContent(caption));
             GUIStyle style = new GUIStyle();
             style.fontSize = Screen.height / 40;
             style.normal.textColor = thisitem.QualityColor();
             GUI.Label(new Rect(mPoint.x - textSize.x - 5, mPoint.y - textSize.y - 50,
-                textSize.x, textSize.y), text1, style);
+                textSize.x, textSize.y), caption, style);
         }
     }
 
