@@ -165,19 +165,19 @@ public class Skill : MonoBehaviour
                     {
                         // Damage type 1 is normal, 2 critical, 3 Real; a critical roll overrides
                         // Real.
-                        int hp = 1;
+                        int hurtType = 1;
                         //伤害类型初始值为1，暴击传2，Real传3
                         if (Real)
                         {
-                            hp = 3;
+                            hurtType = 3;
                         }
                         //在0-100之间产生随机数，小于暴击率时，伤害类型变为2
                         if (Random.Range(0,100)<tCP)
                         {
-                            hp = 2;
+                            hurtType = 2;
                         }
                         //在Attribute运行Hurt方法，第一个参数为引用脚本伤害值+使用技能玩家攻击值，第二个参数为伤害类型
-                        g.GetComponent<Attribute>().Hurt(Hurt + tHurt, hp, null);
+                        g.GetComponent<Attribute>().Hurt(Hurt + tHurt, hurtType, null);
                         
                     }
                 }
