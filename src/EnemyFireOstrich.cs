@@ -4,10 +4,10 @@ using UnityEngine;
 
 public class EnemyFireOstrich : EnemyBothSides
 {
-    private int eat=10;
+    private int eatChance=10;
     public float awayPlayerTime = 1f;
     private float NoHateTime;
-    private float apt;
+    private float awayTimer;
     private int skillStage = 0;
 
    
@@ -16,7 +16,7 @@ public class EnemyFireOstrich : EnemyBothSides
     {
         if (NoHateTime >= 1)
         {
-            if (Anima.GetBool("IsEat")==false&&Random.Range(0, 100)<eat)
+            if (Anima.GetBool("IsEat")==false&&Random.Range(0, 100)<eatChance)
             {
                 Anima.SetBool("IsEat", true);
                 Anima.SetBool("IsRun", false);
@@ -50,7 +50,7 @@ public class EnemyFireOstrich : EnemyBothSides
     }
 
     /// <summary>
-    /// Each cooldown starts a retreat skill once. apt measures how long the enemy has been running
+    /// Each cooldown starts a retreat skill once. awayTimer measures how long the enemy has been running
     /// away.
     /// </summary>
     public override void InCDDef()
@@ -59,7 +59,7 @@ public class EnemyFireOstrich : EnemyBothSides
         if (useSkill==false)
         {
             useSkill = true;
-            apt = 0;
+            awayTimer = 0;
         }
       
     }
@@ -73,14 +73,14 @@ public class EnemyFireOstrich : EnemyBothSides
         }
         nearPlayer = false;
         randomMove = false;
-        Vector2 pVector = (transform.position -hTarget.transform.position).normalized;
+        Vector2 awayDirection = (transform.position -hTarget.transform.position).normalized;
         // The enemy runs away from the target for awayPlayerTime seconds, then starts the fire
         // skill.
-        if (apt < awayPlayerTime)
+        if (awayTimer < awayPlayerTime)
         {
             Anima.SetBool("IsRun", true);
-            rBody.AddForce(pVector * Speed);
-            apt+= Time.fixedDeltaTime;
+            rBody.AddForce(awayDirection * Speed);
+            awayTimer+= Time.fixedDeltaTime;
         }
         else
         {
