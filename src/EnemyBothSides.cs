@@ -54,8 +54,8 @@ public class EnemyBothSides : EnemyAi
         // above the target when yB is set and below otherwise.
         pVector.y += (Random.Range(yMin, yDis) / 10f)*yp;
 
-        Vector2 dis = (pVector - targetVector).normalized;
+        Vector2 direction = (pVector - targetVector).normalized;
 
-        rBody.AddForce(dis * Speed);
+        rBody.AddForce(direction * Speed);
     }
 }
