@@ -27,19 +27,19 @@ public class BloodSucker : EnemyAi
     //重写靠近玩家的方式
     public override void NearMode()
     {
-        Vector2 epos = hTarget.transform.position;
-        Vector2 pPos = Target.transform.position;
-        if (epos.x > pPos.x)
+        Vector2 aimPoint = hTarget.transform.position;
+        Vector2 selfPos = Target.transform.position;
+        if (aimPoint.x > selfPos.x)
         {
-            epos.x -= 1 * transform.localScale.x;//怪物的正面面向的是玩家，所以加1个偏移
+            aimPoint.x -= 1 * transform.localScale.x;//怪物的正面面向的是玩家，所以加1个偏移
         }
         else
         {
-            epos.x += 1 * transform.localScale.x;
+            aimPoint.x += 1 * transform.localScale.x;
         }
         // Range(int, int) excludes maxY, so the defaults lift the aim point 0.2 to 0.7 units.
-        epos.y += Random.Range(minY, maxY) / 10f;//偏移玩家，绕后
-        Vector2 direction = (epos - pPos).normalized;
+        aimPoint.y += Random.Range(minY, maxY) / 10f;//偏移玩家，绕后
+        Vector2 direction = (aimPoint - selfPos).normalized;
         rBody.AddForce(direction * Speed);
     }
 }
