@@ -31,7 +31,7 @@ public class CapsuleBinGet : MonoBehaviour {
 		if (anima.GetCurrentAnimatorStateInfo (0).IsName ("胶囊开仓待机")&&ok) {
 			// FindObjectsOfTypeAll also returns inactive objects and assets, so a template of the
 			// stored item can be found even if none is active in the scene.
-			ItemOnWorld[] items = Resources.FindObjectsOfTypeAll<ItemOnWorld> () as ItemOnWorld[];
+			ItemOnWorld[] items = Resources.FindObjectsOfTypeAll<ItemOnWorld> ();
 			for (int i = 0;i<items.Length;i++) {
 				if (items [i].thisitem.id == id) {
 					// Id 23 is matched only by the object with this exact name; other objects with
