@@ -13,8 +13,6 @@ public class KnapsackWeaponPanel : MonoBehaviour
     {
         if (GameManager._instance.GetPlayer() != null)
         {
-            GameObject player = GameManager._instance.GetPlayer();
-
             if (playerBag == null)
             {
                 playerBag = GameManager._instance.GetPlayer().GetComponent<Player>().bag;
