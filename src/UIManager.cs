@@ -82,7 +82,7 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// 打开项目选择界面，aSet是直接对其堆叠最后的物品操作，allTape为全选物品，k为选择的背包对象，tips为提示文本
     /// </summary>
-    public void OpenItemSelect(GameObject ir, bool aSet = false, Knapsack k = null, bool allTape = true, string tips = "选择一个物品")
+    public void OpenItemSelect(GameObject receiver, bool aSet = false, Knapsack k = null, bool allTape = true, string tips = "选择一个物品")
     {
         UISelectItem uis = itemSelect.GetComponent<UISelectItem>();
         // The bag is set on every call: without one the picker reads the player's bag. aSet and
@@ -93,7 +93,7 @@ public class UIManager : MonoBehaviour
             uis.allTape = true;
         }
         uis.tips = tips;
-        uis.receiver = ir;
+        uis.receiver = receiver;
         if (aSet)
         {
             uis.aSet = true;
