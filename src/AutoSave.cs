@@ -296,7 +296,7 @@ public class AutoSave : MonoBehaviour
             GameObjectJson json = GOToJson(g);
             if (g.GetComponent<PrefabInfo>() != null)
             {
-                if (!((PrefabInfo)g.GetComponent<PrefabInfo>()).SaveChild)
+                if (!g.GetComponent<PrefabInfo>().SaveChild)
                 {
                     pgj.childs.Add(json);
                     continue;
@@ -471,7 +471,7 @@ public class AutoSave : MonoBehaviour
                 
                 for (int i = 0; i < cj.methodNames.Count; i++)
                 {
-                    bool SetIsTo = false;
+                    bool found = false;
                     MethodInfo set = null;
                     MethodInfo get = null;
                     for (int j = 0; j < properties.Length; j++)
@@ -482,13 +482,13 @@ public class AutoSave : MonoBehaviour
                             {
                                 set = properties[j].GetSetMethod(true);
                                 get = properties[j].GetGetMethod(true);
-                                SetIsTo = true;
+                                found = true;
                                 break;
                             }
                         }
 
                     }
-                    if (SetIsTo && set != null && get != null)
+                    if (found && set != null && get != null)
                     {
                         object value = cj.methodValues[i];
                         value = JsonToObject(value,set.Name);
