@@ -19,7 +19,7 @@ public class AutoSave : MonoBehaviour
     public Transform[] saveEspecially;
 
     private List<Type> types = new List<Type>();
-    private List<Type> typesP = new List<Type>();
+    private List<Type> parentTypes = new List<Type>();
 
     private Stopwatch watch;
 
@@ -53,10 +53,10 @@ public class AutoSave : MonoBehaviour
 
     public void AddSaveParentTypes()
     {
-        typesP.Clear();
-        typesP.Add(typeof(RandomBamboo));
-        typesP.Add(typeof(CreatWormDong));
-        typesP.Add(typeof(RectTransform));
+        parentTypes.Clear();
+        parentTypes.Add(typeof(RandomBamboo));
+        parentTypes.Add(typeof(CreatWormDong));
+        parentTypes.Add(typeof(RectTransform));
     }
 
     public void AddValueJson(List<object> o, object v,string name="")
@@ -161,7 +161,7 @@ public class AutoSave : MonoBehaviour
         {
             FieldInfo[] dataFields = type.GetFields(
                 BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance);
-            if (typesP.Contains(type))
+            if (parentTypes.Contains(type))
             {
                 dataFields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
             }
@@ -251,7 +251,7 @@ public class AutoSave : MonoBehaviour
             }
             PropertyInfo[] properties = type.GetProperties(
                 BindingFlags.DeclaredOnly | BindingFlags.Public | BindingFlags.Instance);
-            if (typesP.Contains(type))
+            if (parentTypes.Contains(type))
             {
                 properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance);
             }
@@ -402,7 +402,7 @@ public class AutoSave : MonoBehaviour
             {
                 FieldInfo[] fields = g.GetComponent(type).GetType().GetFields();
                 PropertyInfo[] properties;
-                if (typesP.Contains(type))
+                if (parentTypes.Contains(type))
                 {
                     properties = g.GetComponent(type).GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
                 }
