@@ -205,9 +205,7 @@ public class Attribute : MonoBehaviour
     }
     public void RefreshSP()
     {
-        int _sp = GetComponent<Player>().equips.items[3].GetSP();//护盾
-
-        SP = _sp;
+        SP = GetComponent<Player>().equips.items[3].GetSP();//护盾
     }
     /// <summary>
     /// Skips healing at full HP and for zero, so no "+0" text appears.
