@@ -441,15 +441,15 @@ public class Attribute : MonoBehaviour
             // whose first child carries the renderer.
             if (gameObject.name == "Player")
             {
-                Transform moveToChange = transform.Find("整体");
-                foreach (Transform tf in moveToChange)
+                Transform figure = transform.Find("整体");
+                foreach (Transform tf in figure)
                 {
                     sr = tf.GetComponent<SpriteRenderer>();
                     sr.material = twinkleMaterial;
                     sr.material.color = AttackColor(tape);
                 }
                 //头部
-                foreach (Transform tf in moveToChange.GetChild(0))
+                foreach (Transform tf in figure.GetChild(0))
                 {
                     if (tf.childCount != 0)
                     {
@@ -459,7 +459,7 @@ public class Attribute : MonoBehaviour
                     }
                 }
                 //身体
-                foreach (Transform tf in moveToChange.GetChild(1))
+                foreach (Transform tf in figure.GetChild(1))
                 {
                     if (tf.childCount != 0)
                     {
@@ -495,14 +495,14 @@ public class Attribute : MonoBehaviour
         }
         if (gameObject.name == "Player")
         {
-            Transform moveToChange = transform.Find("整体");
-            foreach (Transform tf in moveToChange)
+            Transform figure = transform.Find("整体");
+            foreach (Transform tf in figure)
             {
                 SpriteRenderer sr = tf.GetComponent<SpriteRenderer>();
                 sr.material = defaultMaterial;
             }
             //头部
-            foreach (Transform tf in moveToChange.GetChild(0))
+            foreach (Transform tf in figure.GetChild(0))
             {
                 if (tf.childCount != 0)
                 {
@@ -512,7 +512,7 @@ public class Attribute : MonoBehaviour
 
             }
             //身体
-            foreach (Transform tf in moveToChange.GetChild(1))
+            foreach (Transform tf in figure.GetChild(1))
             {
                 if (tf.childCount != 0)
                 {
