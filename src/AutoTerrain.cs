@@ -93,8 +93,7 @@ public class AutoTerrain : MonoBehaviour
         {
             for (int j = 0; j < 6; j++)
             {
-                Color[] tempColor = rawTexture.GetPixels(i * 16, j * 16, 16, 16);
-                units[i, j] = tempColor;
+                units[i, j] = rawTexture.GetPixels(i * 16, j * 16, 16, 16);
             }
         }
     }
@@ -180,8 +179,7 @@ public class AutoTerrain : MonoBehaviour
 
     void AtlasAdd(Texture2D t, int index)
     {
-        Color[] tempColor = t.GetPixels();
-        atlas.SetPixels(index * 32, 0, 32, 32, tempColor);
+        atlas.SetPixels(index * 32, 0, 32, 32, t.GetPixels());
     }
 
     /// <summary>
