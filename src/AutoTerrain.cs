@@ -184,13 +184,13 @@ public class AutoTerrain : MonoBehaviour
 
     /// <summary>
     /// Builds one tile from four 16x16 quarters, copies it into the next atlas slot and records
-    /// that slot under d. When isM is true, UDF or LRF choose the layout.
+    /// that slot under key. When isMountain is true, UDF or LRF choose the layout.
     /// </summary>
-    void CreateSingleTextures(string d, Color[] c1, Color[] c2, Color[] c3, Color[] c4, bool isM = false, bool UDF = false, bool LRF = false)
+    void CreateSingleTextures(string key, Color[] c1, Color[] c2, Color[] c3, Color[] c4, bool isMountain = false, bool UDF = false, bool LRF = false)
     {
         Texture2D t = new Texture2D(32, 32, TextureFormat.ARGB32, false);
         t.filterMode = FilterMode.Point;
-        if (!isM)
+        if (!isMountain)
         {
             t.SetPixels(0, 16, 16, 16, c1);
             t.SetPixels(16, 16, 16, 16, c2);
@@ -199,14 +199,14 @@ public class AutoTerrain : MonoBehaviour
         }
         else
         {
-            if (isM && UDF)
+            if (isMountain && UDF)
             {
                 t.SetPixels(0, 16, 16, 16, c3);
                 t.SetPixels(16, 16, 16, 16, c4);
                 t.SetPixels(0, 0, 16, 16, c1);
                 t.SetPixels(16, 0, 16, 16, c2);
             }
-            else if (isM && LRF)
+            else if (isMountain && LRF)
             {
                 t.SetPixels(0, 16, 16, 16, c2);
                 t.SetPixels(16, 16, 16, 16, c1);
@@ -219,10 +219,10 @@ public class AutoTerrain : MonoBehaviour
         AtlasAdd(t, atlasIndex);
         // Both dictionaries get every key together, so a key found in textures is also in
         // atlasKeys.
-        atlasKeys.Add(d, atlasIndex);
+        atlasKeys.Add(key, atlasIndex);
         atlasIndex++;
 
-        textures.Add(d, t);
+        textures.Add(key, t);
     }
     void RefreshSprite()
     {
