@@ -248,37 +248,37 @@ public class AutoTerrain : MonoBehaviour
 
 
     /// <summary>
-    /// i is a 3x3 neighbour grid with this tile at [1,1], and its entries must be 0 or 1. The raw
+    /// grid is a 3x3 neighbour grid with this tile at [1,1], and its entries must be 0 or 1. The raw
     /// string is reduced to one of the keys CreateTextures makes.
     /// </summary>
-    public void RefreshData(int[,] i)
+    public void RefreshData(int[,] grid)
     {
         // Edge digits come from [1,2], [1,0], [0,1], [2,1], and corner digits from [0,2], [2,2],
         // [0,0], [2,0]. With four edge walls this raw string stays, and all 16 corner patterns
         // have textures.
-        data = i[1, 2].ToString() + i[1, 0].ToString() + i[0, 1].ToString() + i[2, 1].ToString() + " " + i[0, 2].ToString() + i[2, 2].ToString() + i[0, 0].ToString() + i[2, 0].ToString();
+        data = grid[1, 2].ToString() + grid[1, 0].ToString() + grid[0, 1].ToString() + grid[2, 1].ToString() + " " + grid[0, 2].ToString() + grid[2, 2].ToString() + grid[0, 0].ToString() + grid[2, 0].ToString();
 
-        string udl = i[1, 2].ToString() + i[1, 0].ToString() + i[0, 1].ToString() + i[2, 1].ToString();
-        string ds = i[0, 2].ToString() + i[2, 2].ToString() + i[0, 0].ToString() + i[2, 0].ToString();
+        string udl = grid[1, 2].ToString() + grid[1, 0].ToString() + grid[0, 1].ToString() + grid[2, 1].ToString();
+        string ds = grid[0, 2].ToString() + grid[2, 2].ToString() + grid[0, 0].ToString() + grid[2, 0].ToString();
 
         //计算相连的墙数量
-        int c = 0;
+        int wallCount = 0;
         foreach (char a in udl)
         {
             if (a == '1')
-                c++;
+                wallCount++;
         }
         // A corner counts only when both edge cells beside it are set. With no edge wall or one,
         // corners are dropped.
-        if (c == 0)
+        if (wallCount == 0)
         {
             data = "0000 0000";
         }
-        else if (c == 1)
+        else if (wallCount == 1)
         {
             data = udl + " 0000";
         }
-        else if (c == 2)
+        else if (wallCount == 2)
         {
             // Example: edges "1010" with corners "1100" give "1010 1000". The [2,2] corner is
             // dropped because [2,1] is 0.
@@ -303,9 +303,9 @@ public class AutoTerrain : MonoBehaviour
                 data = udl + " 0000";
             }
         }
-        else if (c == 3)
+        else if (wallCount == 3)
         {
-            // Exactly one of these blocks matches when c is 3. It keeps only the two corners
+            // Exactly one of these blocks matches when wallCount is 3. It keeps only the two corners
             // flanked by set edges; for example "1011" keeps ds[0] and ds[1].
             if (udl[0] == '1' && udl[2] == '1' && udl[3] == '1')
             {
