@@ -22,11 +22,11 @@ public class UIEvolutionPoint : MonoBehaviour
     /// <summary>
     /// 临时玩家加成
     /// </summary>
-    private int[] pAd = new int[7];
+    private int[] savedAddition = new int[7];
     /// <summary>
     /// 临时玩家加成等级
     /// </summary>
-    private int[] aL = new int[7];
+    private int[] pendingLevels = new int[7];
     /// <summary>
     /// 临时负重
     /// </summary>
@@ -65,7 +65,7 @@ public class UIEvolutionPoint : MonoBehaviour
             Player p = player.GetComponent<Player>();
             // A level can never drop below the saved level, so only points spent in this session
             // can be refunded.
-            if (!add && aL[addIndex] <= p.additionLevel[addIndex])
+            if (!add && pendingLevels[addIndex] <= p.additionLevel[addIndex])
             {
                 down = false;
                 return;
@@ -85,8 +85,8 @@ public class UIEvolutionPoint : MonoBehaviour
     {
         evo = player.GetComponent<Player>().evolution;
         Player p = player.GetComponent<Player>();
-        pAd = (int[])p.addition.Clone();
-        aL = (int[])p.additionLevel.Clone();
+        savedAddition = (int[])p.addition.Clone();
+        pendingLevels = (int[])p.additionLevel.Clone();
         weight = player.GetComponent<Move>().weightBearing;
     }
 
@@ -101,7 +101,7 @@ public class UIEvolutionPoint : MonoBehaviour
             return;
         }
         Player p = player.GetComponent<Player>();
-        if (!add && aL[addIndex] <= p.additionLevel[addIndex])
+        if (!add && pendingLevels[addIndex] <= p.additionLevel[addIndex])
         {
             return;
         }
@@ -164,7 +164,7 @@ public class UIEvolutionPoint : MonoBehaviour
                     tfc.GetChild(0).GetComponent<Button>().interactable = false;
                 }
                 Player p = player.GetComponent<Player>();
-                if (aL[i] > p.additionLevel[i])
+                if (pendingLevels[i] > p.additionLevel[i])
                 {
                     tfc.GetChild(1).GetComponent<Button>().interactable = true;
                 }
@@ -172,7 +172,7 @@ public class UIEvolutionPoint : MonoBehaviour
                 {
                     tfc.GetChild(1).GetComponent<Button>().interactable = false;
                 }
-                tfc.GetChild(2).GetComponent<Text>().text = aL[i].ToString();
+                tfc.GetChild(2).GetComponent<Text>().text = pendingLevels[i].ToString();
             }
         }
     }
@@ -186,7 +186,7 @@ public class UIEvolutionPoint : MonoBehaviour
         // Each point adds that attribute's talent value to its bonus, and Reduce subtracts the
         // same amount, so they cancel exactly.
         player.GetComponent<Player>().addition[index] += player.GetComponent<Player>().talent[index];
-        aL[index]++;
+        pendingLevels[index]++;
         RefreshPanel();
     }
 
@@ -197,7 +197,7 @@ public class UIEvolutionPoint : MonoBehaviour
     {
         evo++;
         player.GetComponent<Player>().addition[index] -= player.GetComponent<Player>().talent[index];
-        aL[index]--;
+        pendingLevels[index]--;
         RefreshPanel();
     }
 
@@ -207,9 +207,9 @@ public class UIEvolutionPoint : MonoBehaviour
     public void ResetEvolution()
     {
         evo = player.GetComponent<Player>().evolution;
-        player.GetComponent<Player>().addition = (int[])pAd.Clone();
+        player.GetComponent<Player>().addition = (int[])savedAddition.Clone();
         Player p = player.GetComponent<Player>();
-        aL = (int[])p.additionLevel.Clone();
+        pendingLevels = (int[])p.additionLevel.Clone();
         player.GetComponent<Move>().weightBearing = weight;
         RefreshPanel();
     }
@@ -222,7 +222,7 @@ public class UIEvolutionPoint : MonoBehaviour
         player.GetComponent<Player>().evolution = evo;
         // Saving stores the new levels and a new snapshot, so a later reset returns here, not to
         // the state when the panel opened.
-        player.GetComponent<Player>().additionLevel = (int[])aL.Clone();
+        player.GetComponent<Player>().additionLevel = (int[])pendingLevels.Clone();
         CopyData();
         RefreshPanel();
         UIManager._instance.Tips("保存成功");
