@@ -59,12 +59,12 @@ public class AnimaEvent : MonoBehaviour
     IEnumerator Boom()
     {
         //持续放大圆形判定，逐渐接近原始判定的5倍
-        float ns= GetComponent<CircleCollider2D>().radius;
+        float startRadius= GetComponent<CircleCollider2D>().radius;
         while (true)
         {
             // Grows the radius toward 5 times its start for as long as the object lives; it only
             // stops when the object is destroyed.
-            GetComponent<CircleCollider2D>().radius = Mathf.Lerp(GetComponent<CircleCollider2D>().radius,ns*5, Time.deltaTime * boomSpeed);
+            GetComponent<CircleCollider2D>().radius = Mathf.Lerp(GetComponent<CircleCollider2D>().radius,startRadius*5, Time.deltaTime * boomSpeed);
             yield return null;
         }
     }
