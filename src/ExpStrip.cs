@@ -40,8 +40,7 @@ public class ExpStrip : MonoBehaviour
             slider.value = player.nowExp;
             // The percentage is truncated. For example, 45 of 60 experience shows 75%. A maxExp of
             // 0 gives a bad value.
-            int prc = (int)(slider.value / slider.maxValue * 100);
-            bfbt.text = prc + "%";
+            bfbt.text = (int)(slider.value / slider.maxValue * 100) + "%";
             // fixedDeltaTime is added once per frame, so the 5-second wait follows frame count
             // rather than real time.
             timer += Time.fixedDeltaTime;
