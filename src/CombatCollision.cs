@@ -25,12 +25,8 @@ public class CombatCollision : MonoBehaviour
     {
         GameObject player = GameObject.Find("Player");
         GameObject weapon = transform.parent.gameObject;
-        int att = player.GetComponent<Attribute>().WS;
-        int wepAtt = weapon.GetComponent<Weapon>().Aggressivity;
-        Aggressivity = att + wepAtt;
-        int cp = player.GetComponent<Attribute>().CP;
-        int wepCP = weapon.GetComponent<Weapon>().CP;
-        CP = cp + wepCP;
+        Aggressivity = player.GetComponent<Attribute>().WS + weapon.GetComponent<Weapon>().Aggressivity;
+        CP = player.GetComponent<Attribute>().CP + weapon.GetComponent<Weapon>().CP;
         real = weapon.GetComponent<Weapon>().real;
     }
 
