@@ -33,8 +33,8 @@ public class CombatCollision : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         GetComponent<PolygonCollider2D>().isTrigger = true;
-        Attribute t = (collision.GetComponent<Attribute>());
-        if (t != null && t.Tape.ToString() == "敌人")
+        Attribute target = collision.GetComponent<Attribute>();
+        if (target != null && target.Tape.ToString() == "敌人")
         {
             OnEnable();//PolygonCollider不会每次点击都执行OnEnable，所以提到外面
             if (!group)
@@ -67,17 +67,17 @@ public class CombatCollision : MonoBehaviour
             // means a 30% crit chance.
             if (real)
             {
-                t.Hurt(Aggressivity, 3, player);
+                target.Hurt(Aggressivity, 3, player);
             }
             else
             {
                 if (Random.Range(0, 100) < CP)
                 {
-                    t.Hurt(Aggressivity, 2, player);
+                    target.Hurt(Aggressivity, 2, player);
                 }
                 else
                 {
-                    t.Hurt(Aggressivity, 1, player);
+                    target.Hurt(Aggressivity, 1, player);
                 }
             }
             HurtAfter(collision.gameObject);
