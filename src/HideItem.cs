@@ -7,7 +7,7 @@ using UnityEngine;
 public class HideItem : MonoBehaviour
 {
     private GameObject item;
-    private bool ok;
+    private bool playerInside;
     private GameObject player;
     private void Start()
     {
@@ -21,17 +21,17 @@ public class HideItem : MonoBehaviour
             item = transform.Find("item").gameObject;
         }
 
-        // ok and player are set together on enter, so player is non-null whenever ok is true.
-        if (ok && player.GetComponent<Move>().AKey())
+        // playerInside and player are set together on enter, so player is non-null whenever playerInside is true.
+        if (playerInside && player.GetComponent<Move>().AKey())
         {
             item.SetActive(true);
-            foreach (Transform i in item.transform)
+            foreach (Transform child in item.transform)
             {
-                if (i.GetComponent<CircleCollider2D>() != null)
+                if (child.GetComponent<CircleCollider2D>() != null)
                 {
                     // The colliders stay off for one second so the revealed items cannot be picked
                     // up in the same instant.
-                    i.GetComponent<CircleCollider2D>().enabled = false;
+                    child.GetComponent<CircleCollider2D>().enabled = false;
                 }
             }
             Invoke("ActiveItem", 1);
@@ -41,11 +41,11 @@ public class HideItem : MonoBehaviour
 
     void ActiveItem()
     {
-        foreach (Transform i in item.transform)
+        foreach (Transform child in item.transform)
         {
-            if (i.GetComponent<CircleCollider2D>() != null)
+            if (child.GetComponent<CircleCollider2D>() != null)
             {
-                i.GetComponent<CircleCollider2D>().enabled = true;
+                child.GetComponent<CircleCollider2D>().enabled = true;
             }
         }
 
@@ -58,7 +58,7 @@ public class HideItem : MonoBehaviour
     {
         if (collision.name == "Player")
         {
-            ok = true;
+            playerInside = true;
             player = collision.gameObject;
             player.GetComponent<Move>().situation = 1;
         }
@@ -67,7 +67,7 @@ public class HideItem : MonoBehaviour
     {
         if (collision.name == "Player")
         {
-            ok = false;
+            playerInside = false;
             collision.GetComponent<Move>().situation = 0;
             player = null;
         }
