@@ -23,9 +23,9 @@ public class AutoLayer : MonoBehaviour
         // Sorts relative to the grandparent's renderer, with parentLayer as the offset above it.
         if (parentUP)
         {
-            int parentLayer=transform.parent.parent.GetComponent<SpriteRenderer>().sortingOrder;
+            int parentOrder=transform.parent.parent.GetComponent<SpriteRenderer>().sortingOrder;
 
-            sr.sortingOrder= parentLayer + this.parentLayer;
+            sr.sortingOrder= parentOrder + this.parentLayer;
         
             return;
         }
@@ -41,9 +41,9 @@ public class AutoLayer : MonoBehaviour
 
         if(IsWeapon)
         {
-            int parentLayer =GameManager._instance.GetPlayer().transform.Find("整体/脑袋").GetComponent<SpriteRenderer>().sortingOrder;
+            int parentOrder =GameManager._instance.GetPlayer().transform.Find("整体/脑袋").GetComponent<SpriteRenderer>().sortingOrder;
 
-            sr.sortingOrder= parentLayer + this.parentLayer;
+            sr.sortingOrder= parentOrder + this.parentLayer;
             return;
         }
 
