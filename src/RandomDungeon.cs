@@ -307,15 +307,15 @@ public class RandomDungeon : MonoBehaviour
         // This shifts room1 so its center lines up with room2's center on X. For example, room2 at
         // x = 10 with width 5 and room1 with width 9 gives 10 - (9 - 5) / 2 = 8. Both centers are
         // then at 12.
-        int roomCenterX = (int)room2.position.x - (int)(room1.width - room2.width) / 2;
-        int roomCenterY = (int)room2.position.y - (int)(room1.height - room2.height) / 2;
+        int alignedX = (int)room2.position.x - (room1.width - room2.width) / 2;
+        int alignedY = (int)room2.position.y - (room1.height - room2.height) / 2;
 
 
         //检测x轴方向
-        if (IsEmpty(room1.width + 6, room1.height + 6, roomCenterX - 3, (int)(room1.position.y) - 3))  //如果可以的话执行对齐
+        if (IsEmpty(room1.width + 6, room1.height + 6, alignedX - 3, (int)(room1.position.y) - 3))  //如果可以的话执行对齐
         {
             //判断走廊是否可以生成
-            bool isCreamt = CorridorCanCreate(room1, room2, 0, roomCenterX);
+            bool isCreamt = CorridorCanCreate(room1, room2, 0, alignedX);
             // On failure CorridorCanCreate has already restored room1's position. On success it
             // leaves room1 moved, and the next line sets the same value.
             if (!isCreamt)   //如果不能生成则不执行对齐
@@ -324,7 +324,7 @@ public class RandomDungeon : MonoBehaviour
                 return false;
             }
 
-            room1.position.x = roomCenterX;
+            room1.position.x = alignedX;
             //添加记录
             room1.alignmentX.Add(room2.id);
             room2.alignmentX.Add(room1.id);
@@ -337,33 +337,33 @@ public class RandomDungeon : MonoBehaviour
             {
                 for (int i = 0; i < room2.alignmentX.Count; ++i)
                 {
-                    int roomId2 = room2.alignmentX[i];
-                    if (roomId2 != room1.id)
+                    int linkedId = room2.alignmentX[i];
+                    if (linkedId != room1.id)
                     {
-                        Room roomY = rooms[roomId2];
+                        Room linkedRoom = rooms[linkedId];
                         //添加记录
-                        room1.alignmentX.Add(roomY.id);
-                        roomY.alignmentX.Add(room1.id);
+                        room1.alignmentX.Add(linkedRoom.id);
+                        linkedRoom.alignmentX.Add(room1.id);
 
                         //设置走廊数据
-                        SetRoomCorridor(room1, roomY);
+                        SetRoomCorridor(room1, linkedRoom);
                     }
                 }
             }
             isCheck = true;   //对齐成功
         }
         //检测Y轴方向，先X轴方向再Y轴
-        else if (IsEmpty(room1.width + 6, room1.height + 6, (int)(room1.position.x) - 3, roomCenterY - 3))    //如果可以的话执行对齐
+        else if (IsEmpty(room1.width + 6, room1.height + 6, (int)(room1.position.x) - 3, alignedY - 3))    //如果可以的话执行对齐
         {
             //判断走廊是否可以生成
-            bool isCreamt = CorridorCanCreate(room1, room2, 1, roomCenterY);
+            bool isCreamt = CorridorCanCreate(room1, room2, 1, alignedY);
             if (!isCreamt)   //如果不能生成则不执行对齐
             {
                 print("走廊无法被创建");
                 return false;
             }
 
-            room1.position.y = roomCenterY;
+            room1.position.y = alignedY;
             //添加记录
             room1.alignmentY.Add(room2.id);
             room2.alignmentY.Add(room1.id);
@@ -375,16 +375,16 @@ public class RandomDungeon : MonoBehaviour
             {
                 for (int i = 0; i < room2.alignmentY.Count; ++i)
                 {
-                    int roomId2 = room2.alignmentY[i];
-                    if (roomId2 != room1.id)
+                    int linkedId = room2.alignmentY[i];
+                    if (linkedId != room1.id)
                     {
-                        Room roomY = rooms[roomId2];
+                        Room linkedRoom = rooms[linkedId];
                         //添加记录
-                        room1.alignmentY.Add(roomY.id);
-                        roomY.alignmentY.Add(room1.id);
+                        room1.alignmentY.Add(linkedRoom.id);
+                        linkedRoom.alignmentY.Add(room1.id);
 
                         //设置走廊数据
-                        SetRoomCorridor(room1, roomY);
+                        SetRoomCorridor(room1, linkedRoom);
                     }
                 }
             }
@@ -577,7 +577,7 @@ public class RandomDungeon : MonoBehaviour
                     // The start cell matches the strip CorridorCanCreate tested: 2 left of center,
                     // in the row just above the room.
                     x = (int)room.position.x + (int)room.center.x - 2;
-                    y = (int)room.position.y + (int)room.height;
+                    y = (int)room.position.y + room.height;
 
                     DrawCorridor(1, x, y);
                 }
@@ -674,7 +674,7 @@ public class RandomDungeon : MonoBehaviour
     //构建地图
     IEnumerator DrawRomm()
     {
-        float count = 0;
+        float elapsed = 0;
         float time = 1;
 
         // This regenerates mapData from the final room positions before spawning tiles.
@@ -702,11 +702,11 @@ public class RandomDungeon : MonoBehaviour
                     Instantiate(mapItems[id], position, Quaternion.identity);
 
                     //累计时间超过time后隔一帧再继续生成
-                    count += Time.deltaTime;
-                    if (count >= time)
+                    elapsed += Time.deltaTime;
+                    if (elapsed >= time)
                     {
                         yield return null;  //隔1帧
-                        count = 0;
+                        elapsed = 0;
                     }
                 }
 
