@@ -40,14 +40,14 @@ public class UIBuleprintMake : MonoBehaviour
             // The slider range is absolute game minutes, so the current game time is the progress
             // value and the bar needs no separate counter.
             slider.value = time.GetAllMinutes();
-            float overTime = slider.maxValue - slider.value;
+            float minutesLeft = slider.maxValue - slider.value;
             // Elapsed minutes over 60; e.g. makeAllMinutes 180 with 60 minutes left gives (180 -
             // 60) / 60 = 2 hours done.
-            float overHours = (makeAllMinutes - overTime) / 60;
-            sliderText.text = "设计中：" + ((int)overHours) + "/" + makeHours + " (时)";
+            float hoursDone = (makeAllMinutes - minutesLeft) / 60;
+            sliderText.text = "设计中：" + ((int)hoursDone) + "/" + makeHours + " (时)";
             // Exact equality relies on the slider clamping value to maxValue once game time passes
             // the end; an unclamped value would never read zero here.
-            if (overTime == 0)
+            if (minutesLeft == 0)
             {
                 startMake = 2;
                 transform.Find("开始设计按钮").GetChild(0).GetComponent<Text>().text = " 完  成";
@@ -133,7 +133,7 @@ public class UIBuleprintMake : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             Item thisItem = list[i];
-            bool b = true;  //应该继续检查
+            bool matches = true;  //应该继续检查
             //先确保蓝图都有对应的技术
             for (int j = 0; j < 3; j++)
             {
@@ -154,11 +154,11 @@ public class UIBuleprintMake : MonoBehaviour
                             else if (k == 2)
                             {
                                 //此为不同直接判定失败
-                                b = false;
+                                matches = false;
                             }
                         }
                     }
-                    if (b == false)
+                    if (matches == false)
                     {
                         //返回外层直接判定失败
                         break;
@@ -166,7 +166,7 @@ public class UIBuleprintMake : MonoBehaviour
                 }
             }
             //如果是false，则本次无法触发蓝图
-            if (b == false)
+            if (matches == false)
             {
                 print("原理不同判定失败");
                 // Rejected entries are set to null rather than removed so the index i stays valid
@@ -224,18 +224,18 @@ public class UIBuleprintMake : MonoBehaviour
                     }
                     thisMaterials[j] = -1;
                 }
-                bool b = true;
+                bool matches = true;
                 //最终比对
                 for (int j = 0; j < thisMaterials.Count; j++)
                 {
                     if (thisMaterials[j] != holdMaterials[j])
                     {
-                        b = false;
+                        matches = false;
                         break;
                     }
                 }
                 //不满足则换下一个蓝图
-                if (b == false)
+                if (matches == false)
                 {
                     print("材料不同，判定失败");
                     list[i] = null;
@@ -303,8 +303,8 @@ public class UIBuleprintMake : MonoBehaviour
         }
         //如果已经制造过此蓝图，则直接提示蓝图已被研发
         CalculationBlueprint();
-        Knapsack k = GameManager._instance.GetPlayerKnapsack();
-        if (estimateBlueprint != null && k.GetItemNum(estimateBlueprint.id) > 0)
+        Knapsack bag = GameManager._instance.GetPlayerKnapsack();
+        if (estimateBlueprint != null && bag.GetItemNum(estimateBlueprint.id) > 0)
         {
             Tips(estimateBlueprint.itemName + "已被研发！");
             return;
@@ -396,7 +396,7 @@ public class UIBuleprintMake : MonoBehaviour
         {
             Item[] thisTechnology = technology.technologies;
             Item[] thisMaterial = material.technologies;
-            Knapsack k = GameManager._instance.GetPlayerKnapsack();
+            Knapsack bag = GameManager._instance.GetPlayerKnapsack();
             //将材料返回
             for (int i = 0; i < thisMaterial.Length; i++)
             {
@@ -404,11 +404,11 @@ public class UIBuleprintMake : MonoBehaviour
                 {
                     // The loop stops at the first item the knapsack refuses, and that item and all
                     // later ones stay in their slots.
-                    if (!k.ItemIsCanAdd(thisMaterial[i]))
+                    if (!bag.ItemIsCanAdd(thisMaterial[i]))
                     {
                         break;
                     }
-                    k.AddItem(thisMaterial[i], 1);
+                    bag.AddItem(thisMaterial[i], 1);
                     thisMaterial[i] = null;
                     material.ClearAlongChildItem(i);
                 }
@@ -418,12 +418,12 @@ public class UIBuleprintMake : MonoBehaviour
             {
                 if (thisTechnology[i] != null)
                 {
-                    if (!k.ItemIsCanAdd(thisTechnology[i]))
+                    if (!bag.ItemIsCanAdd(thisTechnology[i]))
                     {
                         Tips("背包空间不足，回收失败");
                         break;
                     }
-                    k.AddItem(thisTechnology[i], 1);
+                    bag.AddItem(thisTechnology[i], 1);
                     thisTechnology[i] = null;
                     technology.ClearAlongChildItem(i);
                 }
