@@ -53,9 +53,9 @@ public class Move : MonoBehaviour
         situation = 0;
         ani = GetComponent<Animator>();
         rBody=GetComponent<Rigidbody2D>();
-        GameObject weapon=transform.Find("Weapon").gameObject;
-        if(weapon.transform.childCount!=0)
-        this.weapon = weapon.transform.GetChild(0).GetComponent<Weapon>();
+        GameObject weaponHolder=transform.Find("Weapon").gameObject;
+        if(weaponHolder.transform.childCount!=0)
+        this.weapon = weaponHolder.transform.GetChild(0).GetComponent<Weapon>();
     }
     private void FixedUpdate()
     {
@@ -77,10 +77,10 @@ public class Move : MonoBehaviour
         {
             // Multiplier for the joystick force; overweight stage 2 cuts it to 0.3, so Speed 5
             // pushes with 1.5 instead of 5.
-            float speed = (float)(1.0f);
+            float speedScale = 1.0f;
             if (weightStage == 2)
             {
-                speed -= 0.7f;
+                speedScale -= 0.7f;
             }
             if(goldBoy)
             {
@@ -102,7 +102,7 @@ public class Move : MonoBehaviour
             }
             bodyAni.SetBool("IsRun", true);
             Vector2 vec = new Vector2(X, Y);
-            rBody.AddForce(vec * Speed*speed);
+            rBody.AddForce(vec * Speed*speedScale);
         }
         else
         {
@@ -188,7 +188,7 @@ public class Move : MonoBehaviour
         GameObject player = GameManager._instance.GetPlayer();
         Knapsack bag = player.GetComponent<Player>().bag;
         Knapsack equip = player.GetComponent<Player>().equips;
-        Knapsack weapon = player.GetComponent<Player>().weapons;
+        Knapsack weapons = player.GetComponent<Player>().weapons;
         float weight = 0;
         for (int i = 0; i < bag.items.Count; i++)
         {
@@ -211,16 +211,16 @@ public class Move : MonoBehaviour
                 weight += item.weight;
             }
         }
-        for (int i = 0; i < weapon.items.Count; i++)
+        for (int i = 0; i < weapons.items.Count; i++)
         {
-            Item item = weapon.items[i];
+            Item item = weapons.items[i];
             if (item != null)
             {
                 weight += item.weight;
             }
         }
         // Rounded to two decimals so float accumulation error does not show in the weight UI.
-        weight = (float)Math.Round((double)weight, 2);
+        weight = (float)Math.Round(weight, 2);
         return weight;
     }
     //死亡动画
