@@ -208,21 +208,21 @@ public class MobileRockerController : MonoSingleton<MobileRockerController>, IEn
     public void RefreshPosition()
     {
         SetAnchoredPosToRockerOffset();
-        Vector2 p_SledPosition;
+        Vector2 pointerPosition;
 
 
         if (Input.touchCount > 0)
         {
             // Uses the most recent touch, not the nearest one.
-            p_SledPosition = Input.GetTouch(Input.touchCount - 1).position;
+            pointerPosition = Input.GetTouch(Input.touchCount - 1).position;
 
         }
         else
         {
-            p_SledPosition = (Vector2)(Input.mousePosition);
+            pointerPosition = (Vector2)(Input.mousePosition);
 
         }
-        transform.position = p_SledPosition;
+        transform.position = pointerPosition;
 
     }
 
