@@ -130,25 +130,25 @@ public class Player : MonoBehaviour
         if (nowLevel == 3)
         {
             Attribute a = GetComponent<Attribute>();
-            int allz = a.IQ+a.WS+a.DP;//总属性
+            int total = a.IQ+a.WS+a.DP;//总属性
             
             // Brain-path chance is three times IQ as a share of IQ+WS+DP; IQ 10, WS 10, DP 10
             // gives 100, capped at 80. A total of zero gives NaN.
-            float c = (float)a.IQ*3 / allz * 100f;
+            float brainChance = (float)a.IQ*3 / total * 100f;
             if(additionLevel[3]>=1)
             {
                 // Each point in branch 3 lowers the brain chance by 15.
-                c = c - additionLevel[3] * 15;
+                brainChance = brainChance - additionLevel[3] * 15;
             }
-            if(c<0)
+            if(brainChance<0)
             {
-                c = 0;
+                brainChance = 0;
             }
-            else if(c>80)
+            else if(brainChance>80)
             {
-                c = 80;
+                brainChance = 80;
             }
-            if (UnityEngine.Random.Range(0,100)<(int)c)
+            if (UnityEngine.Random.Range(0,100)<(int)brainChance)
             {
                 evoName = "脑域进化者";
                 talent = new int[7] {20,5,4,8, 50, 7,10};
@@ -158,22 +158,22 @@ public class Player : MonoBehaviour
                 evoName = "体域进化者";
                 talent = new int[7] { 10, 1,8,20, 10, 1, 10};
             }
-            int d = 0;
+            int psychicChance = 0;
             if (evoName == "脑域进化者")
             {
-                d = 50;
+                psychicChance = 50;
             }
             else
             {
-                d = 30;
+                psychicChance = 30;
             }
             if (additionLevel[1] >= 1)
             {
-                d += 20;
+                psychicChance += 20;
             }
             // A second roll can override either path into the psychic type; 30 or 50 percent, plus
             // 20 with branch 1.
-            if(UnityEngine.Random.Range(0, 100)<(int)d)
+            if(UnityEngine.Random.Range(0, 100)<psychicChance)
             {
                 evoName = "异能进化者";
                 talent = new int[7] { 8, 10,5, 12, 20, 20, 10};
