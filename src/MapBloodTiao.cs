@@ -43,7 +43,7 @@ public class MapBloodTiao : MonoBehaviour
         // so only one boss bar is on screen at a time.
         if (IsBoss)
         {
-            MapBloodTiao[] mbs = FindObjectsOfType<MapBloodTiao>() as MapBloodTiao[];
+            MapBloodTiao[] mbs = FindObjectsOfType<MapBloodTiao>();
             foreach(MapBloodTiao mb in mbs)
             {
                 if(mb.gameObject != gameObject && mb.gameObject.name == "BOSS血条" && mb.transform.GetChild(0).gameObject.activeSelf)
