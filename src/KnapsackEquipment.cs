@@ -22,8 +22,6 @@ public class KnapsackEquipment : MonoBehaviour
         // Both bags are fetched once and cached; later calls keep the first references.
         if (GameManager._instance.GetPlayer() != null)
         {
-            GameObject player = GameManager._instance.GetPlayer();
-
             if (playerBag == null)
             {
                 playerBag = GameManager._instance.GetPlayer().GetComponent<Player>().bag;
@@ -63,10 +61,10 @@ public class KnapsackEquipment : MonoBehaviour
                 {
                     // Armor shows its durability on the slider under its icon, with max Msp and
                     // value GetSP().
-                    GameObject headF = itemImage.transform.GetChild(0).gameObject;
-                    headF.SetActive(true);
-                    headF.GetComponent<Slider>().maxValue = it.Msp;
-                    headF.GetComponent<Slider>().value = it.GetSP();
+                    GameObject durabilityBar = itemImage.transform.GetChild(0).gameObject;
+                    durabilityBar.SetActive(true);
+                    durabilityBar.GetComponent<Slider>().maxValue = it.Msp;
+                    durabilityBar.GetComponent<Slider>().value = it.GetSP();
                 }
                 // The slot's name label is shown only while the slot is empty.
                 itemText.gameObject.SetActive(false);
@@ -103,35 +101,35 @@ public class KnapsackEquipment : MonoBehaviour
         // used here.
         playerBag.AddItem(playerEquip.items[index]);
         playerEquip.items[index] = null;
-        GameObject it;
+        GameObject wornSprite;
         // The first child of each slot node is the worn sprite; index 5 uses the 特效 node and any
         // other index falls back to the helmet.
         switch (index)
         {
             case 0:
-                it = player.transform.Find("整体/脑袋/头盔").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/脑袋/头盔").GetChild(0).gameObject;
                 break;
             case 1:
-                it = player.transform.Find("整体/脑袋/发饰").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/脑袋/发饰").GetChild(0).gameObject;
                 break;
             case 2:
-                it = player.transform.Find("整体/脑袋/表情").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/脑袋/表情").GetChild(0).gameObject;
                 break;
             case 3:
-                it = player.transform.Find("整体/身体/护甲").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/身体/护甲").GetChild(0).gameObject;
                 break;
             case 4:
-                it = player.transform.Find("整体/身体/背饰").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/身体/背饰").GetChild(0).gameObject;
                 break;
             case 5:
-                it = player.transform.Find("整体/身体/特效").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/身体/特效").GetChild(0).gameObject;
                 break;
             default:
-                it = player.transform.Find("整体/脑袋/头盔").GetChild(0).gameObject;
+                wornSprite = player.transform.Find("整体/脑袋/头盔").GetChild(0).gameObject;
                 break;
             
         }
-        Destroy(it);
+        Destroy(wornSprite);
 
         // Both the equipment slots and the bag view are redrawn after the change.
         RefreshEquipment();
