@@ -14,7 +14,7 @@ public class PlayerSPUI : MonoBehaviour
     public GameObject text;
     int sp;
     float oldSp;
-    bool ieM;
+    bool animating;
     private void Awake()
     {
         RefreshSPUI();
@@ -51,11 +51,11 @@ public class PlayerSPUI : MonoBehaviour
             }
         }
         sp = player.transform.GetComponent<Attribute>().SP;
-        // ieM lets only one animation run at a time; a change during a run is picked up after it
+        // animating lets only one animation run at a time; a change during a run is picked up after it
         // ends.
-        if (oldSp!=sp && !ieM)
+        if (oldSp!=sp && !animating)
         {
-            ieM = true;
+            animating = true;
             StartCoroutine(ChangeSP(oldSp, sp));
         }
     }
@@ -63,15 +63,15 @@ public class PlayerSPUI : MonoBehaviour
     IEnumerator ChangeSP(float osp,int sp)
     {
         yield return null;
-        float a = sp - osp;
+        float delta = sp - osp;
         // The change is spread over 100 frames; for example, going from 0 to 250 adds 2.5 per
         // frame.
-        float av = a / 100;
+        float step = delta / 100;
 
         int oldN = (int)oldSp / 100;
         for(int i=0;i<100;i++)
         {
-            oldSp += av;
+            oldSp += step;
 
             int n = (int)oldSp / 100;
             int m = (int)oldSp - n * 100;
@@ -83,8 +83,7 @@ public class PlayerSPUI : MonoBehaviour
                 oldN = n;
                 RefreshSPUI();
             }
-            float count = m / 100f;
-            Last().GetComponent<Image>().fillAmount = count;
+            Last().GetComponent<Image>().fillAmount = m / 100f;
             yield return null;
         }
 
@@ -96,7 +95,7 @@ public class PlayerSPUI : MonoBehaviour
         text.GetComponent<Text>().text = mm.ToString();
         RefreshSPUI();
         Last().GetComponent<Image>().fillAmount = mm / 100f;
-        ieM = false;
+        animating = false;
     }
 
     /// <summary>
