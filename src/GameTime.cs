@@ -35,10 +35,8 @@ public class GameTime : MonoBehaviour
     private void FixedUpdate()
     {
         timer += Time.fixedDeltaTime;
-        float f = Convert.ToSingle(System.Math.Round(timer, 2));
-        float min = ((1 / timeRatio) / timeSpeed);
-        float mi = Convert.ToSingle(System.Math.Round(min, 2));
-        if (timer >= min)
+        float secondsPerMinute = ((1 / timeRatio) / timeSpeed);
+        if (timer >= secondsPerMinute)
         {
             // Resetting to zero drops any overshoot past the threshold.
             timer = 0;
