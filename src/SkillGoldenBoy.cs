@@ -15,18 +15,18 @@ public class SkillGoldenBoy : SkillBase
     /// Holds the materials saved from the player's sprites, in the order GetPlayerAllSpriteGO
     /// returned them.
     /// </summary>
-    List<Material> pDM = new List<Material>();
+    List<Material> savedMaterials = new List<Material>();
 
     public override void ThreeOrder()
     {
         AudioManager._instance.PlaySE(audio[0]);
-        pDM.Clear();
+        savedMaterials.Clear();
         var player = GameManager._instance.GetPlayer();
         player.GetComponent<Move>().goldBoy = true;
         transform.localPosition = playerPosition;
         transform.localEulerAngles = Vector3.zero;
         skillStage = 1;
-        // Runs before the materials are saved, so what goes into pDM is the material left after
+        // Runs before the materials are saved, so what goes into savedMaterials is the material left after
         // BackMaterial.
         player.GetComponent<Attribute>().BackMaterial();
         foreach(GameObject go in GameManager._instance.GetPlayerAllSpriteGO(true, true))
@@ -44,7 +44,7 @@ public class SkillGoldenBoy : SkillBase
                 go.GetComponent<Weapon>().enabled = false;
             }
             // Saved in enumeration order; the restore step reads this list back by index.
-            pDM.Add(go.GetComponent<SpriteRenderer>().material);
+            savedMaterials.Add(go.GetComponent<SpriteRenderer>().material);
             go.GetComponent<SpriteRenderer>().material = goldRen;
         }
         player.GetComponent<Attribute>().invincible = true;
@@ -73,11 +73,11 @@ public class SkillGoldenBoy : SkillBase
             {
                 go.GetComponent<Weapon>().enabled = true;
             }
-            pDM.Add(go.GetComponent<SpriteRenderer>().material);
-            // The first entries of pDM are the saved originals, so index i restores the part's
+            savedMaterials.Add(go.GetComponent<SpriteRenderer>().material);
+            // The first entries of savedMaterials are the saved originals, so index i restores the part's
             // original material only while GetPlayerAllSpriteGO returns the parts in the same
             // order.
-            go.GetComponent<SpriteRenderer>().material = pDM[i];
+            go.GetComponent<SpriteRenderer>().material = savedMaterials[i];
             // Restores one body part per frame.
             yield return null;
         }
