@@ -25,8 +25,8 @@ public class KnapsackTag : MonoBehaviour
 
         // i must be a defined KnapsackItemTag value, because GetName returns null otherwise and
         // Parse then throws.
-        string itemName = Enum.GetName(typeof(KnapsackItemTag), (int)i);
-        nowTag =(KnapsackItemTag) Enum.Parse(typeof(KnapsackItemTag), itemName);
+        string tagName = Enum.GetName(typeof(KnapsackItemTag), i);
+        nowTag =(KnapsackItemTag) Enum.Parse(typeof(KnapsackItemTag), tagName);
 
         knapsack.RefreshItem();
     }
