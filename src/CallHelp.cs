@@ -36,10 +36,10 @@ public class CallHelp : MonoBehaviour
         EnemyAi e = collision.GetComponent<EnemyAi>();
         if (e != null)
         {
-            string name = transform.parent.Find("地图血条").GetComponent<MapBloodTiao>().name;
+            string enemyName = transform.parent.Find("地图血条").GetComponent<MapBloodTiao>().name;
             // Only enemies whose "地图血条" name matches this one's, and that have no target yet, are
             // pulled into the fight.
-            if (collision.transform.Find("地图血条") != null && collision.transform.Find("地图血条").GetComponent<MapBloodTiao>().name == name)
+            if (collision.transform.Find("地图血条") != null && collision.transform.Find("地图血条").GetComponent<MapBloodTiao>().name == enemyName)
             {
                 if (e.hTarget == null)
                 {
