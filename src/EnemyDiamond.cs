@@ -4,7 +4,7 @@ public class EnemyDiamond : EnemyBothSides//钻头人
 {
 
     public int defenseBonus=20;//防御增幅
-    private Attribute ab;
+    private Attribute attribute;
 
     /// <summary>
     /// While defending, hits do not set a hate target.
@@ -22,7 +22,7 @@ public class EnemyDiamond : EnemyBothSides//钻头人
     public override void Start()
     {
         base.Start();
-        ab = GetComponent<Attribute>();
+        attribute = GetComponent<Attribute>();
     }
 
     public override void InCDDef()
@@ -34,7 +34,7 @@ public class EnemyDiamond : EnemyBothSides//钻头人
         Anima.SetBool("IsDefense", true);
         // The defence bonus is added when the cooldown starts and removed in CDOKDef. These two
         // must stay paired, or DP drifts.
-        ab.DP += defenseBonus;
+        attribute.DP += defenseBonus;
     }
     public override void CDOKDef()
     {
@@ -42,7 +42,7 @@ public class EnemyDiamond : EnemyBothSides//钻头人
         nearPlayer = true;
         randomMove = true;
         Anima.SetBool("IsDefense",false);
-        ab.DP -= defenseBonus;
+        attribute.DP -= defenseBonus;
     }
 
 }
