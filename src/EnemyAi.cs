@@ -408,23 +408,23 @@ public class EnemyAi : MonoBehaviour
         float y = hTarget.transform.position.y;
         float x1 = g.transform.position.x;
         float y1 = g.transform.position.y;
-        float x2 = (x - x1);
-        float y2 = (y - y1);
+        float dx = (x - x1);
+        float dy = (y - y1);
         // The x difference is made absolute, so the angle only expresses height. Left or right
         // facing comes from the y rotation.
-        if (x2 < 0)
+        if (dx < 0)
         {
-            x2 = -x2;
+            dx = -dx;
         }
-        // 57.29578 converts radians to degrees. With y2 = -1 and x2 = 1 the angle is 45.
-        float aT = Mathf.Atan2(-y2, x2) * 57.29578f;
-        if (y2 == 0)
+        // 57.29578 converts radians to degrees. With dy = -1 and dx = 1 the angle is 45.
+        float angle = Mathf.Atan2(-dy, dx) * 57.29578f;
+        if (dy == 0)
         {
-            aT = 0;
+            angle = 0;
         }
-        if (y2 != 0 || x2 != 0)
+        if (dy != 0 || dx != 0)
         {
-            RotateAroundTo(aT, g.transform);
+            RotateAroundTo(angle, g.transform);
         }
 
         // The offset of the 中心点 child is applied in the opposite direction when the bullet is
