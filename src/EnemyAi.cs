@@ -416,8 +416,8 @@ public class EnemyAi : MonoBehaviour
         {
             dx = -dx;
         }
-        // 57.29578 converts radians to degrees. With dy = -1 and dx = 1 the angle is 45.
-        float angle = Mathf.Atan2(-dy, dx) * 57.29578f;
+        // Mathf.Rad2Deg converts radians to degrees. With dy = -1 and dx = 1 the angle is 45.
+        float angle = Mathf.Atan2(-dy, dx) * Mathf.Rad2Deg;
         if (dy == 0)
         {
             angle = 0;
