@@ -48,8 +48,8 @@ public class EnemyAi : MonoBehaviour
     public Animator Anima;//动画状态机
     [HideInInspector]
     public GameObject AttackSpot;//点火点
-    private float MoveTime;
-    private float mt;
+    private float drawTimer;
+    private float moveTimer;
     public float AttackTime;   //设置间断性攻击的时间
     private float h;
     private float v;
@@ -169,12 +169,12 @@ public class EnemyAi : MonoBehaviour
         }
 
         List<int> skillList=new List<int>();
-        Knapsack skskp=UISkillManeger._instance.uiSkillKnapsack;
-        for (int i = 0; i < skskp.items.Count; i++)
+        Knapsack skillBag=UISkillManeger._instance.uiSkillKnapsack;
+        for (int i = 0; i < skillBag.items.Count; i++)
         {
-            if (skskp.items[i]!=null)
+            if (skillBag.items[i]!=null)
             {
-                skillList.Add(skskp.items[i].id);
+                skillList.Add(skillBag.items[i].id);
             }
         }
 
@@ -241,10 +241,10 @@ public class EnemyAi : MonoBehaviour
         }
 
         Destroy(gameObject);
-        AddKiilNum();
+        AddKillNum();
     }
 
-    public void AddKiilNum()
+    public void AddKillNum()
     {
         PlayerPrefs.SetInt("kill", PlayerPrefs.GetInt("kill", 0) + 1);
     }
@@ -482,14 +482,14 @@ public class EnemyAi : MonoBehaviour
 
     private void NearPlayer()
     {
-        if (LatelyPlaer() != null && hTarget == null)
+        if (NearestPlayer() != null && hTarget == null)
         {
           // Hate only starts when the player is within view and the enemy is already facing that
           // player.
-          if (Orientation(LatelyPlaer()))//最近玩家进入范围，且已看见范围内（默认方向为右,右边看见4左右）
+          if (Orientation(NearestPlayer()))//最近玩家进入范围，且已看见范围内（默认方向为右,右边看见4左右）
             {
                 OpenSigh();
-                hTarget = LatelyPlaer();                       
+                hTarget = NearestPlayer();                       
             }
 
          if (hTarget!=null&& hTarget.GetComponent<Move>() != null && hTarget.GetComponent<Move>().dead)
@@ -648,7 +648,7 @@ public class EnemyAi : MonoBehaviour
     /// Returns the nearest object tagged Player within view of Target, or null when none is in
     /// range. Ties go to the first one found.
     /// </summary>
-    private GameObject LatelyPlaer()
+    private GameObject NearestPlayer()
     {
         GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
         List<GameObject> pl = new List<GameObject>();
@@ -671,16 +671,16 @@ public class EnemyAi : MonoBehaviour
             return null;
         }
 
-        float milg = pl_dis[0];
+        float nearestDis = pl_dis[0];
         foreach (float i in pl_dis)
         {
-            if (i < milg)
+            if (i < nearestDis)
             {
-                milg = i;
+                nearestDis = i;
             }
         }
 
-        int index = System.Array.IndexOf(pl_dis.ToArray(), milg);
+        int index = System.Array.IndexOf(pl_dis.ToArray(), nearestDis);
 
         return pl[index];
     }
@@ -691,7 +691,7 @@ public class EnemyAi : MonoBehaviour
     /// </summary>
     void RandomMovement()
     {
-        if (MoveTime >= mRate)
+        if (drawTimer >= mRate)
         {
             int rand = Random.Range(1, 9+sRate);
             switch (rand)
@@ -753,11 +753,11 @@ public class EnemyAi : MonoBehaviour
                 }
             }
 
-            MoveTime = 0f;
+            drawTimer = 0f;
         }
         else//计算时间
         {
-            MoveTime += Time.fixedDeltaTime;
+            drawTimer += Time.fixedDeltaTime;
         }
 
         if (h != 0f || v != 0f)//怪物移动时执行
@@ -770,10 +770,10 @@ public class EnemyAi : MonoBehaviour
 
             // Movement lasts moveTime seconds, after which the direction is cleared until the next
             // draw.
-            if (mt >= moveTime)
+            if (moveTimer >= moveTime)
             {
                 Anima.SetBool("IsRun", false);//随机
-                mt = 0f;
+                moveTimer = 0f;
                 h = 0f; v = 0f;
             }
             else
@@ -781,7 +781,7 @@ public class EnemyAi : MonoBehaviour
                 Anima.SetBool("IsRun", true);//随机
                 Vector2 dir = new Vector2(h, v);
                 rBody.AddForce(dir * Speed);
-                mt += Time.fixedDeltaTime;
+                moveTimer += Time.fixedDeltaTime;
             }
 
         }
