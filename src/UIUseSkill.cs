@@ -144,10 +144,10 @@ public class UIUseSkill : MonoBehaviour
             button.GetChild(0).GetComponent<Button>().interactable = false;
             GameObject player = GameManager._instance.GetPlayer();
             player.GetComponent<Attribute>().DisplayText(Color.white, "使用了小金人", false);
-            GameObject o = Instantiate(skill.gameObject, player.transform.position, Quaternion.identity);
+            GameObject skillObject = Instantiate(skill.gameObject, player.transform.position, Quaternion.identity);
 
-            o.GetComponent<SkillBase>().uiIndex = index;
-            o.transform.SetParent(player.transform);
+            skillObject.GetComponent<SkillBase>().uiIndex = index;
+            skillObject.transform.SetParent(player.transform);
 
         }
     }
@@ -189,26 +189,26 @@ public class UIUseSkill : MonoBehaviour
         {
             timer += Time.deltaTime;
         }
-        Vector2 m;
+        Vector2 pointer;
         if (Input.touchCount > 0)
         {
             // The touch nearest this object is used, so other fingers do not steer the aim.
-            m = Input.GetTouch(GetNearTouchIndex()).position;
+            pointer = Input.GetTouch(GetNearTouchIndex()).position;
         }
         else
         {
-            m = Input.mousePosition;
+            pointer = Input.mousePosition;
         }
-        transform.GetChild(skillIndex).GetChild(0).position = m;
-        float dis = transform.GetChild(skillIndex).GetComponent<RectTransform>().sizeDelta.x / 2;
+        transform.GetChild(skillIndex).GetChild(0).position = pointer;
+        float radius = transform.GetChild(skillIndex).GetComponent<RectTransform>().sizeDelta.x / 2;
         Vector2 p = transform.GetChild(skillIndex).GetChild(0).GetComponent<RectTransform>().anchoredPosition;
-        if (Vector2.Distance(Vector2.zero, p) > dis)
+        if (Vector2.Distance(Vector2.zero, p) > radius)
         {
-            transform.GetChild(skillIndex).GetChild(0).GetComponent<RectTransform>().anchoredPosition = p.normalized * dis;
+            transform.GetChild(skillIndex).GetChild(0).GetComponent<RectTransform>().anchoredPosition = p.normalized * radius;
         }
         p = transform.GetChild(skillIndex).GetChild(0).GetComponent<RectTransform>().anchoredPosition;
-        horizontal = p.x / dis;
-        vertical = p.y / dis;
+        horizontal = p.x / radius;
+        vertical = p.y / radius;
         // Rounding to two places and then clamping keeps the axes in -1..1.
         horizontal = (float)Math.Round(horizontal, 2);
         vertical = (float)Math.Round(vertical, 2);
@@ -227,8 +227,8 @@ public class UIUseSkill : MonoBehaviour
                     // rightward drags, 0 for leftward.
                     if (player.GetComponent<Move>().deriction == true)//修复当人物翻转后，瞄准匪夷所思的问题
                     {
-                        int i = x > 0 ? 180 : 0;
-                        player.transform.localEulerAngles = new Vector3(0, i, 0);
+                        int yAngle = x > 0 ? 180 : 0;
+                        player.transform.localEulerAngles = new Vector3(0, yAngle, 0);
                     }
                 }
                 // x is mirrored to be non-negative, so the angle stays within -90..90 and facing
@@ -423,18 +423,18 @@ public class UIUseSkill : MonoBehaviour
         {
             return -1;
         }
-        int nearsetIndex = 0;
+        int nearestIndex = 0;
         float nearestDistance = Vector2.Distance(transform.position, Input.GetTouch(0).position);
         for (int i = 1; i < Input.touchCount; i++)
         {
-            float nearsetNumber = Vector2.Distance(transform.position, Input.GetTouch(i).position);
-            if (nearsetNumber < nearestDistance)
+            float distance = Vector2.Distance(transform.position, Input.GetTouch(i).position);
+            if (distance < nearestDistance)
             {
-                nearestDistance = nearsetNumber;
-                nearsetIndex = i;
+                nearestDistance = distance;
+                nearestIndex = i;
             }
         }
-        return nearsetIndex;
+        return nearestIndex;
     }
 
     #endregion
