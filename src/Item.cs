@@ -164,8 +164,7 @@ public class Item : ScriptableObject
     /// 根据物质的品质返回对应的颜色
     /// </summary>
     public Color QualityColor() {
-        ItemQuality q = quality;
-        switch (q) {
+        switch (quality) {
             case ItemQuality.垃圾:
                 return Color.gray;
             case ItemQuality.普通:
