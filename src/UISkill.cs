@@ -204,28 +204,28 @@ public class UISkill : MonoBehaviour
     {
         // UIIndex.index is 1-based, hence index - 1 below.
         int index = transform.Find("BG/异能框选择").GetComponent<UIIndex>().index;//选择的异能
-        Item abulity = transform.Find("BG/异能选择").GetChild(index - 1).GetComponent<ItemReceive>().item;
-        if (abulity == null)
+        Item ability = transform.Find("BG/异能选择").GetChild(index - 1).GetComponent<ItemReceive>().item;
+        if (ability == null)
         {
             UIManager._instance.Tips("没有选择异能");
             return;
         }
-        print("选择的异能是" + abulity.itemName);
+        print("选择的异能是" + ability.itemName);
         // Each filled material slot adds its sexp and is then emptied, so each crystal is consumed
         // once. Update sees the emptied slots next frame and redraws them.
         for (int i = 0; i < 5; i++)
         {
-            Item exp = transform.Find("BG/材料选择").GetChild(i).GetComponent<ItemReceive>().item;
-            if (exp != null)
+            Item crystal = transform.Find("BG/材料选择").GetChild(i).GetComponent<ItemReceive>().item;
+            if (crystal != null)
             {
-                abulity.AddSkillEXP(exp.sexp);
+                ability.AddSkillEXP(crystal.sexp);
                 transform.Find("BG/材料选择").GetChild(i).GetComponent<ItemReceive>().item = null;
             }
         }
 
         // RefreshPanel below must target the ability row.
         rskill = true;
-        skills[index - 1] = abulity;
+        skills[index - 1] = ability;
         useSkill.GetComponent<UIUseSkill>().ChangeSkill(index - 1, skills[index - 1]);
         RefreshPanel(index - 1);
         useSkill.GetComponent<UIUseSkill>().RefreshSkillCanUse();
