@@ -21,8 +21,8 @@ public class UIVirtualRocker : MonoBehaviour
         float fatherSize = transform.parent.GetComponent<RectTransform>().sizeDelta.x;
 
         transform.GetComponent<RectTransform>().sizeDelta = new Vector2(fatherSize * 0.25f, fatherSize * 0.25f);
-        float BGSize = transform.GetComponent<RectTransform>().sizeDelta.x;
-        maxRadius = fatherSize / 2 - BGSize / 4;
+        float knobSize = transform.GetComponent<RectTransform>().sizeDelta.x;
+        maxRadius = fatherSize / 2 - knobSize / 4;
     }
 
     void OnDisable()
@@ -77,20 +77,20 @@ public class UIVirtualRocker : MonoBehaviour
         if (followMouse)
         {
             //跟踪触摸
-            Vector2 p_SledPosition;
+            Vector2 pointerPosition;
 
 
             if (Input.touchCount>0)
             {
-                p_SledPosition = Input.GetTouch(GetNearTouchIndex()).position;
+                pointerPosition = Input.GetTouch(GetNearTouchIndex()).position;
 
             }
             else
             {
-                p_SledPosition = (Vector2)(Input.mousePosition);
+                pointerPosition = (Vector2)(Input.mousePosition);
                 
             }
-            transform.position = p_SledPosition;
+            transform.position = pointerPosition;
 
             Vector2 p_AnchoredPosition = GetComponent<RectTransform>().anchoredPosition;
             // Clamps the knob to maxRadius so force never goes past 1.
@@ -114,14 +114,14 @@ public class UIVirtualRocker : MonoBehaviour
 
 
 
-        float h1 = Input.GetAxis("Horizontal");
-        float h2 = Input.GetAxis("Vertical");
+        float axisH = Input.GetAxis("Horizontal");
+        float axisV = Input.GetAxis("Vertical");
 
         // Keyboard axes override the touch values whenever either is nonzero.
-        if (h1!=0||h2!=0)
+        if (axisH!=0||axisV!=0)
         {
-            horizontal = h1;
-            vertical = h2;
+            horizontal = axisH;
+            vertical = axisV;
         }
 
         // Values up to 0.2 count as zero, a dead zone for small movements.
@@ -145,21 +145,21 @@ public class UIVirtualRocker : MonoBehaviour
     {
         OnMouseDown();
 
-        Vector2 posT;
+        Vector2 pointerPosition;
 
 
         if (Input.touchCount > 0)
         {
 
-            posT = Input.GetTouch(GetNearTouchIndex()).position;
+            pointerPosition = Input.GetTouch(GetNearTouchIndex()).position;
 
         }
         else
         {
-            posT = (Vector2)(Input.mousePosition);
+            pointerPosition = (Vector2)(Input.mousePosition);
 
         }
-        transform.parent.position = posT;
+        transform.parent.position = pointerPosition;
     }
 
     /// <summary>
