@@ -126,11 +126,11 @@ public class BOSSQueenBee : EnemyBothSides
         int count = transform.Find("召唤的蜜蜂").childCount;
         for (int i = 0; i < count; i++)
         {
-            EnemyAi ec = transform.Find("召唤的蜜蜂").GetChild(i).GetComponent<EnemyAi>();
-            ec.randomMove = false;
-            ec.nearPlayer = true;
-            ec.hTarget = GetComponent<EnemyAi>().hTarget;
-            ec.OpenSigh();
+            EnemyAi bee = transform.Find("召唤的蜜蜂").GetChild(i).GetComponent<EnemyAi>();
+            bee.randomMove = false;
+            bee.nearPlayer = true;
+            bee.hTarget = GetComponent<EnemyAi>().hTarget;
+            bee.OpenSigh();
         }
         for (int i = 0; i < count; i++)
         {
