@@ -30,7 +30,7 @@ public class UIFeatureSelect : MonoBehaviour
             transform.Find("选择").GetChild(i).GetChild(0).gameObject.SetActive(false);
         }
         //用序列不要重复
-        List<int> thisInt = new List<int>();
+        List<int> picked = new List<int>();
         int number = 0;
         for (int i = 0; i < 3; i++)
         {
@@ -39,12 +39,12 @@ public class UIFeatureSelect : MonoBehaviour
             while (true)
             {
                 number = Random.Range(0, features.Length);
-                if (!thisInt.Contains(number))
+                if (!picked.Contains(number))
                 {
                     break;
                 }
             }
-            thisInt.Add(number);
+            picked.Add(number);
             // Each card gets a fresh copy, so items given to the player are not the shared feature
             // assets.
             transform.Find("选择").GetChild(i).GetComponent<ItemReceive>().item = ScriptableObject.CreateInstance<Item>();
@@ -79,37 +79,37 @@ public class UIFeatureSelect : MonoBehaviour
     /// </summary>
     public void OK()
     {
-        GameObject p = GameManager._instance.GetPlayer();
+        GameObject player = GameManager._instance.GetPlayer();
         Item item = transform.Find("选择").GetChild(index).GetComponent<ItemReceive>().item;
-        p.GetComponent<Player>().features.AddItem(item, 1);
+        player.GetComponent<Player>().features.AddItem(item, 1);
         switch (item.id)
         {
             case 130://复活术
-                p.GetComponent<Move>().canResurrectionTimes++;
+                player.GetComponent<Move>().canResurrectionTimes++;
                 break;
             case 131://幸运草
-                p.GetComponent<Move>().lucky += 100;
+                player.GetComponent<Move>().lucky += 100;
                 break;
             case 132://移民手册
-                p.GetComponent<Move>().weightBearing += 250;
-                p.GetComponent<Move>().weightBearingInherent += 250;
+                player.GetComponent<Move>().weightBearing += 250;
+                player.GetComponent<Move>().weightBearingInherent += 250;
                 break;
             case 133://自动门卡
-                p.GetComponent<Attribute>().CP += 25;
+                player.GetComponent<Attribute>().CP += 25;
                 break;
             case 134://治愈水
-                p.GetComponent<Attribute>().MP += 20;
+                player.GetComponent<Attribute>().MP += 20;
                 // The value is capped at 70 after the bonus is added.
-                if (p.GetComponent<Attribute>().MP > 70)
+                if (player.GetComponent<Attribute>().MP > 70)
                 {
-                    p.GetComponent<Attribute>().MP = 70;
+                    player.GetComponent<Attribute>().MP = 70;
                 }
                 break;
             case 135://吸血
-                p.GetComponent<Move>().lifeSteal += 5;
+                player.GetComponent<Move>().lifeSteal += 5;
                 break;
             case 136://胶囊眼部
-                p.GetComponent<Move>().expAddition += 25;
+                player.GetComponent<Move>().expAddition += 25;
                 break;
         }
         // Each confirmation uses one pending selection; the panel redraws with new cards until
