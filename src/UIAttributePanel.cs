@@ -6,12 +6,12 @@ using UnityEngine.UI;
 /// </summary>
 public class UIAttributePanel : MonoBehaviour
 {
-    Transform a;
+    Transform attributeList;
     Attribute pA;
     private void OnEnable()
     {
         // Found again each time the panel opens, then refreshed so the values are current.
-        a = transform.Find("Panel/属性");
+        attributeList = transform.Find("Panel/属性");
         RefreshPanel();
     }
 
@@ -36,72 +36,72 @@ public class UIAttributePanel : MonoBehaviour
         transform.Find("等级").GetComponent<Text>().text =
             "Lv." + level;
 
-        Transform shuxing = a.Find("生命值");
+        Transform shuxing = attributeList.Find("生命值");
         //生命值
         shuxing.GetComponent<Text>().text =
             "生命值：" + pA.MHP;
 
-        shuxing = a.Find("异能值");
+        shuxing = attributeList.Find("异能值");
         //异能值
         shuxing.GetComponent<Text>().text =
             "异能值：" + pA.MAP;
 
-        shuxing = a.Find("精神力");
+        shuxing = attributeList.Find("精神力");
         //精神力
         shuxing.GetComponent<Text>().text =
             "精神力：" + pA.MPV;
 
-        shuxing = a.Find("腕力");
+        shuxing = attributeList.Find("腕力");
         //攻击力
         shuxing.GetComponent<Text>().text =
             "腕     力：" + pA.WS;
 
-        shuxing = a.Find("硬度");
+        shuxing = attributeList.Find("硬度");
         //防御力
         shuxing.GetComponent<Text>().text =
             "硬     度：" + pA.DP;
 
-        shuxing = a.Find("智力");
+        shuxing = attributeList.Find("智力");
         //智力
         shuxing.GetComponent<Text>().text =
             "智     力：" + pA.IQ;
 
-        shuxing = a.Find("暴击率");
+        shuxing = attributeList.Find("暴击率");
         //暴击率
         shuxing.GetComponent<Text>().text =
             "暴击率：" + pA.CP + "%";
 
-        shuxing = a.Find("闪避率");
+        shuxing = attributeList.Find("闪避率");
         //闪避率
         shuxing.GetComponent<Text>().text =
             "闪避率：" + pA.MP + "%";
 
-        float ss = GameManager._instance.GetPlayer().GetComponent<Move>().Speed;
-        shuxing = a.Find("移动速度");
+        float speed = GameManager._instance.GetPlayer().GetComponent<Move>().Speed;
+        shuxing = attributeList.Find("移动速度");
         //移动速度
         shuxing.GetComponent<Text>().text =
-            "移动速度：" + ss;
+            "移动速度：" + speed;
 
         #endregion
 
         #region 角色附加属性
-        shuxing = a.Find("复活次数");
+        shuxing = attributeList.Find("复活次数");
         //复活次数
         shuxing.GetComponent<Text>().text =
             "复活剩余：" + player.GetComponent<Move>().canResurrectionTimes;
-        shuxing = a.Find("生命偷取");
+        shuxing = attributeList.Find("生命偷取");
         //生命偷取
         shuxing.GetComponent<Text>().text =
             "生命偷取：" + player.GetComponent<Move>().lifeSteal + "%";
-        shuxing = a.Find("负重上限");
+        shuxing = attributeList.Find("负重上限");
         //负重上限
         shuxing.GetComponent<Text>().text =
             "负重上限：" + player.GetComponent<Move>().weightBearing;
-        shuxing = a.Find("进化加成");
+        shuxing = attributeList.Find("进化加成");
         //进化加成
         shuxing.GetComponent<Text>().text =
             "进化加成：" + player.GetComponent<Move>().expAddition + "%";
-        shuxing = a.Find("幸运");
+        shuxing = attributeList.Find("幸运");
         //幸运
         shuxing.GetComponent<Text>().text =
             "幸     运：" + player.GetComponent<Move>().lucky;
