@@ -7,7 +7,7 @@ public class KnapsackNumPanel : MonoBehaviour
     //是物品信息面板。
     public GameObject itemPanel;
     //滑块值。
-    GameObject num;
+    GameObject numText;
     //滑块。
     GameObject slider;
     //滑块提示信息。
@@ -25,7 +25,7 @@ public class KnapsackNumPanel : MonoBehaviour
 
     private void OnEnable()
     {
-        num = transform.Find("数量").gameObject;
+        numText = transform.Find("数量").gameObject;
         slider = transform.Find("Slider").gameObject;
         textG = transform.Find("提示").gameObject;
     }
@@ -74,7 +74,7 @@ public class KnapsackNumPanel : MonoBehaviour
         int sliderNum = (int)slider.GetComponent<Slider>().value;
         int maxNum = (int)slider.GetComponent<Slider>().maxValue;
         //设置数量文本  
-        num.GetComponent<Text>().text = sliderNum.ToString() + "/" + maxNum.ToString();
+        numText.GetComponent<Text>().text = sliderNum.ToString() + "/" + maxNum.ToString();
     }
 
     public void ClearText()
