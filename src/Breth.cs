@@ -59,29 +59,29 @@ public class Breth : MonoBehaviour
 
         bool goUp = true;
 
-        float speed = 0;
+        float factor = 0;
 
         while (true)
         {
             // The Lerp factor grows every frame, so each swing speeds up, and it resets at each
             // 0.05-unit turn.
-            speed += Time.deltaTime / 100;
+            factor += Time.deltaTime / 100;
             if (goUp)
             {
-                 transform.position = Vector3.Lerp(transform.position, up, speed);
+                 transform.position = Vector3.Lerp(transform.position, up, factor);
                 if (up.y - transform.position.y <= 0.05f)
                 {
                     goUp = false;
-                    speed = 0;
+                    factor = 0;
                 }
             }
             else
             {
-                transform.position = Vector3.Lerp(transform.position, down, speed);
+                transform.position = Vector3.Lerp(transform.position, down, factor);
                 if (transform.position.y - down.y <= 0.05f)
                 {
                     goUp = true;
-                    speed = 0;
+                    factor = 0;
                 }
             }
             
