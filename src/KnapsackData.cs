@@ -40,8 +40,7 @@ public class KnapsackData
         {
             // Adding first keeps index i valid for the assignment below.
             bag.items.Add(null);
-            Item item = ItemData.SetItem(kd.items[i]);
-            bag.items[i]= item;
+            bag.items[i]= ItemData.SetItem(kd.items[i]);
         }
 
         bag.fixedKnapsack = kd.fixedKnapsack;
