@@ -72,8 +72,8 @@ public class UseItem : MonoBehaviour
         if (item.rHp != 0)//增加最大Hp百分比
         {
             // A percentage of max HP, truncated: MHP 250 and rHp 20 give 50.
-            int targetHpMax = (int)(att.MHP / 100f * item.rHp);
-            att.StartCoroutine(att.ChangeHP(targetHpMax, true));
+            int hpGain = (int)(att.MHP / 100f * item.rHp);
+            att.StartCoroutine(att.ChangeHP(hpGain, true));
         }
 
         if (item.exp != 0)//增加经验
