@@ -314,11 +314,11 @@ public class Weapon : MonoBehaviour
                 break;
             case 1://第二阶段一次进行攻击
 
-                bool PCShift = GetPlayer().GetComponent<Move>().AKey();
+                bool aKeyHeld = GetPlayer().GetComponent<Move>().AKey();
 
                 // Charging happens only while Move.AKey() holds and the swing has not begun.
                 // enterAttack makes presses during the swing ignored.
-                if (storingForceTime > 0 && PCShift && !enterAttack)//蓄力时间大于零并且是蓄力类型
+                if (storingForceTime > 0 && aKeyHeld && !enterAttack)//蓄力时间大于零并且是蓄力类型
                 {
                     startStoringForce = true;
                     if (GetPlayer().transform.Find("蓄力条") != null)
@@ -329,7 +329,7 @@ public class Weapon : MonoBehaviour
                     // Waits here until the charge completes, then until the key is released.
                     // Releasing early falls through to an uncharged swing.
                     if (!storingForceOver) return;
-                    if (PCShift) return;
+                    if (aKeyHeld) return;
                 }
 
                 startStoringForce = false;
