@@ -63,19 +63,19 @@ public class KnapsackEquipPanel : MonoBehaviour
         GameObject quality = equipInfo[2];
 
         //获取属性信息的面板
-        Transform eqInfo = equipInfo[3].transform.Find("护甲");
-        Transform eqInfo1 = equipInfo[3].transform.Find("恢复生命值");
-        Transform eqInfo2 = equipInfo[3].transform.Find("增加进化度");
-        Transform eqInfo3 = equipInfo[3].transform.Find("伤害");
-        Transform eqInfo13 = equipInfo[3].transform.Find("真实伤害");
-        Transform eqInfo4 = equipInfo[3].transform.Find("硬度");
-        Transform eqInfo5 = equipInfo[3].transform.Find("速度");
-        Transform eqInfo6 = equipInfo[3].transform.Find("幸运");
-        Transform eqInfo7 = equipInfo[3].transform.Find("异能升阶值");
-        Transform eqInfo8 = equipInfo[3].transform.Find("智力要求");
-        Transform eqInfo9 = equipInfo[3].transform.Find("恢复生命比率");
-        Transform eqInfo10 = equipInfo[3].transform.Find("总重量");
-        Transform eqInfo11 = equipInfo[3].transform.Find("智力加成");
+        Transform armourRow = equipInfo[3].transform.Find("护甲");
+        Transform hpRow = equipInfo[3].transform.Find("恢复生命值");
+        Transform expRow = equipInfo[3].transform.Find("增加进化度");
+        Transform damageRow = equipInfo[3].transform.Find("伤害");
+        Transform trueDamageRow = equipInfo[3].transform.Find("真实伤害");
+        Transform hardnessRow = equipInfo[3].transform.Find("硬度");
+        Transform speedRow = equipInfo[3].transform.Find("速度");
+        Transform luckRow = equipInfo[3].transform.Find("幸运");
+        Transform sexpRow = equipInfo[3].transform.Find("异能升阶值");
+        Transform iqNeedRow = equipInfo[3].transform.Find("智力要求");
+        Transform healRateRow = equipInfo[3].transform.Find("恢复生命比率");
+        Transform weightRow = equipInfo[3].transform.Find("总重量");
+        Transform iqRow = equipInfo[3].transform.Find("智力加成");
 
         if (item != null)
         {
@@ -88,137 +88,137 @@ public class KnapsackEquipPanel : MonoBehaviour
 
             if (item.itemTape == ItemTape.护甲)
             {
-                eqInfo.gameObject.SetActive(true);
-                eqInfo.GetComponent<Text>().text = "护甲：" + item.GetSP().ToString() + "/" + item.Msp;
+                armourRow.gameObject.SetActive(true);
+                armourRow.GetComponent<Text>().text = "护甲：" + item.GetSP().ToString() + "/" + item.Msp;
             }
             else
             {
-                eqInfo.gameObject.SetActive(false);
+                armourRow.gameObject.SetActive(false);
             }
 
             if (item.hp != 0)
             {
-                eqInfo1.gameObject.SetActive(true);
-                eqInfo1.GetComponent<Text>().text = "恢复生命值：<color=green>" + item.hp.ToString() + "</color>";
+                hpRow.gameObject.SetActive(true);
+                hpRow.GetComponent<Text>().text = "恢复生命值：<color=green>" + item.hp.ToString() + "</color>";
 
             }
             else
             {
-                eqInfo1.gameObject.SetActive(false);
+                hpRow.gameObject.SetActive(false);
             }
 
             if (item.rHp != 0)
             {
-                eqInfo9.gameObject.SetActive(true);
-                eqInfo9.GetComponent<Text>().text = "恢复生命：<color=green>" + item.rHp.ToString() + "%</color>";
+                healRateRow.gameObject.SetActive(true);
+                healRateRow.GetComponent<Text>().text = "恢复生命：<color=green>" + item.rHp.ToString() + "%</color>";
                 // 100 percent is shown as a full heal instead of a number.
                 if (item.rHp == 100)
                 {
-                    eqInfo9.GetComponent<Text>().text = "恢复生命：<color=green>全满恢复</color>";
+                    healRateRow.GetComponent<Text>().text = "恢复生命：<color=green>全满恢复</color>";
                 }
             }
             else
             {
-                eqInfo9.gameObject.SetActive(false);
+                healRateRow.gameObject.SetActive(false);
             }
 
             if (item.exp != 0)
             {
-                eqInfo2.gameObject.SetActive(true);
-                eqInfo2.GetComponent<Text>().text = "进化度+：<color=yellow>" + item.exp.ToString() + "</color>";
+                expRow.gameObject.SetActive(true);
+                expRow.GetComponent<Text>().text = "进化度+：<color=yellow>" + item.exp.ToString() + "</color>";
             }
             else
             {
-                eqInfo2.gameObject.SetActive(false);
+                expRow.gameObject.SetActive(false);
             }
 
             if (item.ws != 0)
             {
-                eqInfo3.gameObject.SetActive(true);
-                eqInfo3.GetComponent<Text>().text = "伤害：<color=yellow>" + item.ws.ToString() + "</color>";
+                damageRow.gameObject.SetActive(true);
+                damageRow.GetComponent<Text>().text = "伤害：<color=yellow>" + item.ws.ToString() + "</color>";
             }
             else
             {
-                eqInfo3.gameObject.SetActive(false);
+                damageRow.gameObject.SetActive(false);
             }
 
             if (item.rws != 0)
             {
-                eqInfo13.gameObject.SetActive(true);
-                eqInfo13.GetComponent<Text>().text = "真实伤害：<color=yellow>" + item.rws.ToString() + "</color>";
+                trueDamageRow.gameObject.SetActive(true);
+                trueDamageRow.GetComponent<Text>().text = "真实伤害：<color=yellow>" + item.rws.ToString() + "</color>";
             }
             else
             {
-                eqInfo13.gameObject.SetActive(false);
+                trueDamageRow.gameObject.SetActive(false);
             }
             if (item.dp != 0)
             {
-                eqInfo4.gameObject.SetActive(true);
-                eqInfo4.GetComponent<Text>().text = "硬度+：<color=yellow>" + item.dp.ToString() + "</color>";
+                hardnessRow.gameObject.SetActive(true);
+                hardnessRow.GetComponent<Text>().text = "硬度+：<color=yellow>" + item.dp.ToString() + "</color>";
             }
             else
             {
-                eqInfo4.gameObject.SetActive(false);
+                hardnessRow.gameObject.SetActive(false);
             }
 
             if (item.speed != 0)
             {
-                eqInfo5.gameObject.SetActive(true);
+                speedRow.gameObject.SetActive(true);
                 // The sign goes in the label and the value is shown unsigned, so -3 reads as minus
                 // 3.
                 string str = item.speed > 0 ? "速度+：" : "速度-：";
-                eqInfo5.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.speed).ToString() + "</color>";
+                speedRow.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.speed).ToString() + "</color>";
             }
             else
             {
-                eqInfo5.gameObject.SetActive(false);
+                speedRow.gameObject.SetActive(false);
             }
 
             if (item.lucky != 0)
             {
-                eqInfo6.gameObject.SetActive(true);
+                luckRow.gameObject.SetActive(true);
                 string str = item.lucky > 0 ? "幸运值+：" : "幸运值-：";
-                eqInfo6.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.lucky).ToString() + "</color>";
+                luckRow.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.lucky).ToString() + "</color>";
             }
             else
             {
-                eqInfo6.gameObject.SetActive(false);
+                luckRow.gameObject.SetActive(false);
             }
 
             if (item.sexp != 0)
             {
-                eqInfo7.gameObject.SetActive(true);
+                sexpRow.gameObject.SetActive(true);
                 string str = item.sexp > 0 ? "异能升阶值+：" : "异能升阶值-：";
-                eqInfo7.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.sexp).ToString() + "</color>";
+                sexpRow.GetComponent<Text>().text = str + "<color=yellow>" + Mathf.Abs(item.sexp).ToString() + "</color>";
             }
             else
             {
-                eqInfo7.gameObject.SetActive(false);
+                sexpRow.gameObject.SetActive(false);
             }
 
             if (item.equipNeedIQ != 0)
             {
-                eqInfo8.gameObject.SetActive(true);
-                eqInfo8.GetComponent<Text>().text = "智力要求：<color=yellow>" + item.equipNeedIQ.ToString() + "</color>";
+                iqNeedRow.gameObject.SetActive(true);
+                iqNeedRow.GetComponent<Text>().text = "智力要求：<color=yellow>" + item.equipNeedIQ.ToString() + "</color>";
             }
             else
             {
-                eqInfo8.gameObject.SetActive(false);
+                iqNeedRow.gameObject.SetActive(false);
             }
 
             if (item.iq != 0)
             {
-                eqInfo11.gameObject.SetActive(true);
-                eqInfo11.GetComponent<Text>().text = "智力+：<color=yellow>" + item.iq + "</color>";
+                iqRow.gameObject.SetActive(true);
+                iqRow.GetComponent<Text>().text = "智力+：<color=yellow>" + item.iq + "</color>";
             }
             else
             {
-                eqInfo11.gameObject.SetActive(false);
+                iqRow.gameObject.SetActive(false);
             }
 
             if (item.weight != 0)
             {
-                eqInfo10.gameObject.SetActive(true);
+                weightRow.gameObject.SetActive(true);
                 // Total weight is the unit weight times the stack: 0.3 over 3 held gives 0.9 after
                 // rounding to one decimal.
                 float weight = 0;
@@ -227,11 +227,11 @@ public class KnapsackEquipPanel : MonoBehaviour
                     weight += item.weight;
                 }
                 weight = (float)System.Math.Round((double)weight, 1);
-                eqInfo10.GetComponent<Text>().text = "总重量：<color=yellow>" + weight.ToString() + "</color>";
+                weightRow.GetComponent<Text>().text = "总重量：<color=yellow>" + weight.ToString() + "</color>";
             }
             else
             {
-                eqInfo10.gameObject.SetActive(false);
+                weightRow.gameObject.SetActive(false);
             }
 
         }
