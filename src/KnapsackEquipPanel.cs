@@ -226,7 +226,7 @@ public class KnapsackEquipPanel : MonoBehaviour
                 {
                     weight += item.weight;
                 }
-                weight = (float)System.Math.Round((double)weight, 1);
+                weight = (float)System.Math.Round(weight, 1);
                 weightRow.GetComponent<Text>().text = "总重量：<color=yellow>" + weight.ToString() + "</color>";
             }
             else
