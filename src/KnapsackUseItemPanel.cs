@@ -28,7 +28,7 @@ public class KnapsackUseItemPanel : KnapsackEquipPanel {
 
 		// The item's prefab is instantiated to apply the effect; it receives the count and the
 		// item and runs the uses.
-		GameObject g = Instantiate(item.gameObject) as GameObject;
+		GameObject g = Instantiate(item.gameObject);
 		g.GetComponent<UseItem>().num=num;
 		g.GetComponent<UseItem>().item = item;
 		g.GetComponent<UseItem>().StartCoroutine(g.GetComponent<UseItem>().UseAllNum());
