@@ -15,9 +15,9 @@ public class RandomBamboo : RandomWorld {
 	private int nowFission;
 	public Vector2[] fissionStrat = new Vector2[5];
 
-	List<Vector2> fAC = new List<Vector2>();		//分裂起点
-	List<int[]> fAD = new List<int[]>();			//分裂方向
-	List<Vector2> fAS = new List<Vector2>();		//分裂的地图大小
+	List<Vector2> fissionStarts = new List<Vector2>();		//分裂起点
+	List<int[]> fissionDirections = new List<int[]>();			//分裂方向
+	List<Vector2> fissionSizes = new List<Vector2>();		//分裂的地图大小
 	/// <summary>
 	/// Room branching depth tracked by nowFission.
 	/// </summary>
@@ -133,34 +133,34 @@ public class RandomBamboo : RandomWorld {
 				hr = Random.Range (3, 9);
 				// The next room is placed past the corridor end and centred on it using its own
 				// half size.
-				fAC.Add (new Vector2 (fx - (3 + wr), fy+10));
+				fissionStarts.Add (new Vector2 (fx - (3 + wr), fy+10));
 				int[] temp = { 1, 0, 1, 1 };
-				fAD.Add (temp);
-				fAS.Add (new Vector2 (wr, hr));
+				fissionDirections.Add (temp);
+				fissionSizes.Add (new Vector2 (wr, hr));
 			}
 			if (d [1] == 1) {
 				wr = Random.Range (3, 9);
 				hr = Random.Range (3, 9);
-				fAC.Add (new Vector2 (bx - (3 + wr), by-10-(hr*2+2)));
+				fissionStarts.Add (new Vector2 (bx - (3 + wr), by-10-(hr*2+2)));
 				int[] temp = { 0, 1, 1, 1 };
-				fAD.Add (temp);
-				fAS.Add (new Vector2 (wr, hr));
+				fissionDirections.Add (temp);
+				fissionSizes.Add (new Vector2 (wr, hr));
 			}
 			if (d [2] == 1) {
 				wr = Random.Range (3, 9);
 				hr = Random.Range (3, 9);
-			fAC.Add (new Vector2 (lx-10-(wr*2+2), ly - (3 + hr)));
+			fissionStarts.Add (new Vector2 (lx-10-(wr*2+2), ly - (3 + hr)));
 				int[] temp = { 1, 1, 1, 0 };
-				fAD.Add (temp);
-				fAS.Add (new Vector2 (wr, hr));
+				fissionDirections.Add (temp);
+				fissionSizes.Add (new Vector2 (wr, hr));
 			}
 			if (d [3] == 1) {
 				wr = Random.Range (3, 9);
 				hr = Random.Range (3, 9);
-			fAC.Add (new Vector2 (rx+10, ry - (3 + hr)));
+			fissionStarts.Add (new Vector2 (rx+10, ry - (3 + hr)));
 				int[] temp = { 1, 1, 0, 1 };
-				fAD.Add (temp);
-				fAS.Add (new Vector2 (wr, hr));
+				fissionDirections.Add (temp);
+				fissionSizes.Add (new Vector2 (wr, hr));
 			}
 
 	}
