@@ -249,8 +249,8 @@ public class RandomBamboo : RandomWorld {
 	}
 	//创造水平入口
 	public void CreatHorizantalEntry(){
-		GameObject leftEntry = new GameObject ("HEntry");
-		leftEntry.transform.SetParent (this.transform);
+		GameObject entries = new GameObject ("HEntry");
+		entries.transform.SetParent (this.transform);
 		//left
 		int x = 0;
 		// Range excludes height-3, so the three tiles stay within height.
@@ -258,7 +258,7 @@ public class RandomBamboo : RandomWorld {
 		for (int i = 0; i < 3; i++) {
 			Vector3 vector = new Vector3 (-width / 2 + x+0.5f, -height / 2 + y+0.5f, 0);
 			GameObject g = Instantiate (objects [5], vector, Quaternion.identity);
-			g.transform.SetParent (leftEntry.transform);
+			g.transform.SetParent (entries.transform);
 			AddChangeMap (g, 1);
 			if (i == 1) {
 				// The player's spawn is one cell inside the middle entry tile.
@@ -274,7 +274,7 @@ public class RandomBamboo : RandomWorld {
 		for (int i = 0; i < 3; i++) {
 			Vector3 vector = new Vector3 (-width / 2 + rx+0.5f, -height / 2 + ry+0.5f, 0);
 			GameObject g = Instantiate (objects [5], vector, Quaternion.identity);
-			g.transform.SetParent (leftEntry.transform);
+			g.transform.SetParent (entries.transform);
 			AddChangeMap (g, 2);
 			if (i == 1) {
 				entryCoordinate [2] = new Vector2 (rx - 1, ry);
@@ -336,15 +336,15 @@ public class RandomBamboo : RandomWorld {
 
 	//创造垂直入口
 	public void CreatVerticalEntry(){
-		GameObject leftEntry = new GameObject ("VEntry");
-		leftEntry.transform.SetParent (this.transform);
+		GameObject entries = new GameObject ("VEntry");
+		entries.transform.SetParent (this.transform);
 		//bottom
 		int x = Random.Range (0, width - 3);
 		int y = 0;
 		for (int i = 0; i < 3; i++) {
 			Vector3 vector = new Vector3 (-width / 2 + x+0.5f, -height / 2 + y +0.5f, 0);
 			GameObject g = Instantiate (objects [5], vector, Quaternion.identity);
-			g.transform.SetParent (leftEntry.transform);
+			g.transform.SetParent (entries.transform);
 			AddChangeMap (g, 3);
 			if (i == 1) {
 				entryCoordinate [3] = new Vector2 (x, y + 1);
@@ -359,7 +359,7 @@ public class RandomBamboo : RandomWorld {
 		for (int i = 0; i < 3; i++) {
 			Vector3 vector = new Vector3 (-width / 2 + rx+0.5f, -height / 2 + ry+0.5f, 0);
 			GameObject g = Instantiate (objects [5], vector, Quaternion.identity);
-			g.transform.SetParent (leftEntry.transform);
+			g.transform.SetParent (entries.transform);
 			AddChangeMap (g, 4);
 			if (i == 1) {
 				entryCoordinate [4] = new Vector2 (rx, ry - 1);
