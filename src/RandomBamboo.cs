@@ -300,20 +300,20 @@ public class RandomBamboo : RandomWorld {
 		int width = Random.Range ((int)(0.9f*maxSize), maxSize+1);
 		int height = width;//regulation square
 
-		int[,] temp = new int[width, height];
-		GameObject[,] gameO = new GameObject[width, height];
-		temp = RandomFillMap2 (temp,r, width, height);
+		int[,] cells = new int[width, height];
+		GameObject[,] tiles = new GameObject[width, height];
+		cells = RandomFillMap2 (cells,r, width, height);
 		for (int i = 0; i < 5; i++) {
-			temp=SmoothMap2 (temp,width,height);
+			cells=SmoothMap2 (cells,width,height);
 		}
 		for (int x = 0; x < width; x++) {
 			for (int y = 0; y < height; y++) {
 				// Cells already taken in map are left alone, so rooms never overwrite walls or
 				// entries.
-				if (temp[x,y]==0 && map[x+regioX,y+regioY]==0) {
+				if (cells[x,y]==0 && map[x+regioX,y+regioY]==0) {
 					Vector3 vector = new Vector3 (-this.width / 2 + x+0.5f+regioX,-this.height / 2 +y+0.5f+regioY, 0);
-					gameO [x,y] = Instantiate (g, vector, Quaternion.identity);
-					gameO [x,y].transform.SetParent (room.transform);
+					tiles [x,y] = Instantiate (g, vector, Quaternion.identity);
+					tiles [x,y].transform.SetParent (room.transform);
 					map [x+regioX, y+regioY] = 1;
 				}
 			}
