@@ -115,10 +115,9 @@ public class UISelectItem : MonoBehaviour
         //动态获取面板滑动范围
         if (pc.childCount > 4)
         {
-            int chidCount = pc.childCount;
             // Each button past the fourth adds 27 to the list height, e.g. 6 buttons give 140 + 2
             // * 27 = 194.
-            float size = 140 + (chidCount - 4) * 27;
+            float size = 140 + (pc.childCount - 4) * 27;
             pc.GetComponent<RectTransform>().sizeDelta = new Vector2(130, size);
         }
         else
