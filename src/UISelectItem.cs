@@ -89,10 +89,10 @@ public class UISelectItem : MonoBehaviour
     {
         Transform pc = transform.Find("BG/物品Panel/物品列表");
 
-        int temp = pc.childCount;
+        int count = pc.childCount;
         // Always removes child 0 because DestroyImmediate shifts the remaining children down at
         // once.
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < count; i++)
         {
             DestroyImmediate(pc.GetChild(0).gameObject);
         }
