@@ -80,8 +80,7 @@ public class KnapsackItem : MonoBehaviour
             GetComponent<RectTransform>().sizeDelta = new Vector2(580, 540);
         }
         //重新设置坐标
-        float y1 = GetComponent<RectTransform>().sizeDelta.y / 2 * -1;
-        GetComponent<RectTransform>().anchoredPosition = new Vector2(0, y1);
+        GetComponent<RectTransform>().anchoredPosition = new Vector2(0, GetComponent<RectTransform>().sizeDelta.y / 2 * -1);
     }
 
     //刷新背包物品
@@ -104,8 +103,7 @@ public class KnapsackItem : MonoBehaviour
 
         //刷新当前负重信息。
         player.GetComponent<Move>().RefreshWeight();
-        float weightBearing1 = player.GetComponent<Move>().allItemsWeight();
-        weightBearing.text = "负重：" + weightBearing1 + " / " + player.GetComponent<Move>().weightBearing;
+        weightBearing.text = "负重：" + player.GetComponent<Move>().allItemsWeight() + " / " + player.GetComponent<Move>().weightBearing;
         KnapsackItemTag knapsackItemTag = knapsackTag.nowTag;
         Item[] itemTag = playerBag.GetItemsForTag(knapsackItemTag);
         //刷新背包格子数量
