@@ -126,8 +126,7 @@ public class UISelectItem : MonoBehaviour
         }
         // Shifting the list down by half its height keeps its top edge in place as it grows, e.g.
         // height 194 gives y = -97.
-        float postion = pc.GetComponent<RectTransform>().sizeDelta.y / 2 * -1;
-        pc.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, postion);
+        pc.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, pc.GetComponent<RectTransform>().sizeDelta.y / 2 * -1);
         buttonInstan.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
         buttonInstan.GetComponent<ItemReceive>().item = item;
