@@ -51,7 +51,6 @@ public class HP : MonoBehaviour
             fill.GetComponent<Image>().color = Color.green;
         }
 
-        string tx = value.ToString() + "/" + Mvalue.ToString();
-        text.GetComponent<Text>().text = tx;
+        text.GetComponent<Text>().text = value.ToString() + "/" + Mvalue.ToString();
     }
 }
