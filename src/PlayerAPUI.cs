@@ -39,8 +39,7 @@ public class PlayerAPUI : MonoBehaviour
         slider.maxValue = Mvalue;
         slider.value = value;
 
-        string v = value + "/" + Mvalue;
-        text.GetComponent<Text>().text = v;
+        text.GetComponent<Text>().text = value + "/" + Mvalue;
 
 
     }
