@@ -31,10 +31,9 @@ public class FeatureItem : MonoBehaviour
     /// </summary>
     public void Press()
     {
-        GameObject select = info;
         if (feature != null)
         {
-            select.GetComponent<Text>().text = feature.information;
+            info.GetComponent<Text>().text = feature.information;
         }
     }
 }
