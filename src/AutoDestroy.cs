@@ -136,8 +136,8 @@ public class AutoDestroy : MonoBehaviour
     /// </summary>
     void ActiveChild()
     {
-        GameObject childCopy = transform.GetChild(0).gameObject;
-        childCopy.transform.SetParent(transform.parent);
-        childCopy.SetActive(true);
+        GameObject child = transform.GetChild(0).gameObject;
+        child.transform.SetParent(transform.parent);
+        child.SetActive(true);
     }
 }
