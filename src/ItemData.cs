@@ -48,12 +48,12 @@ public class ItemData
     /// <summary>
     /// 设置物品数据
     /// </summary>
-    /// <param name="_id"></param>
+    /// <param name="data"></param>
     /// <returns></returns>
-    public static Item SetItem(ItemData _id)
+    public static Item SetItem(ItemData data)
     {
         // A null entry restores as null, an empty slot.
-        if(_id==null)
+        if(data==null)
             return null;
 
        
@@ -69,18 +69,18 @@ public class ItemData
         foreach (var theAsset in sameAssets)
         {
             //如果索引相同
-            if (theAsset.id == _id.id)
+            if (theAsset.id == data.id)
             {
                 //复制物品信息
                 copyItem.SetItem(theAsset);
 
                 //设置额外数据
-                copyItem.hold=_id.hold;
+                copyItem.hold=data.hold;
                 // Saved values overwrite those copied from the asset.
-                copyItem.sp=_id.sp;
-                copyItem.skillLevel=_id.skillLevel;
-                copyItem.nowCD=_id.nowCD;
-                copyItem.skillExp=_id.skillExp;
+                copyItem.sp=data.sp;
+                copyItem.skillLevel=data.skillLevel;
+                copyItem.nowCD=data.nowCD;
+                copyItem.skillExp=data.skillExp;
 
                 break;//跳出循环,节省运算量
             }
