@@ -47,14 +47,14 @@ public class CreatEnemyOnWorld : MonoBehaviour
     }
 
     //创建怪物
-    void CreateEnemy(GameObject ey, bool nearPlear = false)
+    void CreateEnemy(GameObject prefab, bool nearPlayer = false)
     {
         //将范围内生成的怪物设置成变动地图下的子物体，方便随机世界变动
-        GameObject g = Instantiate(ey, transform.position, Quaternion.identity);
+        GameObject g = Instantiate(prefab, transform.position, Quaternion.identity);
         // This needs a scene object "随机世界" with a child "怪物"; spawned enemies are parented there.
         GameObject c = GameObject.Find("随机世界");
         g.transform.SetParent(c.transform.Find("怪物"));
-        if (nearPlear)
+        if (nearPlayer)
         {
             g.GetComponent<EnemyAi>().nearPlayer = true;
         }
