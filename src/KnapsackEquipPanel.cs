@@ -419,15 +419,15 @@ public class KnapsackEquipPanel : MonoBehaviour
         //设置初始旋转。
         newWeapon.transform.eulerAngles = Player().transform.eulerAngles;
 
-        int s = 0;
+        int oldIndex = 0;
         //遍历武器动态父物体获取要删除的武器。
         for (int i = 0; i < dynamicWeapon.transform.childCount; i++)
         {
-            // The child to replace is found by item id; s stays 0 if none matches.
+            // The child to replace is found by item id; oldIndex stays 0 if none matches.
             int id = dynamicWeapon.transform.GetChild(i).GetComponent<Weapon>().item.id;
             if (playerWeapon.items[index] != null && id == playerWeapon.items[index].id)
             {
-                s = i;
+                oldIndex = i;
                 break;
             }
         }
@@ -435,13 +435,13 @@ public class KnapsackEquipPanel : MonoBehaviour
         if (playerWeapon.items[index] != null)
         {
             //如果是当前激活装备则把激活状态移到新装备里。
-            if (dynamicWeapon.transform.GetChild(s).gameObject.activeSelf)
+            if (dynamicWeapon.transform.GetChild(oldIndex).gameObject.activeSelf)
             {
                 newWeapon.SetActive(true);
                 Player().GetComponent<Move>().weapon = newWeapon.GetComponent<Weapon>();
             }
             //删除动态父物体里的目标。
-            Destroy(dynamicWeapon.transform.GetChild(s).gameObject);
+            Destroy(dynamicWeapon.transform.GetChild(oldIndex).gameObject);
         }
         //设置排序。
         newWeapon.transform.SetSiblingIndex(index);
