@@ -36,13 +36,13 @@ public class HP : MonoBehaviour
         slider.maxValue = Mvalue;
         slider.value = value;
 
-        // The cast keeps the ratio fractional: 30/100 gives 0.3, which is red, and 31 to 60
-        // percent gives yellow.
-        if ((float)value / slider.maxValue <= 0.3)
+        // maxValue is a float, so the ratio is fractional: 30/100 gives 0.3, which is red, and 31
+        // to 60 percent gives yellow.
+        if (value / slider.maxValue <= 0.3)
         {
             fill.GetComponent<Image>().color = Color.red;
         }
-        else if ((float)value / slider.maxValue <= 0.6)
+        else if (value / slider.maxValue <= 0.6)
         {
             fill.GetComponent<Image>().color = Color.yellow;
         }
