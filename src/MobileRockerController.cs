@@ -200,7 +200,7 @@ public class MobileRockerController : MonoSingleton<MobileRockerController>, IEn
             return;
         }
 
-        g.GetComponent<Move>().AKetFlase();
+        g.GetComponent<Move>().AKeyFalse();
     }
 
   

@@ -124,11 +124,11 @@ public class Move : MonoBehaviour
         return false;
     }
     //触屏功能
-    public void AKetTrue()
+    public void AKeyTrue()
     {
         aKeyTrue = true;
     }
-    public void AKetFlase()
+    public void AKeyFalse()
     {
         aKeyTrue = false;
     }
@@ -358,6 +358,6 @@ public class Move : MonoBehaviour
 
     private void OnDisable()
     {
-        AKetFlase();
+        AKeyFalse();
     }
 }

@@ -20,7 +20,7 @@ public class VirtualKey : MonoBehaviour
         if (player != null) {
 
 
-            player.GetComponent<Move>().AKetTrue();
+            player.GetComponent<Move>().AKeyTrue();
         }
 
                
@@ -32,7 +32,7 @@ public class VirtualKey : MonoBehaviour
         {
 
 
-            player.GetComponent<Move>().AKetFlase();
+            player.GetComponent<Move>().AKeyFalse();
         }
     }
 
@@ -45,7 +45,7 @@ public class VirtualKey : MonoBehaviour
         {
 
 
-            player.GetComponent<Move>().AKetFlase();
+            player.GetComponent<Move>().AKeyFalse();
         }
     }
 }
