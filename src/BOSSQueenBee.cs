@@ -130,7 +130,7 @@ public class BOSSQueenBee : EnemyBothSides
             bee.randomMove = false;
             bee.nearPlayer = true;
             bee.hTarget = GetComponent<EnemyAi>().hTarget;
-            bee.OpenSigh();
+            bee.OpenSign();
         }
         for (int i = 0; i < count; i++)
         {

@@ -45,7 +45,7 @@ public class CallHelp : MonoBehaviour
                 {
                     e.hTarget = ai.hTarget;
                     e.nearPlayer = true;
-                    e.OpenSigh();
+                    e.OpenSign();
                 }
             }
         }

@@ -296,7 +296,7 @@ public class EnemyAi : MonoBehaviour
     {
         if (hTarget==null)
         {
-            OpenSigh();
+            OpenSign();
         }
         hTarget = attacker;
         nearPlayer = true;
@@ -473,7 +473,7 @@ public class EnemyAi : MonoBehaviour
         g.transform.SetParent(AttackSpot.transform);
     }
 
-    public void OpenSigh()
+    public void OpenSign()
     {
         GameObject g = Instantiate(hateanim, Target.transform.position, Quaternion.identity);
         g.transform.SetParent(transform);
@@ -488,7 +488,7 @@ public class EnemyAi : MonoBehaviour
           // player.
           if (Orientation(NearestPlayer()))//最近玩家进入范围，且已看见范围内（默认方向为右,右边看见4左右）
             {
-                OpenSigh();
+                OpenSign();
                 hTarget = NearestPlayer();                       
             }
 
