@@ -248,8 +248,8 @@ public class AutoTerrain : MonoBehaviour
 
 
     /// <summary>
-    /// grid is a 3x3 neighbour grid with this tile at [1,1], and its entries must be 0 or 1. The raw
-    /// string is reduced to one of the keys CreateTextures makes.
+    /// grid is a 3x3 neighbour grid with this tile at [1,1], and its entries must be 0 or 1. The
+    /// raw string is reduced to one of the keys CreateTextures makes.
     /// </summary>
     public void RefreshData(int[,] grid)
     {
@@ -305,8 +305,8 @@ public class AutoTerrain : MonoBehaviour
         }
         else if (wallCount == 3)
         {
-            // Exactly one of these blocks matches when wallCount is 3. It keeps only the two corners
-            // flanked by set edges; for example "1011" keeps ds[0] and ds[1].
+            // Exactly one of these blocks matches when wallCount is 3. It keeps only the two
+            // corners flanked by set edges; for example "1011" keeps ds[0] and ds[1].
             if (udl[0] == '1' && udl[2] == '1' && udl[3] == '1')
             {
                 if (ds[0] == '1' && ds[1] == '0')

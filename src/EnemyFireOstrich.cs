@@ -50,8 +50,8 @@ public class EnemyFireOstrich : EnemyBothSides
     }
 
     /// <summary>
-    /// Each cooldown starts a retreat skill once. awayTimer measures how long the enemy has been running
-    /// away.
+    /// Each cooldown starts a retreat skill once. awayTimer measures how long the enemy has been
+    /// running away.
     /// </summary>
     public override void InCDDef()
     {

@@ -21,7 +21,8 @@ public class HideItem : MonoBehaviour
             item = transform.Find("item").gameObject;
         }
 
-        // playerInside and player are set together on enter, so player is non-null whenever playerInside is true.
+        // playerInside and player are set together on enter, so player is non-null whenever
+        // playerInside is true.
         if (playerInside && player.GetComponent<Move>().AKey())
         {
             item.SetActive(true);

@@ -51,8 +51,8 @@ public class PlayerSPUI : MonoBehaviour
             }
         }
         sp = player.transform.GetComponent<Attribute>().SP;
-        // animating lets only one animation run at a time; a change during a run is picked up after it
-        // ends.
+        // animating lets only one animation run at a time; a change during a run is picked up after
+        // it ends.
         if (oldSp!=sp && !animating)
         {
             animating = true;

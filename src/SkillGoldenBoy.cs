@@ -26,8 +26,8 @@ public class SkillGoldenBoy : SkillBase
         transform.localPosition = playerPosition;
         transform.localEulerAngles = Vector3.zero;
         skillStage = 1;
-        // Runs before the materials are saved, so what goes into savedMaterials is the material left after
-        // BackMaterial.
+        // Runs before the materials are saved, so what goes into savedMaterials is the material
+        // left after BackMaterial.
         player.GetComponent<Attribute>().BackMaterial();
         foreach(GameObject go in GameManager._instance.GetPlayerAllSpriteGO(true, true))
         {
@@ -74,9 +74,9 @@ public class SkillGoldenBoy : SkillBase
                 go.GetComponent<Weapon>().enabled = true;
             }
             savedMaterials.Add(go.GetComponent<SpriteRenderer>().material);
-            // The first entries of savedMaterials are the saved originals, so index i restores the part's
-            // original material only while GetPlayerAllSpriteGO returns the parts in the same
-            // order.
+            // The first entries of savedMaterials are the saved originals, so index i restores the
+            // part's original material only while GetPlayerAllSpriteGO returns the parts in the
+            // same order.
             go.GetComponent<SpriteRenderer>().material = savedMaterials[i];
             // Restores one body part per frame.
             yield return null;
