@@ -219,7 +219,7 @@ public class MobileRockerController : MonoSingleton<MobileRockerController>, IEn
         }
         else
         {
-            pointerPosition = (Vector2)(Input.mousePosition);
+            pointerPosition = Input.mousePosition;
 
         }
         transform.position = pointerPosition;

@@ -87,7 +87,7 @@ public class UIVirtualRocker : MonoBehaviour
             }
             else
             {
-                pointerPosition = (Vector2)(Input.mousePosition);
+                pointerPosition = Input.mousePosition;
                 
             }
             transform.position = pointerPosition;
@@ -156,7 +156,7 @@ public class UIVirtualRocker : MonoBehaviour
         }
         else
         {
-            pointerPosition = (Vector2)(Input.mousePosition);
+            pointerPosition = Input.mousePosition;
 
         }
         transform.parent.position = pointerPosition;
